@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class AchievementsInterface_PagePrev_scr : DMObjectAction
+{
+    public AchievementsInterface AchInterface;
+
+    override public void activateThis(bool beenHit)
+    {
+        base.activateThis(beenHit);
+		AchInterface.PageBackward();
+    }
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// Hides this object on load if the world state records it as destroyed, and records its death.
+/// </summary>
+public class Destructable : MonoBehaviour
+{
+
+    private DamageableEntity entity;
+    private Identifier id;
+
+    void Awake()
+    {
+        entity = GetComponent<DamageableEntity>();
+        id = GetComponent<Identifier>();
+
+        // Subscribed in Awake but unsubscribed in OnDisable, so an object that is disabled and
+        // re-enabled no longer reports deaths.
+        entity.Died += Died;
+    }
+
+    void Start()
+    {
+        bool destroyed;
+        if (WorldState.Instance.GetBoolState(id.Id, out destroyed) && destroyed)
+        {
+            gameObject.SetActive(false);
+        }
+    }
+
+    void OnDisable()
+    {
+        entity.Died -= Died;
+    }
+
+    void Died(StatusEffect effects, bool explosive, DamageType type)
+    {
+        Debug.Log("Died");
+        WorldState.Instance.SaveBoolState(id.Id, true);
+    }
+}

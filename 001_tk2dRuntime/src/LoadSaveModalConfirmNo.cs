@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LoadSaveModalConfirmNo : LoadSaveObject
+{
+	public override void OnClick()
+	{
+		base.OnClick();
+		this.Controller.OnModalNo();
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LoadSaveModalConfirmYes : LoadSaveObject
+{
+	public override void OnClick()
+	{
+		base.OnClick();
+		this.Controller.OnModalYes();
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds per-button data; LevelToLoad is only meaningful for button types that load a level.
+/// </summary>
+public class MenuButtonClass_scr : MonoBehaviour {
+	
+	//hard
+	public MenuButtonType ButtonType;
+	
+	//soft
+	public string LevelToLoad;
+}

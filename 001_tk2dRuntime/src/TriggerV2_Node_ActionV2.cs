@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour of its own beyond the base node.
+/// </summary>
+public class TriggerV2_Node_ActionV2 : TriggerV2_Node
+{
+
+}
