@@ -104,7 +104,7 @@ public class AchievementsInterface : MonoBehaviour {
 		cellInterface.Text.textFunc = () =>	string.Format("{0}: {1}", ach.GetLocalizedName(), ach.GetLocalizedDescription());
 		cellInterface.Text.Commit();
         // Unlocked achievements get the unlocked icon; all others get the progress icon.
-        var newIcon = icon_manager.GetAchievementIcon(ach.id,ach.IsUnlocked()?icon_manager.AchIconType.AchUnlocked:icon_manager.AchIconType.AchProgress);
+        var newIcon = icon_manager.GetAchievementIcon(ach.id,ach.IsUnlocked()?icon_manager.AchIconType.Unlocked:icon_manager.AchIconType.Locked);
 		if(newIcon != null)
 		{
             var i = Instantiate(newIcon) as GameObject;

@@ -76,7 +76,7 @@ public class Agent : MonoBehaviour {
         return sensed;
     }
 
-    public Pathfinding Move(Vector3 target, float speed, float rotationSpeed, bool flying, MovementDelegate movement = null) {
+    public Pathfinding Move(Vector3 target, float speed, float rotationSpeed, bool flying = false, MovementDelegate movement = null) {
         if (pathManager == null) return Pathfinding.NoPath;
 
         bool inSlope = CheckSlope();

@@ -3,7 +3,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 
-using Pathfinding;
 
 /// <summary>
 /// Nested Action and Condition classes used as behaviour-tree nodes for the behemoth. Each node

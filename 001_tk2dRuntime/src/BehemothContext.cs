@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-using Pathfinding;
 
 /// <summary>
 /// Per-creature tuning values and the four cooldowns read by the BehemothBehaviours nodes.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using utils;
+using static utils;
 
 /// <summary>
 /// Drives hover and clicks for the calibration screen's buttons, by mouse raycast or gamepad
@@ -106,7 +106,7 @@ public class BrightnessCalibrationController : MonoBehaviour
 		{
 			return;
 		}
-		if (input_manager.PreferredControlMode == DMInputControlMode.MouseKeyboard)
+		if (input_manager.PreferredControlMode == DMInputControlMode.KBMouse)
 		{
 			// Mouse hover runs only in mouse mode, so a gamepad selection is not cleared by a
 			// resting cursor.

@@ -419,7 +419,7 @@ public class CrawlerBehaviorTree : MonoBehaviour
                 if (Physics.Raycast(agent.transform.position, new Vector3(Mathf.Sign(direction.x), 0, 0), out hit, 1, 1 << 10))
                 {
                     damaged = true;
-                    damageablePart.TakeDamage(context.AttackDamage, false);
+                    damageablePart.TakeDamage(context.AttackDamage, false, DamageType.Normal);
                 }
             }
 
@@ -1055,7 +1055,7 @@ public class CrawlerBehaviorTree : MonoBehaviour
                     // retries.
                     if (Vector3.Distance(agent.gameObject.transform.position, context.Player.transform.position + new Vector3(0, 1, 0)) < context.AttackDistance * 2)
                     {
-                        part.TakeDamage(context.AttackDamage, false);
+                        part.TakeDamage(context.AttackDamage, false, DamageType.Normal);
                     }
                     appliedDamage = true;
                 }

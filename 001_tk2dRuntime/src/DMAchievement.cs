@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using utils;
 
 /// <summary>
 /// An achievement that just counts an incrementing amount

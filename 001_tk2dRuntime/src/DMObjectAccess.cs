@@ -90,7 +90,7 @@ public class DMObjectAccess : MonoBehaviour
             if (Time.time == LastUpdateTime)
                 return;
             
-            if (Game.GetPauseState() != Game.PauseState.Play)
+            if (Game.GetPauseState() != Game.State.Unpaused)
                 return;
 
             LastUpdateTime = Time.time;

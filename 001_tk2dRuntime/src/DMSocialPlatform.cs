@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using utils;
 
 public class DMSocialPlatform : ISocialPlatform
 {

@@ -81,16 +81,3 @@ public class Debuff
     #endregion
 }
 
-/// <summary>
-/// The values are bit flags and can be combined; test them with a mask, not with equality.
-/// </summary>
-[System.FlagsAttribute]
-public enum StatusEffect
-{
-    None = 0,
-    Burning = 1 << 0,
-    Dissolving = 1 << 1,
-    Stunned = 1 << 2,
-    Frozen = 1 << 3,
-    Electric = 1 << 4,
-};

@@ -84,7 +84,8 @@ public enum WeaponClass
 	Bullet,
 	Rocket,
 	Grenade,
-	Beam
+	Beam,
+	Long
 };
 
 public enum WeaponModuleType

@@ -34,7 +34,7 @@ public class HackingToolTipRelay_scr : MonoBehaviour
     {
       // Only partly collected Collect hacks show progress on hover, and only while no hack is
       // running.
-      if(rec.ReturnCurrentValue() > 0 && rec.HackType == HackTypes.Collect)
+      if(rec.ReturnCurrentValue() > 0 && rec.HackType == HackingFunction.Collect)
       {
         events_manager.FireDelayedObjectActionDisplay(gameObject, rec.NotProcessingMessage, rec.ReturnCurrentValue(), rec.MaxValue);
         WasOn = true;

@@ -113,7 +113,7 @@ public class Inventory : MonoBehaviour {
 		
 
 		foreach(Weapon w in Weapons) {
-			if(w.Type != DarkMatterEnums.Weapons.None) {
+			if(w.Type != DarkMatterEnums.Weapons.none) {
 				overlay+=" weapon: "+w.Type+
 					" needs: "+w.AmmoType+
 					" currently has: "+w.BulletsRemainingInClip+" "+
@@ -501,7 +501,7 @@ public class Inventory : MonoBehaviour {
 	// For now that just means scrolling through all the ammo
 	public Ammo GetNextAmmo(Ammo ammo, DarkMatterEnums.Weapons weap) {
 		// None has no ammo at all, so the caller gets null instead of a stack.
-		if(weap == DarkMatterEnums.Weapons.None) {return null;}
+		if(weap == DarkMatterEnums.Weapons.none) {return null;}
 		int index=Munitions.IndexOf(ammo);
 		if(index != -1) {
 			for(int i = index+1; i < Munitions.Count; i++) {
@@ -1155,11 +1155,11 @@ public class Inventory : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// blueprints.none marks a recipe that needs no blueprint, so it always counts as owned.
+	/// blueprints.None marks a recipe that needs no blueprint, so it always counts as owned.
 	/// </summary>
 	public bool BlueprintOwned(blueprints blue)
 	{
-		if (blue == blueprints.none) {return true; }
+		if (blue == blueprints.None) {return true; }
 		return blueprintz.Contains(blue);
 	}
 	

@@ -36,7 +36,7 @@ public class KeyIconSet_scr : MonoBehaviour
 	{
 		this.Key = key;
 		// Mouse/keyboard reads the first binding slot, any other mode the second.
-		string text = cInput.GetText(key.ToString(), (mode == DMInputControlMode.MouseKeyboard) ? 1 : 2);
+		string text = cInput.GetText(key.ToString(), (mode == DMInputControlMode.KBMouse) ? 1 : 2);
 		// Shortens names so they fit a badge, for example "Alpha1" becomes "1" and "UpArrow"
 		// becomes "Up".
 		text = text.Replace("Mouse Wheel", "Wheel").Replace("Alpha", string.Empty).Replace("Arrow", string.Empty);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using utils;
 
 /// <summary>
 /// Full-screen loading backdrop sized to the current resolution, with a spinning element.

@@ -6,7 +6,7 @@ using UnityEngine;
 public class MenuButtonClass_scr : MonoBehaviour {
 	
 	//hard
-	public MenuButtonType ButtonType;
+	public MenuButton.ButtonType ButtonType;
 	
 	//soft
 	public string LevelToLoad;

@@ -695,7 +695,7 @@ public class Mouse : MonoBehaviour
 					InventoryClickIconAction cIcon = obj.GetComponent<InventoryClickIconAction>();
 					
 					// Render wrench
-					if (cIcon.iconStatus == sellableStatus.error || cIcon.iconStatus == sellableStatus.insufficientQty)
+					if (cIcon.iconStatus == sellableStatus.locked || cIcon.iconStatus == sellableStatus.insufficientQty)
 						Cursor = MouseCursors.ToolOff;
 					
 					// Any other status leaves the InteractOn or AimOpen set above.
@@ -787,7 +787,7 @@ public class Mouse : MonoBehaviour
         }
 		
         // Hacking?
-        if(Cursor >= MouseCursors.HackSuccess && Cursor <= MouseCursors.HackPlug)
+        if(Cursor >= MouseCursors.Hacking1 && Cursor <= MouseCursors.Hacking5)
         {
             mesh.text = hackingCursorHandler.GetHackingText();
             mesh.Commit();
@@ -941,7 +941,7 @@ public class Mouse : MonoBehaviour
 
     void UpdateMouseSensitivity()
     {
-        int mouseSensitivityPref = CalmeTia.GetInt("MouseSensitivity", 20);
+        int mouseSensitivityPref = IWPrefs.GetInt("MouseSensitivity", 20);
         // The 0 to 100 preference maps linearly onto 20 to 100; the default of 20 gives 20 + 80 *
         // 0.2 = 36.
         mouseSensitivity = Mathf.Lerp(20.0f, 100.0f, (float)mouseSensitivityPref / 100);
@@ -954,7 +954,7 @@ public class Mouse : MonoBehaviour
 
     void UpdateMouseRawInputSetting()
     {
-        mouseRawInput = (CalmeTia.GetBool("MouseRawInput", true));
+        mouseRawInput = (IWPrefs.GetBool("MouseRawInput", true));
     }
 
     public static Vector3 GetMousePosition()

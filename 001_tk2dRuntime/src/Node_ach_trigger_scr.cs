@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using utils;
 
 public class Node_ach_trigger_scr : ObjectActionNode
 {

@@ -428,7 +428,7 @@ public class PlayerMovement : MonoBehaviour
             {
                 fSpeed *= StunSpeedReduction;
             }
-            if (currentState == PlayerEnums.PlayerState.reloadingandmoving && player.EquippedWeapon != null && player.EquippedWeapon.Type != WeaponType.Blue)
+            if (currentState == PlayerEnums.PlayerState.reloadingandmoving && player.EquippedWeapon != null && player.EquippedWeapon.Type != DarkMatterEnums.Weapons.Beamweapon)
             {
                 fSpeed *= 0.9f;
             }

@@ -85,7 +85,7 @@ public class PlayerRepellent : MonoBehaviour
                             // True when the player is left of centre, so they are sent out the
                             // left (min x) side.
                             var right = player.transform.position.x < Collider.bounds.center.x;
-                            if (RepelMethod == RepelMethod.Move)
+                            if (RepelMethod == RepelMethod.Tredmill)
                             {
                                 // SimpleMove takes a velocity in units per second and applies
                                 // gravity itself, so Speed is not scaled by deltaTime here.

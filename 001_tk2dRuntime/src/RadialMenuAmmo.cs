@@ -89,7 +89,7 @@ public class RadialMenuAmmo : RadialMenuBase
         var player = PlayerManager.GetPlayerComponent();
         Weapon weapon;
         // Beam weapons and the unknown type use no ammo here, so every option is turned off.
-        if (inv == null || player == null || (weapon = player.EquippedWeapon) == null || weapon.Type == DarkMatterEnums.Weapons.Beamweapon || weapon.Type == DarkMatterEnums.Weapons.Unknown)
+        if (inv == null || player == null || (weapon = player.EquippedWeapon) == null || weapon.Type == DarkMatterEnums.Weapons.Beamweapon || weapon.Type == DarkMatterEnums.Weapons.none)
         {
             Array.ForEach(Options, o => o.Enabled = false);
             return;
@@ -123,7 +123,7 @@ public class RadialMenuAmmo : RadialMenuBase
         var player = PlayerManager.GetPlayerComponent();
         Weapon weapon;
         // Repeats the checks because the player or weapon may have changed since the menu opened.
-        if (inv == null || player == null || (weapon = player.EquippedWeapon) == null || weapon.Type == DarkMatterEnums.Weapons.Beamweapon || weapon.Type == DarkMatterEnums.Weapons.Unknown)
+        if (inv == null || player == null || (weapon = player.EquippedWeapon) == null || weapon.Type == DarkMatterEnums.Weapons.Beamweapon || weapon.Type == DarkMatterEnums.Weapons.none)
             return;
         // No ammo is used when the inventory has no match.
         var ammo = inv.GetAmmo(weapon.AmmoType, option.AmmoEffect);
@@ -151,27 +151,27 @@ public class RadialMenuAmmo : RadialMenuBase
 		// Row 6 gets the same round icons as the machine gun.
 		SpriteIds[6,(int)DarkMatterEnums.AmmoEffects.Standard] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_std");
 		SpriteIds[6,(int)DarkMatterEnums.AmmoEffects.Fire] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_fire");
-		SpriteIds[6,(int)DarkMatterEnums.AmmoEffects.Frost] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_ice");
+		SpriteIds[6,(int)DarkMatterEnums.AmmoEffects.Ice] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_ice");
 		SpriteIds[6,(int)DarkMatterEnums.AmmoEffects.Acid] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_acid");
 		
-		SpriteIds[(int)DarkMatterEnums.Weapons.Machinegun,(int)DarkMatterEnums.AmmoEffects.Standard] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_std");
-		SpriteIds[(int)DarkMatterEnums.Weapons.Machinegun,(int)DarkMatterEnums.AmmoEffects.Fire] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_fire");
-		SpriteIds[(int)DarkMatterEnums.Weapons.Machinegun,(int)DarkMatterEnums.AmmoEffects.Frost] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_ice");
-		SpriteIds[(int)DarkMatterEnums.Weapons.Machinegun,(int)DarkMatterEnums.AmmoEffects.Acid] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_acid");
+		SpriteIds[(int)DarkMatterEnums.Weapons.AssaultRifle,(int)DarkMatterEnums.AmmoEffects.Standard] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_std");
+		SpriteIds[(int)DarkMatterEnums.Weapons.AssaultRifle,(int)DarkMatterEnums.AmmoEffects.Fire] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_fire");
+		SpriteIds[(int)DarkMatterEnums.Weapons.AssaultRifle,(int)DarkMatterEnums.AmmoEffects.Ice] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_ice");
+		SpriteIds[(int)DarkMatterEnums.Weapons.AssaultRifle,(int)DarkMatterEnums.AmmoEffects.Acid] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_acid");
 		
 		SpriteIds[(int)DarkMatterEnums.Weapons.Shotgun,(int)DarkMatterEnums.AmmoEffects.Standard] = Options[0].Sprite.GetSpriteIdByName("inv_icon_shells_std");
 		SpriteIds[(int)DarkMatterEnums.Weapons.Shotgun,(int)DarkMatterEnums.AmmoEffects.Fire] = Options[0].Sprite.GetSpriteIdByName("inv_icon_shells_fire");
-		SpriteIds[(int)DarkMatterEnums.Weapons.Shotgun,(int)DarkMatterEnums.AmmoEffects.Frost] = Options[0].Sprite.GetSpriteIdByName("inv_icon_shells_ice");
+		SpriteIds[(int)DarkMatterEnums.Weapons.Shotgun,(int)DarkMatterEnums.AmmoEffects.Ice] = Options[0].Sprite.GetSpriteIdByName("inv_icon_shells_ice");
 		SpriteIds[(int)DarkMatterEnums.Weapons.Shotgun,(int)DarkMatterEnums.AmmoEffects.Acid] = Options[0].Sprite.GetSpriteIdByName("inv_icon_shells_acid");
 		
-		SpriteIds[(int)DarkMatterEnums.Weapons.RocketLauncher,(int)DarkMatterEnums.AmmoEffects.Standard] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rocket_std");
-		SpriteIds[(int)DarkMatterEnums.Weapons.RocketLauncher,(int)DarkMatterEnums.AmmoEffects.Fire] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rocket_fire");
-		SpriteIds[(int)DarkMatterEnums.Weapons.RocketLauncher,(int)DarkMatterEnums.AmmoEffects.Frost] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rocket_ice");
-		SpriteIds[(int)DarkMatterEnums.Weapons.RocketLauncher,(int)DarkMatterEnums.AmmoEffects.Acid] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rocket_acid");
+		SpriteIds[(int)DarkMatterEnums.Weapons.Rocketlauncher,(int)DarkMatterEnums.AmmoEffects.Standard] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rocket_std");
+		SpriteIds[(int)DarkMatterEnums.Weapons.Rocketlauncher,(int)DarkMatterEnums.AmmoEffects.Fire] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rocket_fire");
+		SpriteIds[(int)DarkMatterEnums.Weapons.Rocketlauncher,(int)DarkMatterEnums.AmmoEffects.Ice] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rocket_ice");
+		SpriteIds[(int)DarkMatterEnums.Weapons.Rocketlauncher,(int)DarkMatterEnums.AmmoEffects.Acid] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rocket_acid");
 		
-		SpriteIds[(int)DarkMatterEnums.Weapons.GrenadeLauncher,(int)DarkMatterEnums.AmmoEffects.Standard] = Options[0].Sprite.GetSpriteIdByName("inv_icon_grenade_std");
-		SpriteIds[(int)DarkMatterEnums.Weapons.GrenadeLauncher,(int)DarkMatterEnums.AmmoEffects.Fire] = Options[0].Sprite.GetSpriteIdByName("inv_icon_grenade_fire");
-		SpriteIds[(int)DarkMatterEnums.Weapons.GrenadeLauncher,(int)DarkMatterEnums.AmmoEffects.Frost] = Options[0].Sprite.GetSpriteIdByName("inv_icon_grenade_ice");
-		SpriteIds[(int)DarkMatterEnums.Weapons.GrenadeLauncher,(int)DarkMatterEnums.AmmoEffects.Acid] = Options[0].Sprite.GetSpriteIdByName("inv_icon_grenade_acid");
+		SpriteIds[(int)DarkMatterEnums.Weapons.Grenadelauncher,(int)DarkMatterEnums.AmmoEffects.Standard] = Options[0].Sprite.GetSpriteIdByName("inv_icon_grenade_std");
+		SpriteIds[(int)DarkMatterEnums.Weapons.Grenadelauncher,(int)DarkMatterEnums.AmmoEffects.Fire] = Options[0].Sprite.GetSpriteIdByName("inv_icon_grenade_fire");
+		SpriteIds[(int)DarkMatterEnums.Weapons.Grenadelauncher,(int)DarkMatterEnums.AmmoEffects.Ice] = Options[0].Sprite.GetSpriteIdByName("inv_icon_grenade_ice");
+		SpriteIds[(int)DarkMatterEnums.Weapons.Grenadelauncher,(int)DarkMatterEnums.AmmoEffects.Acid] = Options[0].Sprite.GetSpriteIdByName("inv_icon_grenade_acid");
 	}
 }

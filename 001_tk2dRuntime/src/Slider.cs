@@ -79,7 +79,7 @@ public class Slider : MonoBehaviour
 		this.prevTime = Time.realtimeSinceStartup;
 		if (input_manager.PreferredControlMode == DMInputControlMode.GamePad)
 		{
-			Vector2 move = input_manager.GamePad.Move;
+			Vector2 move = new Vector2(input_manager.GamePad.Move.x, input_manager.GamePad.Move.y);
 			float x = move.x;
 			// 0.1 dead zone keeps stick drift from moving the thumb.
 			if (Mathf.Abs(x) > 0.1f)
@@ -88,7 +88,7 @@ public class Slider : MonoBehaviour
 				this.SetValue();
 			}
 		}
-		if (input_manager.PreferredControlMode == DMInputControlMode.MouseKeyboard)
+		if (input_manager.PreferredControlMode == DMInputControlMode.KBMouse)
 		{
 			float axisRaw = cInput.GetAxisRaw("Horizontal");
 			if (Mathf.Abs(axisRaw) > 0.1f)

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DarkMatterEnums;
+using static DarkMatterEnums;
 
 public class StaminaBar_scr : MonoBehaviour {
 	public Color Colour_Cooldown;

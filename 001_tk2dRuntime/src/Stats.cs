@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using DarkMatterEnums;
+using static DarkMatterEnums;
 using UnityEngine;
 
 /// <summary>
@@ -108,9 +108,9 @@ public class Stats : MonoBehaviour
     {
         Weapon theWeapon = currentWeapon;
 
-        // Standard weapons show the infinity icon instead of clips. A null weapon falls to the
+        // The handgun (infinite ammo) shows the infinity icon instead of clips. A null weapon falls to the
         // else branch, but its panel is hidden below.
-        if (theWeapon != null && theWeapon.Type == AmmoTypes.Standard) 
+        if (theWeapon != null && theWeapon.Type == Weapons.Handgun) 
         {
             weaponline.infinity.renderer.enabled = true;
             weaponline.ammotype_icon.renderer.enabled = false;
@@ -142,7 +142,7 @@ public class Stats : MonoBehaviour
             weaponline.ThePanel.SetActive(false);
             return;
         }
-        else if (theWeapon.Type == AmmoTypes.Standard)
+        else if (theWeapon.Type == Weapons.Handgun)
         {
             processAmmoType("#StandardRounds");
             weaponline.CurrentAmmo.SetTextAndCommit(string.Format("{0}/{1}",theWeapon.BulletsRemainingInClip.ToString(),theWeapon.ClipSize.ToString()));

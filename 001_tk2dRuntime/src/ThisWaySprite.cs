@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using DarkMatterEnums;
+using static DarkMatterEnums;
 
 /// <summary>
 /// Screen-edge strip stretched to the screen width or height, with a child arrow that slides along

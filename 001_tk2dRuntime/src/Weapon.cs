@@ -185,7 +185,7 @@ public class Weapon : Item
 
         Vector3 result = baseDirection;
 
-        if (input_manager.PreferredControlMode == ControlMode.MouseAndKeyboard)
+        if (input_manager.PreferredControlMode == DMInputControlMode.KBMouse)
         {
                 float mouseX = Mouse.Position.x;    
                 float weaponX = Model.weaponMuzzle.position.x;

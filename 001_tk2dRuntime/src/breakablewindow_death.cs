@@ -1,4 +1,4 @@
-using DarkMatterEnums;
+using static DarkMatterEnums;
 using UnityEngine;
 
 /// <summary>

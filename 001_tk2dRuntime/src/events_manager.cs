@@ -1,5 +1,5 @@
 using UnityEngine;
-using DarkMatterEnums;
+using static DarkMatterEnums;
 
 /// <summary>
 /// Static hub of game-wide notices. Each notice is a static event plus a raiser method, so senders

@@ -685,7 +685,7 @@ public class input_manager : MonoBehaviour {
 					Player p = PlayerManager.GetPlayerComponent();
 					// These weapons never open the ammo wheel, so they reload on the first frame
 					// instead of waiting to see whether the button is held.
-					if (p == null || p.EquippedWeapon == null || p.EquippedWeapon.Type == DarkMatterEnums.Weapons.NoWeapon || p.EquippedWeapon.Type == DarkMatterEnums.Weapons.Beamweapon)
+					if (p == null || p.EquippedWeapon == null || p.EquippedWeapon.Type == DarkMatterEnums.Weapons.none || p.EquippedWeapon.Type == DarkMatterEnums.Weapons.Beamweapon)
 						events_manager.FirePlayerPressedReload();
 					else
 						LastReloadPress = Time.time;

@@ -110,7 +110,7 @@ public class mapBuilder : MonoBehaviour {
 			}
 		}
 
-	public void setCurrent(mapBlock thisBlock)
+	public void setCurrent(MapUnit thisBlock)
 	{
 
 	}

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DarkMatterEnums;
+using static DarkMatterEnums;
 using System.Linq;
 
 /// <summary>
@@ -480,7 +480,7 @@ public class scr_PlayerManager : MonoBehaviour
     void SaveCollectedLogs()
     {
         string allLogs = string.Empty;
-        List<CollectedLog> logs = inventory.GetAllLogs();
+        IList<CollectedLog> logs = inventory.GetAllLogs();
         foreach (CollectedLog log in logs)
         {
             // Produces a comma-terminated list, for example IDs 3 and 7 give "3,7,".

@@ -142,7 +142,7 @@ public class scr_glowOnHover : MonoBehaviour
                 return; // No "glowable" objects
 
             // While paused the hover state is frozen, and no EndHover is sent.
-            if (Game.GetPauseState() != GameState.plays)
+            if (Game.GetPauseState() != Game.State.Unpaused)
                 return; // Only run in gameplay
 
             GameObject hitObject = GetHitObject();

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a component that emits the game's sounds.
+/// </summary>
+public interface ISoundEmitter
+{
+}

@@ -1,0 +1,7 @@
+// Stand-in for Unity's standard image effects asset: BloomAndLensFlares.
+using UnityEngine;
+
+/// <summary>Holds only its on/off state; draws nothing.</summary>
+public class BloomAndLensFlares : MonoBehaviour
+{
+}

@@ -1,0 +1,40 @@
+// Stand-in for the Unity engine's API: AudioClip.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		private int sampleCount;
+		private int channelCount = 1;
+		private int sampleRate = 44100;
+
+		public int samples
+		{
+			get { return sampleCount; }
+		}
+
+		public int channels
+		{
+			get { return channelCount; }
+		}
+
+		public int frequency
+		{
+			get { return sampleRate; }
+		}
+
+		public float length
+		{
+			get { return sampleRate > 0 ? (float)sampleCount / sampleRate : 0f; }
+		}
+
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
+		{
+			AudioClip clip = new AudioClip();
+			clip.name = name;
+			clip.sampleCount = lengthSamples;
+			clip.channelCount = channels;
+			clip.sampleRate = frequency;
+			return clip;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine's API: FFTWindow.
+namespace UnityEngine
+{
+	public enum FFTWindow
+	{
+		Rectangular = 0,
+		Triangle = 1,
+		Hamming = 2,
+		Hanning = 3,
+		Blackman = 4,
+		BlackmanHarris = 5
+	}
+}

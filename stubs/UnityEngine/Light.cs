@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine's API: Light.
+namespace UnityEngine
+{
+	public class Light : Behaviour
+	{
+		public float intensity = 1f;
+		public Color color = Color.white;
+		public float range = 10f;
+	}
+}

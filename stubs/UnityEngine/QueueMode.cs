@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine's API: QueueMode.
+namespace UnityEngine
+{
+	public enum QueueMode
+	{
+		CompleteOthers = 0,
+		PlayNow = 5
+	}
+}

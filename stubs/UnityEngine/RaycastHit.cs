@@ -1,0 +1,39 @@
+// Stand-in for the Unity engine's API: RaycastHit.
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		internal Collider hitCollider;
+		internal Vector3 hitPoint;
+		internal Vector3 hitNormal;
+		internal float hitDistance;
+
+		public Collider collider
+		{
+			get { return hitCollider; }
+		}
+
+		public Transform transform
+		{
+			get { return hitCollider != null ? hitCollider.transform : null; }
+		}
+
+		public Vector3 point
+		{
+			get { return hitPoint; }
+			set { hitPoint = value; }
+		}
+
+		public Vector3 normal
+		{
+			get { return hitNormal; }
+			set { hitNormal = value; }
+		}
+
+		public float distance
+		{
+			get { return hitDistance; }
+			set { hitDistance = value; }
+		}
+	}
+}

@@ -1,0 +1,84 @@
+// Stand-in for the Unity engine's API: Resources.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	// Reads files from the Resources folder beside the program (AppContext.BaseDirectory/Resources),
+	// path matched without regard to case and extension. A file becomes a TextAsset. Art, sounds and
+	// prefabs are not shipped: for those a blank asset of the asked-for type stands in (a GameObject
+	// template, with no components, that can be instantiated). Each path gives the same asset each time.
+	public static class Resources
+	{
+		private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string key = systemTypeInstance.FullName + ":" + path.ToLowerInvariant();
+			Object asset;
+			if (s_Loaded.TryGetValue(key, out asset) && asset != null) return asset;
+			asset = Create(path, systemTypeInstance);
+			if (asset != null) s_Loaded[key] = asset;
+			return asset;
+		}
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+			List<string> keys = new List<string>();
+			foreach (KeyValuePair<string, Object> e in s_Loaded)
+				if (e.Value == (object)assetToUnload) keys.Add(e.Key);
+			foreach (string k in keys) s_Loaded.Remove(k);
+		}
+
+		internal static void Forget()
+		{
+			s_Loaded.Clear();
+		}
+
+		private static Object Create(string path, Type type)
+		{
+			string name = Path.GetFileName(path);
+			string file = FindFile(path);
+			if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
+			{
+				TextAsset text = new TextAsset();
+				text.name = name;
+				text.m_Bytes = File.ReadAllBytes(file);
+				return text;
+			}
+			if (type == typeof(TextAsset) || !typeof(Object).IsAssignableFrom(type)) return null;
+			if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(name, false, true);
+			if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name, false, true).AddComponent(type);
+			Object blank = (Object)Object.NewInstance(type);
+			blank.name = name;
+			return blank;
+		}
+
+		private static string FindFile(string path)
+		{
+			string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
+			string[] parts = path.Replace('\\', '/').Split('/');
+			for (int i = 0; i < parts.Length; i++)
+			{
+				if (!Directory.Exists(dir)) return null;
+				bool last = i == parts.Length - 1;
+				string found = null;
+				foreach (string entry in last ? Directory.GetFiles(dir) : Directory.GetDirectories(dir))
+				{
+					string entryName = Path.GetFileName(entry);
+					string stem = last ? Path.GetFileNameWithoutExtension(entryName) : entryName;
+					if (string.Equals(stem, parts[i], StringComparison.OrdinalIgnoreCase) && (found == null || string.CompareOrdinal(entry, found) < 0)) found = entry;
+				}
+				if (found == null) return null;
+				dir = found;
+			}
+			return dir;
+		}
+	}
+}

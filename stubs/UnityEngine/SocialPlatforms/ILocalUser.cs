@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine's API: ILocalUser.
+using System;
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface ILocalUser : IUserProfile
+	{
+		void Authenticate(Action<bool> callback);
+		void LoadFriends(Action<bool> callback);
+		IUserProfile[] friends { get; }
+		bool authenticated { get; }
+		bool underage { get; }
+	}
+}

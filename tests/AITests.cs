@@ -1,0 +1,262 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Enemy AI: an Agent builds its behaviour tree from XML at Start and runs it every frame.
+public class AITests : IDisposable
+{
+	readonly string dir = Path.Combine(Path.GetTempPath(), "ai-" + Guid.NewGuid().ToString("N"));
+	readonly string cwd = Directory.GetCurrentDirectory();
+	readonly TextWriter stdout = Console.Out, stderr = Console.Error;
+	readonly StringWriter log = new StringWriter();
+	readonly GameObject player;
+
+	public AITests()
+	{
+		PlayerLoop.Reset();
+		PlayerLoop.PersistentDataPath = dir;
+		Directory.CreateDirectory(dir);
+		Console.SetOut(log);
+		Console.SetError(log);
+
+		// The level's managers as a scene holds them: the main camera, path and grid managers under
+		// one parent with the scene managers, a path of two nodes, the waypoint manager with one patrol
+		// route, and the player.
+		var managers = new GameObject("Managers");
+		var cam = Child(managers, "Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		var paths = Child(managers, "Paths");
+		paths.tag = "PathManager";
+		paths.AddComponent<PathManager>();
+		var grid = Child(managers, "Grid").AddComponent<GridManager>();
+		grid.CellWidth = grid.CellHeight = 1;
+		grid.gameObject.AddComponent<LightManager>();
+		grid.tag = "LightManager";
+		var scene = Child(managers, "Scene Managers");
+		scene.tag = "sceneManagers";
+		scene.SetActive(false);
+		var effects = scene.AddComponent<DM_EffectsManager>();
+		effects.ammoEffects = new BulletAmmoEffectParticles();
+		effects.ammoEffects.AcidEffect = new GameObject("Acid Blob");
+		effects.GibsPrefab = new GameObject("Gibs");
+		scene.AddComponent<DoorManager>();
+		scene.AddComponent<EnemyHealingNarration>().Timings = new List<float>();
+		scene.SetActive(true);
+		PathNode a = At<PathNode>(-10), b = At<PathNode>(10);
+		PathEdge edge = At<PathEdge>(0);
+		edge.A = a;
+		edge.B = b;
+		a.Edges = new List<PathEdge> { edge };
+		b.Edges = new List<PathEdge> { edge };
+		var waypoints = new GameObject("Waypoints");
+		waypoints.tag = "WaypointManager";
+		waypoints.AddComponent<WaypointManager>();
+		var route = At<WaypointCollection>(0);
+		route.Waypoints.Add(At<Waypoint>(-5));
+		route.Waypoints.Add(At<Waypoint>(5));
+		player = new GameObject("Player");
+		player.tag = "thePlayer";
+		player.AddComponent<Entity>().Aspects.Add("Player");
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(stdout);
+		Console.SetError(stderr);
+		Directory.SetCurrentDirectory(cwd);
+		PlayerLoop.Reset();
+		Directory.Delete(dir, true);
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static T At<T>(float x) where T : Component
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.transform.position = new Vector3(x, 0, 0);
+		return go.AddComponent<T>();
+	}
+
+	// An enemy as its prefab holds it, still inactive: body, model, damage, light sensitivity, its
+	// contexts with their clips, a sensor box and an Agent naming its tree.
+	static Agent Enemy(string tree, params Type[] components)
+	{
+		var go = new GameObject(tree);
+		go.SetActive(false);
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<CapsuleCollider>();
+		go.AddComponent<SkinnedMeshRenderer>().material = new Material(Shader.Find("Diffuse"));
+		var animation = go.AddComponent<Animation>();
+		go.AddComponent<LightSensitivity>();
+		var part = go.AddComponent<DamageablePart>();
+		part.Health = 100;
+		var entity = go.AddComponent<DamageableEntity>();
+		entity.Parts = new[] { part };
+		entity.ParticleEffects = new ParticleObjects();
+		entity.EffectMaterials = new EffectMaterials();
+		foreach (Type t in components)
+			Inspector(go.AddComponent(t), animation);
+		var sensor = Child(go, "Sensor");
+		sensor.AddComponent<BoxCollider>().size = new Vector3(20, 4, 4);
+		var agent = go.AddComponent<Agent>();
+		agent.BehaviourTreeFilename = tree;
+		agent.CloseEnoughDistance = 1;
+		agent.Sensors.Add(sensor.AddComponent<Sensor>());
+		return agent;
+	}
+
+	// What the prefab's inspector holds: every clip field and clip-name field filled, each clip on
+	// the model's Animation, and empty lists.
+	static void Inspector(Component c, Animation animation)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (f.GetValue(c) != null) continue;
+			if (f.FieldType == typeof(AnimationClip) || (f.FieldType == typeof(string) && (f.Name.EndsWith("Animation") || f.Name.EndsWith("Anim"))))
+			{
+				var clip = new AnimationClip();
+				clip.name = f.Name;
+				animation.AddClip(clip, f.Name);
+				f.SetValue(c, f.FieldType == typeof(string) ? (object)f.Name : clip);
+			}
+			else if (typeof(IList).IsAssignableFrom(f.FieldType) && !f.FieldType.IsArray)
+				f.SetValue(c, Activator.CreateInstance(f.FieldType));
+		}
+	}
+
+	static void Clips(Agent agent, params string[] names)
+	{
+		foreach (string name in names)
+			agent.GetComponent<Animation>().AddClip(new AnimationClip(), name);
+	}
+
+	static List<string> Started(Agent agent)
+	{
+		var started = new List<string>();
+		agent.ActionStarted += id => started.Add(id);
+		return started;
+	}
+
+	static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++)
+			PlayerLoop.Frame(0.1f);
+	}
+
+	// A crawler with its own tree file; the player is in sight at x=5 and out of sight at x=50.
+	[Theory]
+	[InlineData(5f, "Pursue", "Patrol")]
+	[InlineData(50f, "Patrol", "Pursue")]
+	public void CrawlerPursuesThePlayerOnlyInSight(float playerX, string taken, string notTaken)
+	{
+		player.transform.position = new Vector3(playerX, 0, 0);
+		Agent crawler = Enemy("Crawler", typeof(CommonContext), typeof(CrawlerContext));
+		Clips(crawler, "scavenger_react", "scavenger_walking", "scavenger_attack_big", "scavenger_eating", "scavenger_idle", "scavenger_hurt", "scavenger_death_1");
+		var context = crawler.GetComponent<CrawlerContext>();
+		context.StartSeeDistance = 10;
+		context.AttackDistance = 1.5f;
+		context.JumpChance = 0;
+		var started = Started(crawler);
+		crawler.gameObject.SetActive(true);
+
+		Frames(5);
+
+		Assert.Contains(taken, started);
+		Assert.DoesNotContain(notTaken, started);
+		Assert.False(log.ToString().Contains("Exception"), log.ToString());
+	}
+
+	// Runs a tree file from the editor asset folder under the working directory (the first place
+	// BehaviorTree.Build looks) on an enemy whose CommonContext says dead and not lit, and returns the
+	// node ids visited in its first frame.
+	List<int> Visit(string xml)
+	{
+		string folder = Path.Combine(dir, "Assets/AI/BehaviourTrees/Resources");
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "Test.xml"), xml);
+		Directory.SetCurrentDirectory(dir);
+		Agent agent = Enemy("Test", typeof(CommonContext));
+		agent.GetComponent<CommonContext>().Dead = true;
+		agent.gameObject.SetActive(true);
+		Frames(1);
+		return agent.Tree.VisitedNodesCurrentFrame;
+	}
+
+	const string Dead = "Class=\"CommonBehaviours+IsDeadCondition\"";
+	const string Lit = "Class=\"CommonBehaviours+FlashlightCondition\"";
+
+	[Fact]
+	public void UnknownClassesAndDisabledNodesBuildAsTheCodeSays()
+	{
+		// An unknown action succeeds, an unknown condition fails, disabled nodes and unknown elements
+		// are left out.
+		List<int> visited = Visit("<Sequence Id=\"1\"><Action Id=\"2\" Class=\"CommonBehaviours+NoSuchAction\"/>"
+			+ "<Condition Id=\"3\" " + Dead + " Negate=\"true\" Disabled=\"true\"/><Wait Id=\"4\"/>"
+			+ "<Condition Id=\"5\" Class=\"NoSuchCondition\"/><Condition Id=\"6\" " + Dead + "/></Sequence>");
+
+		Assert.Equal(new[] { 1, 2, 5 }, visited);
+		Assert.Contains("Could not find condition NoSuchCondition", log.ToString());
+	}
+
+	[Fact]
+	public void CompositesStopWhereTheirRulesSay()
+	{
+		// Selection stops at its first success; Optional stops at a failure and still succeeds;
+		// Negate flips a condition; Parallel with Succeed="Any" stops at its first success; mixed
+		// results go to the Tiebreaker, whose Failure ends the Sequence.
+		List<int> visited = Visit("<Sequence Id=\"1\">"
+			+ "<Selection Id=\"2\"><Condition Id=\"3\" " + Lit + "/><Condition Id=\"4\" " + Dead + "/><Condition Id=\"5\" " + Dead + "/></Selection>"
+			+ "<Optional Id=\"6\"><Condition Id=\"7\" " + Dead + " Negate=\"true\"/><Condition Id=\"8\" " + Dead + "/></Optional>"
+			+ "<Parallel Id=\"9\" Succeed=\"Any\"><Condition Id=\"10\" " + Lit + "/><Condition Id=\"11\" " + Dead + "/><Condition Id=\"12\" " + Dead + "/></Parallel>"
+			+ "<Parallel Id=\"13\" Tiebreaker=\"Failure\"><Condition Id=\"14\" " + Dead + "/><Condition Id=\"15\" " + Lit + "/></Parallel>"
+			+ "<Condition Id=\"16\" " + Dead + "/></Sequence>");
+
+		Assert.Equal(new[] { 1, 2, 3, 4, 6, 7, 9, 10, 11, 13, 14, 15 }, visited);
+	}
+
+	// Every enemy type's tree, from its file under Resources, runs with the player out of sight and
+	// then in sight.
+	[Fact]
+	public void EveryEnemyTreeBuildsAndRuns()
+	{
+		player.transform.position = new Vector3(100, 0, 0);
+		var enemies = new List<Agent>
+		{
+			Enemy("Crawler", typeof(CommonContext), typeof(CrawlerContext)),
+			Enemy("Hunter", typeof(HunterContext)),
+			Enemy("BigCousin", typeof(CommonContext), typeof(BigCousinContext)),
+			Enemy("ExplodingGuy", typeof(CommonContext), typeof(ExplodingGuyContext)),
+			Enemy("Hybrid", typeof(CommonContext), typeof(HybridContext)),
+			Enemy("Seeker", typeof(CommonContext), typeof(SeekerContext)),
+			Enemy("Queen", typeof(CharacterController), typeof(CommonContext), typeof(QueenContext)),
+			Enemy("Samurai", typeof(CommonContext), typeof(SamuraiContext)),
+			Enemy("Behemoth", typeof(CommonContext), typeof(BehemothContext)),
+			Enemy("InfestedHuman", typeof(CommonContext), typeof(InfestedHumanContext)),
+			Enemy("HeavyCrawler", typeof(CommonContext), typeof(HeavyCrawlerContext)),
+		};
+		Clips(enemies[0], "scavenger_react", "scavenger_walking", "scavenger_attack_big", "scavenger_eating", "scavenger_idle", "scavenger_hurt", "scavenger_death_1");
+		Clips(enemies[1], "Walk-POLISH", "Attack-POLISH", "Death-POLISH", "Idle1-POLISH");
+		Clips(enemies[2], "cousin_shoot", "cousin_hurt", "cousin_idle", "cousin_death");
+		Clips(enemies[3], "exploder_walking_a", "exploder_walking_b", "exploder_idle_a", "exploder_idle_b", "exploder_death", "exploder_grow", "exploder_explode");
+		foreach (Agent enemy in enemies)
+			enemy.gameObject.SetActive(true);
+
+		Frames(3);
+		player.transform.position = new Vector3(3, 0, 0);
+		Frames(3);
+
+		foreach (Agent enemy in enemies)
+			Assert.True(enemy.Tree.VisitedNodesCurrentFrame.Count > 1, enemy.name);
+		Assert.False(log.ToString().Contains("Exception"), log.ToString());
+	}
+}
