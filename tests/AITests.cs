@@ -95,7 +95,7 @@ public class AITests : IDisposable
 		go.SetActive(false);
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<CapsuleCollider>();
-		go.AddComponent<SkinnedMeshRenderer>().material = new Material(Shader.Find("Diffuse"));
+		go.AddComponent<SkinnedMeshRenderer>();
 		var animation = go.AddComponent<Animation>();
 		go.AddComponent<LightSensitivity>();
 		var part = go.AddComponent<DamageablePart>();
@@ -110,7 +110,6 @@ public class AITests : IDisposable
 		sensor.AddComponent<BoxCollider>().size = new Vector3(20, 4, 4);
 		var agent = go.AddComponent<Agent>();
 		agent.BehaviourTreeFilename = tree;
-		agent.CloseEnoughDistance = 1;
 		agent.Sensors.Add(sensor.AddComponent<Sensor>());
 		return agent;
 	}
@@ -134,10 +133,19 @@ public class AITests : IDisposable
 		}
 	}
 
-	static void Clips(Agent agent, params string[] names)
+	// The enemies whose code plays clips by fixed names.
+	static Agent Enemy(string tree, string[] clips, params Type[] components)
 	{
-		foreach (string name in names)
+		Agent agent = Enemy(tree, components);
+		foreach (string name in clips)
 			agent.GetComponent<Animation>().AddClip(new AnimationClip(), name);
+		return agent;
+	}
+
+	static Agent Crawler()
+	{
+		return Enemy("Crawler", new[] { "scavenger_react", "scavenger_walking", "scavenger_attack_big", "scavenger_eating", "scavenger_idle", "scavenger_hurt", "scavenger_death_1" },
+			typeof(CommonContext), typeof(CrawlerContext));
 	}
 
 	static List<string> Started(Agent agent)
@@ -160,8 +168,7 @@ public class AITests : IDisposable
 	public void CrawlerPursuesThePlayerOnlyInSight(float playerX, string taken, string notTaken)
 	{
 		player.transform.position = new Vector3(playerX, 0, 0);
-		Agent crawler = Enemy("Crawler", typeof(CommonContext), typeof(CrawlerContext));
-		Clips(crawler, "scavenger_react", "scavenger_walking", "scavenger_attack_big", "scavenger_eating", "scavenger_idle", "scavenger_hurt", "scavenger_death_1");
+		Agent crawler = Crawler();
 		var context = crawler.GetComponent<CrawlerContext>();
 		context.StartSeeDistance = 10;
 		context.AttackDistance = 1.5f;
@@ -225,17 +232,18 @@ public class AITests : IDisposable
 	}
 
 	// Every enemy type's tree, from its file under Resources, runs with the player out of sight and
-	// then in sight.
+	// then in sight of the enemies' sensors.
 	[Fact]
 	public void EveryEnemyTreeBuildsAndRuns()
 	{
 		player.transform.position = new Vector3(100, 0, 0);
 		var enemies = new List<Agent>
 		{
-			Enemy("Crawler", typeof(CommonContext), typeof(CrawlerContext)),
-			Enemy("Hunter", typeof(HunterContext)),
-			Enemy("BigCousin", typeof(CommonContext), typeof(BigCousinContext)),
-			Enemy("ExplodingGuy", typeof(CommonContext), typeof(ExplodingGuyContext)),
+			Crawler(),
+			Enemy("Hunter", new[] { "Walk-POLISH", "Attack-POLISH", "Death-POLISH", "Idle1-POLISH" }, typeof(HunterContext)),
+			Enemy("BigCousin", new[] { "cousin_shoot", "cousin_hurt", "cousin_idle", "cousin_death" }, typeof(CommonContext), typeof(BigCousinContext)),
+			Enemy("ExplodingGuy", new[] { "exploder_walking_a", "exploder_walking_b", "exploder_idle_a", "exploder_idle_b", "exploder_death", "exploder_grow", "exploder_explode" },
+				typeof(CommonContext), typeof(ExplodingGuyContext)),
 			Enemy("Hybrid", typeof(CommonContext), typeof(HybridContext)),
 			Enemy("Seeker", typeof(CommonContext), typeof(SeekerContext)),
 			Enemy("Queen", typeof(CharacterController), typeof(CommonContext), typeof(QueenContext)),
@@ -244,10 +252,7 @@ public class AITests : IDisposable
 			Enemy("InfestedHuman", typeof(CommonContext), typeof(InfestedHumanContext)),
 			Enemy("HeavyCrawler", typeof(CommonContext), typeof(HeavyCrawlerContext)),
 		};
-		Clips(enemies[0], "scavenger_react", "scavenger_walking", "scavenger_attack_big", "scavenger_eating", "scavenger_idle", "scavenger_hurt", "scavenger_death_1");
-		Clips(enemies[1], "Walk-POLISH", "Attack-POLISH", "Death-POLISH", "Idle1-POLISH");
-		Clips(enemies[2], "cousin_shoot", "cousin_hurt", "cousin_idle", "cousin_death");
-		Clips(enemies[3], "exploder_walking_a", "exploder_walking_b", "exploder_idle_a", "exploder_idle_b", "exploder_death", "exploder_grow", "exploder_explode");
+		var hunterStarted = Started(enemies[1]);
 		foreach (Agent enemy in enemies)
 			enemy.gameObject.SetActive(true);
 
@@ -257,6 +262,8 @@ public class AITests : IDisposable
 
 		foreach (Agent enemy in enemies)
 			Assert.True(enemy.Tree.VisitedNodesCurrentFrame.Count > 1, enemy.name);
+		// The hunter sees through its sensor box.
+		Assert.Equal(new[] { "Patrol", "Pursue" }, hunterStarted);
 		Assert.False(log.ToString().Contains("Exception"), log.ToString());
 	}
 }

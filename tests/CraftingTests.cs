@@ -16,6 +16,9 @@ public class CraftingTests
 		// The player object as the scene holds it; Player hands the CraftCraftable event to its Inventory.
 		var player = new GameObject("player");
 		player.SetActive(false);
+		var shoulders = new GameObject("shoulderPivot");
+		shoulders.tag = "shoulderPivot";
+		shoulders.transform.parent = player.transform;
 		var health = player.AddComponent<DamageableEntity>();
 		health.Parts = new DamageablePart[0];
 		health.ParticleEffects = new ParticleObjects();

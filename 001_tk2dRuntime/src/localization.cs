@@ -59,6 +59,7 @@ public class localization
                 }
             }
         }
+        tk2dTextMesh.Localize = GetPhrase;
         events_manager.FireLocalizationDataReloaded();
     }
 

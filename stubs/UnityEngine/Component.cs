@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's API: Component.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -26,11 +24,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return m_GameObject.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>()

@@ -98,11 +98,8 @@ namespace UnityEngine
 			GameObject root = CloneTree(srcRoot, null, map, pairs);
 			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map, 0);
 			root.m_Name = srcRoot.m_Name + "(Clone)";
-			if (place)
-			{
-				root.transform.m_LocalPosition = position;
-				root.transform.m_LocalRotation = rotation;
-			}
+			root.transform.m_LocalPosition = place ? position : srcRoot.transform.position;
+			root.transform.m_LocalRotation = place ? rotation : srcRoot.transform.rotation;
 			List<GameObject> all = new List<GameObject>();
 			root.CollectTree(all);
 			foreach (GameObject go in all) PlayerLoop.objects.Add(go);
@@ -155,9 +152,24 @@ namespace UnityEngine
 		// other references (dictionaries, delegates, ...) keep the new object's own value.
 		private static readonly object Keep = new object();
 
+		private static readonly Dictionary<Type, KeyValuePair<FieldInfo, bool>[]> s_CopiedFields = new Dictionary<Type, KeyValuePair<FieldInfo, bool>[]>();
+
 		private static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
 		{
-			for (Type t = src.GetType(); t != null && t != typeof(object); t = t.BaseType)
+			foreach (KeyValuePair<FieldInfo, bool> f in CopiedFields(src.GetType()))
+			{
+				object v = CloneValue(f.Key.GetValue(src), f.Key.FieldType, map, f.Value, depth);
+				if (v != Keep) f.Key.SetValue(dst, v);
+			}
+		}
+
+		// The fields a copy takes over, each with whether its declaring type is a stand-in.
+		private static KeyValuePair<FieldInfo, bool>[] CopiedFields(Type type)
+		{
+			KeyValuePair<FieldInfo, bool>[] cached;
+			if (s_CopiedFields.TryGetValue(type, out cached)) return cached;
+			List<KeyValuePair<FieldInfo, bool>> list = new List<KeyValuePair<FieldInfo, bool>>();
+			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 			{
 				if (t == typeof(Object) || t == typeof(Component) || t == typeof(MonoBehaviour) || t == typeof(GameObject) || t == typeof(Transform)) continue;
 				bool all = IsStandIn(t);
@@ -165,10 +177,10 @@ namespace UnityEngine
 				{
 					if (f.IsNotSerialized) continue;
 					if (!all && (!f.IsPublic || f.IsInitOnly)) continue;
-					object v = CloneValue(f.GetValue(src), f.FieldType, map, all, depth);
-					if (v != Keep) f.SetValue(dst, v);
+					list.Add(new KeyValuePair<FieldInfo, bool>(f, all));
 				}
 			}
+			return s_CopiedFields[type] = list.ToArray();
 		}
 
 		private static bool IsStandIn(Type t)

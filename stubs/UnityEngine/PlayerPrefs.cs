@@ -87,11 +87,6 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			object v;
@@ -103,11 +98,6 @@ namespace UnityEngine
 			Values[key] = value;
 		}
 
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
 		public static float GetFloat(string key, float defaultValue)
 		{
 			object v;
@@ -117,11 +107,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value)
 		{
 			Values[key] = value;
-		}
-
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
 		}
 
 		public static string GetString(string key, string defaultValue)

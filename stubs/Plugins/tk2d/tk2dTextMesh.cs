@@ -21,6 +21,11 @@ public class tk2dTextMesh : MonoBehaviour
 	public int wordWrapWidth;
 	// When set, Commit takes the text from it.
 	public Func<string> textFunc;
+	// Turns a "#key" text into the phrase to show; the game's localization sets it.
+	public static Func<string, string> Localize;
+
+	/// <summary>The text the mesh shows since the last Commit.</summary>
+	public string FormattedText { get; private set; }
 
 	/// <summary>Setting the text directly drops a textFunc.</summary>
 	public string text
@@ -33,6 +38,12 @@ public class tk2dTextMesh : MonoBehaviour
 	{
 		if (textFunc != null)
 			_text = textFunc() ?? string.Empty;
+		FormattedText = Shown(_text);
+	}
+
+	private static string Shown(string str)
+	{
+		return (Localize != null && str.StartsWith("#")) ? Localize(str) : str;
 	}
 
 	public void SetTextAndCommit(string text)
@@ -58,7 +69,7 @@ public class tk2dTextMesh : MonoBehaviour
 	/// </summary>
 	public Vector2 GetMeshDimensionsForString(string str)
 	{
-		List<int> lines = LayOutLines(str ?? string.Empty);
+		List<int> lines = LayOutLines(Shown(str ?? string.Empty));
 		int widest = 0;
 		foreach (int length in lines)
 			widest = Mathf.Max(widest, length);
