@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -41,11 +40,10 @@ public class AITests : IDisposable
 		scene.tag = "sceneManagers";
 		scene.SetActive(false);
 		var effects = scene.AddComponent<DM_EffectsManager>();
-		effects.ammoEffects = new BulletAmmoEffectParticles();
 		effects.ammoEffects.AcidEffect = new GameObject("Acid Blob");
 		effects.GibsPrefab = new GameObject("Gibs");
 		scene.AddComponent<DoorManager>();
-		scene.AddComponent<EnemyHealingNarration>().Timings = new List<float>();
+		scene.AddComponent<EnemyHealingNarration>();
 		scene.SetActive(true);
 		PathNode a = At<PathNode>(-10), b = At<PathNode>(10);
 		PathEdge edge = At<PathEdge>(0);
@@ -102,8 +100,6 @@ public class AITests : IDisposable
 		part.Health = 100;
 		var entity = go.AddComponent<DamageableEntity>();
 		entity.Parts = new[] { part };
-		entity.ParticleEffects = new ParticleObjects();
-		entity.EffectMaterials = new EffectMaterials();
 		foreach (Type t in components)
 			Inspector(go.AddComponent(t), animation);
 		var sensor = Child(go, "Sensor");
@@ -115,12 +111,12 @@ public class AITests : IDisposable
 	}
 
 	// What the prefab's inspector holds: every clip field and clip-name field filled, each clip on
-	// the model's Animation, and empty lists.
+	// the model's Animation.
 	static void Inspector(Component c, Animation animation)
 	{
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (f.GetValue(c) != null) continue;
+			if (f.GetValue(c) != null && !"".Equals(f.GetValue(c))) continue;
 			if (f.FieldType == typeof(AnimationClip) || (f.FieldType == typeof(string) && (f.Name.EndsWith("Animation") || f.Name.EndsWith("Anim"))))
 			{
 				var clip = new AnimationClip();
@@ -128,8 +124,6 @@ public class AITests : IDisposable
 				animation.AddClip(clip, f.Name);
 				f.SetValue(c, f.FieldType == typeof(string) ? (object)f.Name : clip);
 			}
-			else if (typeof(IList).IsAssignableFrom(f.FieldType) && !f.FieldType.IsArray)
-				f.SetValue(c, Activator.CreateInstance(f.FieldType));
 		}
 	}
 

@@ -37,7 +37,19 @@ public static class Game
     /// <returns></returns>
     public static State GetPauseState()
     {
+        if (pauseState == State.LoadingLevel && LevelLoader.isDone)
+            SetPauseState(State.Unpaused);
         return pauseState;
+    }
+
+    /// <summary>
+    /// Loads a level asked for through events_manager.justLoadThisLevel; the game counts as loading
+    /// until the engine has loaded it.
+    /// </summary>
+    public static void LoadLevel(string levelName)
+    {
+        SetPauseState(State.LoadingLevel);
+        LevelLoader = Application.LoadLevelAsync(levelName);
     }
 
     /// <summary>

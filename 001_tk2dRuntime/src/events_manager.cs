@@ -369,7 +369,7 @@ public static void playerPressedAchievements()
 //-----------------------------------------------------
 //--------------WORLDSTUFFS------------------
 public delegate void levelOperation(string thisLevel);
-public static event levelOperation loadLevelNormally;
+public static event levelOperation loadLevelNormally = Game.LoadLevel;
 
 public delegate void objectReports(Transform thisObject);
 public static event objectReports startingSpawnRegistered;
@@ -1095,7 +1095,8 @@ public static event sthToNarrate youShouldKnow;
  //------NARRATION REPORTS/WARNINGS-------//
  	public static void sthWorthReporting(string thisMessage, Vector3 happenedHere)
 	{
-		thisHappened(thisMessage, happenedHere);
+		if (thisHappened != null)
+			thisHappened(thisMessage, happenedHere);
 	}
 
 

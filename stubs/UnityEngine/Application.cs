@@ -49,6 +49,14 @@ namespace UnityEngine
 			PlayerLoop.pendingLevel = name;
 		}
 
+		// The same end-of-frame load; the operation is done once it has happened.
+		public static AsyncOperation LoadLevelAsync(string name)
+		{
+			PlayerLoop.pendingLevel = name;
+			PlayerLoop.pendingLoad = new AsyncOperation();
+			return PlayerLoop.pendingLoad;
+		}
+
 		// Asks the player to stop after this frame; the preferences are written now.
 		public static void Quit()
 		{

@@ -155,6 +155,7 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
 			{
+				ApplySerializedDefaults(mb, 0);
 				PlayerLoop.behaviours.Add(mb);
 				mb.Refresh();
 			}

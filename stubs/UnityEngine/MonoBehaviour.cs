@@ -63,14 +63,14 @@ namespace UnityEngine
 
 		private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_Messages = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
-		// A message with no parameter (OnLevelWasLoaded: one int), any access, declared on the script
-		// or a base script.
+		// A message with no parameter (OnLevelWasLoaded: one int; OnTriggerEnter/Stay/Exit: one
+		// Collider), any access, declared on the script or a base script.
 		internal static MethodInfo FindMessage(Type type, string name)
 		{
 			Dictionary<string, MethodInfo> cache;
 			if (!s_Messages.TryGetValue(type, out cache)) s_Messages[type] = cache = new Dictionary<string, MethodInfo>();
 			MethodInfo m;
-			if (!cache.TryGetValue(name, out m)) cache[name] = m = FindMethod(type, name, name == "OnLevelWasLoaded" ? 1 : 0);
+			if (!cache.TryGetValue(name, out m)) cache[name] = m = FindMethod(type, name, name == "OnLevelWasLoaded" || name.StartsWith("OnTrigger") ? 1 : 0);
 			return m;
 		}
 

@@ -96,7 +96,11 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CloneTree(srcRoot, null, map, pairs);
-			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map, 0);
+			foreach (KeyValuePair<Component, Component> p in pairs)
+			{
+				CopyFields(p.Key, p.Value, map, 0);
+				if (p.Value is MonoBehaviour) ApplySerializedDefaults(p.Value, 0);
+			}
 			root.m_Name = srcRoot.m_Name + "(Clone)";
 			root.transform.m_LocalPosition = place ? position : srcRoot.transform.position;
 			root.transform.m_LocalRotation = place ? rotation : srcRoot.transform.rotation;
@@ -251,6 +255,81 @@ namespace UnityEngine
 				return obj;
 			}
 			return all && t.IsValueType ? v : Keep;
+		}
+
+		// ---- Serialised defaults ----
+
+		// What the engine's serializer gives the fields it holds (public, not static, readonly or
+		// [NonSerialized]) that are null: a string "", an array or List<T> of a serializable type an
+		// empty one, a [Serializable] class (not an engine object) a new instance whose own such
+		// fields get the same, down to the serializer's depth limit of 7. Null elements of arrays and
+		// lists of such classes get an instance too.
+		private const int SerializeDepthLimit = 7;
+
+		private static readonly Dictionary<Type, FieldInfo[]> s_SerializedFields = new Dictionary<Type, FieldInfo[]>();
+
+		internal static void ApplySerializedDefaults(object obj, int depth)
+		{
+			foreach (FieldInfo f in SerializedFields(obj.GetType()))
+			{
+				Type ft = f.FieldType;
+				object v = f.GetValue(obj);
+				if (ft == typeof(string))
+				{
+					if (v == null) f.SetValue(obj, "");
+					continue;
+				}
+				Type et = SerializedElement(ft);
+				if (et != null)
+				{
+					if (v == null) f.SetValue(obj, v = ft.IsArray ? Array.CreateInstance(et, 0) : Activator.CreateInstance(ft));
+					if (!IsSerializedClass(et) || depth >= SerializeDepthLimit) continue;
+					IList list = (IList)v;
+					for (int i = 0; i < list.Count; i++)
+					{
+						if (list[i] == null) list[i] = NewInstance(et);
+						ApplySerializedDefaults(list[i], depth + 1);
+					}
+					continue;
+				}
+				if (depth >= SerializeDepthLimit) continue;
+				if (v == null) f.SetValue(obj, v = NewInstance(ft));
+				ApplySerializedDefaults(v, depth + 1);
+			}
+		}
+
+		// The fields given defaults: strings, arrays and lists of serializable types, serializable classes.
+		private static FieldInfo[] SerializedFields(Type type)
+		{
+			FieldInfo[] cached;
+			if (s_SerializedFields.TryGetValue(type, out cached)) return cached;
+			List<FieldInfo> list = new List<FieldInfo>();
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				if (f.IsInitOnly || f.IsNotSerialized) continue;
+				Type ft = f.FieldType;
+				if (ft == typeof(string) || SerializedElement(ft) != null || IsSerializedClass(ft)) list.Add(f);
+			}
+			return s_SerializedFields[type] = list.ToArray();
+		}
+
+		// The element type of a one-dimensional array or a List<T> the serializer holds, else null.
+		private static Type SerializedElement(Type t)
+		{
+			Type et = null;
+			if (t.IsArray && t.GetArrayRank() == 1) et = t.GetElementType();
+			else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) et = t.GetGenericArguments()[0];
+			if (et == null) return null;
+			bool held = et.IsPrimitive || et.IsEnum || et == typeof(string) || typeof(Object).IsAssignableFrom(et)
+				|| (et.IsValueType && IsStandIn(et)) || IsSerializedClass(et);
+			return held ? et : null;
+		}
+
+		private static bool IsSerializedClass(Type t)
+		{
+			return t.IsClass && !t.IsAbstract && !t.IsGenericType && !t.IsArray && t.IsSerializable
+				&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+				&& t.Assembly != typeof(object).Assembly;
 		}
 
 		// ---- Destroy ----

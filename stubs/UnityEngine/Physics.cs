@@ -22,6 +22,11 @@ namespace UnityEngine
 			else ignoredPairs.Remove(pair);
 		}
 
+		internal static bool Ignored(Collider a, Collider b)
+		{
+			return ignoredPairs.Contains(System.Tuple.Create(a, b)) || ignoredPairs.Contains(System.Tuple.Create(b, a));
+		}
+
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			RaycastHit hit;

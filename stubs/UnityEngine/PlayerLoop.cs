@@ -69,6 +69,7 @@ namespace UnityEngine
 		internal static readonly List<InvokeCall> invokes = new List<InvokeCall>();
 		internal static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
 		internal static string pendingLevel;
+		internal static AsyncOperation pendingLoad;
 		internal static bool inFixedUpdate;
 		internal static bool inEndOfFrame;
 		private static bool s_QuitSent;
@@ -93,8 +94,9 @@ namespace UnityEngine
 		// ---- One frame ----
 
 		// Runs one frame of deltaTime seconds (unscaled): due Start()s, FixedUpdate (in fixedDeltaTime
-		// steps), Update, due Invokes, coroutines, LateUpdate, due Destroys, end-of-frame coroutines,
-		// OnApplicationQuit after Application.Quit, then a level load asked for by Application.LoadLevel.
+		// steps, each followed by the trigger messages), Update, due Invokes, coroutines, LateUpdate,
+		// due Destroys, OnGUI, end-of-frame coroutines, OnApplicationQuit after Application.Quit, then
+		// a level load asked for by Application.LoadLevel or LoadLevelAsync.
 		public static void Frame(float deltaTime)
 		{
 			Time.s_FrameCount++;
@@ -115,6 +117,7 @@ namespace UnityEngine
 					{
 						Time.s_FixedTime += Time.s_FixedDeltaTime;
 						SendToRunning("FixedUpdate");
+						TriggerContacts.Step();
 					}
 				}
 				finally
@@ -148,6 +151,8 @@ namespace UnityEngine
 
 			RunDestroys();
 
+			SendToRunning("OnGUI");
+
 			inEndOfFrame = true;
 			try
 			{
@@ -171,8 +176,11 @@ namespace UnityEngine
 			if (pendingLevel != null)
 			{
 				string level = pendingLevel;
+				AsyncOperation load = pendingLoad;
 				pendingLevel = null;
+				pendingLoad = null;
 				LoadLevelNow(level);
+				if (load != null) load.isDone = true;
 			}
 
 			objects.RemoveAll(o => o.m_Destroyed);
@@ -250,6 +258,8 @@ namespace UnityEngine
 			invokes.Clear();
 			pendingDestroy.Clear();
 			pendingLevel = null;
+			pendingLoad = null;
+			TriggerContacts.Reset();
 			inFixedUpdate = false;
 			inEndOfFrame = false;
 			QuitRequested = false;

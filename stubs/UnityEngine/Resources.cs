@@ -6,9 +6,10 @@ using System.IO;
 namespace UnityEngine
 {
 	// Reads files from the Resources folder beside the program (AppContext.BaseDirectory/Resources),
-	// path matched without regard to case and extension. A file becomes a TextAsset. Art, sounds and
-	// prefabs are not shipped: for those a blank asset of the asked-for type stands in (a GameObject
-	// template, with no components, that can be instantiated). Each path gives the same asset each time.
+	// path matched without regard to case and extension. A file becomes a TextAsset (a .wav file an
+	// AudioClip). Art, sounds and prefabs are not shipped: for those a blank asset of the asked-for type
+	// stands in (a GameObject template, with no components, that can be instantiated). Each path gives
+	// the same asset each time.
 	public static class Resources
 	{
 		private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
@@ -45,6 +46,8 @@ namespace UnityEngine
 		{
 			string name = Path.GetFileName(path);
 			string file = FindFile(path);
+			if (file != null && file.EndsWith(".wav", StringComparison.OrdinalIgnoreCase) && type.IsAssignableFrom(typeof(AudioClip)))
+				return WavClip(name, file);
 			if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
 			{
 				TextAsset text = new TextAsset();
@@ -58,6 +61,15 @@ namespace UnityEngine
 			Object blank = (Object)Object.NewInstance(type);
 			blank.name = name;
 			return blank;
+		}
+
+		// A PCM .wav file with the plain 44-byte header: a clip of its length (nothing is played).
+		private static AudioClip WavClip(string name, string file)
+		{
+			byte[] b = File.ReadAllBytes(file);
+			int channels = BitConverter.ToInt16(b, 22);
+			int bytesPerSample = channels * BitConverter.ToInt16(b, 34) / 8;
+			return AudioClip.Create(name, BitConverter.ToInt32(b, 40) / bytesPerSample, channels, BitConverter.ToInt32(b, 24), false, false);
 		}
 
 		private static string FindFile(string path)
