@@ -15,6 +15,16 @@ static class Scene
 		string dir = Path.Combine(Path.GetTempPath(), "scene-" + Guid.NewGuid().ToString("N"));
 		PlayerLoop.PersistentDataPath = dir;
 		WorldState.Instance.Clear();
+		// Handlers that objects of an earlier test left on the game's static events (some scripts,
+		// e.g. DynamicDarkness, never unsubscribe) are dropped.
+		foreach (var f in typeof(events_manager).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+		{
+			Delegate d = f.GetValue(null) as Delegate;
+			if (d == null) continue;
+			foreach (Delegate h in d.GetInvocationList())
+				if (h.Target is UnityEngine.Object o && o == null) d = Delegate.Remove(d, h);
+			f.SetValue(null, d);
+		}
 		Game.SetPauseState(Game.State.Unpaused);
 		return dir;
 	}
@@ -75,6 +85,18 @@ static class Scene
 		go.tag = tag;
 		go.transform.parent = parent.transform;
 		return go;
+	}
+
+	/// <summary>Moves the cursor onto a world point as the mouse does: one frame of motion on the Mouse X/Y
+	/// axes, at the default sensitivity (pref 20 gives 36 pixels a unit).</summary>
+	public static void Aim(Vector3 world)
+	{
+		Vector3 delta = (Camera.main.WorldToScreenPoint(world) - Mouse.GetMousePosition()) / 36f;
+		PlayerLoop.SetAxis("Mouse X", delta.x);
+		PlayerLoop.SetAxis("Mouse Y", delta.y);
+		PlayerLoop.Frame(0.02f);
+		PlayerLoop.SetAxis("Mouse X", 0f);
+		PlayerLoop.SetAxis("Mouse Y", 0f);
 	}
 
 	/// <summary>A weapon prefab as an asset holds it: model, projectile, and its muzzle, mesh, flashlight,

@@ -330,7 +330,7 @@ public sealed class DamageableEntity : MonoBehaviour
 			EmitDamagedSound(isDebuff);
 		}
 
-		if (this.Health > 0f)
+		if (this.Health >= 1f)
 		{
 			this.Health -= damage;
 
@@ -356,7 +356,7 @@ public sealed class DamageableEntity : MonoBehaviour
 
 		EmitDamagedSound(isDebuff);
 
-		if (this.Health > 0f)
+		if (this.Health >= 1f)
 		{
 			this.Health -= damage;
 			if (this.ReceivedDamage != null)

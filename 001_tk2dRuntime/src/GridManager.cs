@@ -176,8 +176,8 @@ public class GridManager : MonoBehaviour  {
         for (int x = p1.X; x < p2.X + 1; x++)
             for (int y = p1.Y; y < p2.Y + 1; y++)
             {
-                // Cells outside the grid are skipped, and so are row 0 and column 0.
-                if (x > 0 && x < Columns && y > 0 && y < Rows) DynamicLightOverlays[x, y].Add(o);
+                // Cells outside the grid are skipped.
+                if (x >= 0 && x < Columns && y >= 0 && y < Rows) DynamicLightOverlays[x, y].Add(o);
             }
     }
 

@@ -831,14 +831,14 @@ public class Inventory : MonoBehaviour {
     //		smart armour to be added to the player.
     //
     public void AddSmartAlloyArmour(ArmourSettings settings) {
-		// Depends on Start having found the shoulders. Init runs before Settings is assigned.
+		// Depends on Start having found the shoulders.
 		smartAlloyArmour=Instantiate(SmartAlloyArmourPrefab, shoulders.position, shoulders.rotation) as GameObject;
 		smartAlloyArmour.transform.parent=shoulders.transform;
 		
 		SmartAlloyArmour sma=smartAlloyArmour.GetComponent<SmartAlloyArmour>();
 
-		sma.Init(this.gameObject);
 		sma.Settings = settings;
+		sma.Init(this.gameObject);
 	}
 
 	public SmartAlloyArmour GetArmour() {

@@ -213,6 +213,7 @@ public class MenuController : MonoBehaviour
                 Controller.Options.HandleGamepadNav(dir);
                 break;
             case MenusMovementController.MenusState.AtBrightnessCalibration:
+            case MenusMovementController.MenusState.AtFirstBrightnessCalibration:
                 Controller.BrightnessCalibration.HandleGamepadNav(dir);
                 break;
             case MenusMovementController.MenusState.LoadSave:

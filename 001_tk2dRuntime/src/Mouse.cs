@@ -755,7 +755,7 @@ public class Mouse : MonoBehaviour
         if (!obj.IsPlayerInRange())
         {
             // Out of range on gamepad shows no text at all.
-            return (input_manager.PreferredControlMode == DMInputControlMode.GamePad)? string.Empty : obj.Message;
+            return (input_manager.PreferredControlMode == DMInputControlMode.GamePad)? string.Empty : obj.NotInRangeMessage;
         }
 
         if (!obj.ActiveNow())

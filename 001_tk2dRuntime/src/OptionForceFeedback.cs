@@ -2,22 +2,18 @@ using UnityEngine;
 
 public class OptionForceFeedback : OptionCheckbox {
 
-    /// <summary>
-    /// Fires the change event before saving the preference, so listeners that read the stored value
-    /// then may see the old one.
-    /// </summary>
     public override void Check()
     {
         base.Check();
-        events_manager.FireForceFeedbackOptionChange();
         IWPrefs.SetBool("ForceFeedback", true);
+        events_manager.FireForceFeedbackOptionChange();
     }
 
     public override void Uncheck()
     {
         base.Uncheck();
-        events_manager.FireForceFeedbackOptionChange();
         IWPrefs.SetBool("ForceFeedback", false);
+        events_manager.FireForceFeedbackOptionChange();
     }
 
 

@@ -25,18 +25,16 @@ public class OptionRawMouseInput : OptionCheckbox
     public override void Check()
     {
         base.Check();
-        // Fired before the pref is saved, so listeners reading the pref in the handler see the old
-        // value.
-        events_manager.FireMouseRawInputOptionChange();
-
         IWPrefs.SetBool("MouseRawInput", true);
+
+        events_manager.FireMouseRawInputOptionChange();
     }
 
     public override void Uncheck()
     {
         base.Uncheck();
-        events_manager.FireMouseRawInputOptionChange();
-
         IWPrefs.SetBool("MouseRawInput", false);
+
+        events_manager.FireMouseRawInputOptionChange();
     }
 }

@@ -17,7 +17,7 @@ public class Rebreather : MonoBehaviour {
 	void Start ()
     {
         // Player must be assigned in the inspector before Start, or this throws.
-        part = Player.GetComponent<DamageablePart>();
+        part = Player.GetComponentInChildren<DamageablePart>();
 	}
 	
     void OnDisabled()

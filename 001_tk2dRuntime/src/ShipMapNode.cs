@@ -176,8 +176,11 @@ public class ShipMapNode : MonoBehaviour
                 continue;
 
             // Only undiscovered children are promoted, so revealing never lowers a visited child
-            // back to discovered.
-            if (child.NodeState == ShipMapNodeStates.undiscovered)
+            // back to discovered. A child not enabled yet has not loaded its state, so its saved
+            // state counts too.
+            int saved;
+            WorldState.Instance.GetIntState(child.MapName + "_ShipMapLevelState", out saved);
+            if (child.NodeState == ShipMapNodeStates.undiscovered && saved == (int)ShipMapNodeStates.undiscovered)
             {
                 child.SetState(ShipMapNodeStates.discovered);
                 child.ProcessState(child.NodeState);

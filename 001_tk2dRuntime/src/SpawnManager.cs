@@ -28,7 +28,7 @@ public class SpawnManager : MonoBehaviour {
 		Debug.Log("PlayerDeath");
 
 		foreach(int index in spawn) {
-			GameObject.Instantiate(backups[index]);
+			((GameObject)GameObject.Instantiate(backups[index])).SetActive(true);
 		}
 		
 		spawn.Clear();

@@ -80,8 +80,8 @@ public class LevelUnlock :ObjectActionNode {
     private void ProcessChildren() {
         foreach (string Level in ChildLevels) {
             // Child levels are stored under a key with the "_ShipMapLevelState" suffix, separate
-            // from the station unlock key.
-            WorldState.Instance.SaveBoolState(Level + "_ShipMapLevelState", true);
+            // from the station unlock key, as the visited state the ship map node reads.
+            WorldState.Instance.SaveIntState(Level + "_ShipMapLevelState", (int)ShipMapNodeStates.visited);
             // Fired for each child level, after its state is saved.
             events_manager.ShipMapPieceUnlock(Level);
         }

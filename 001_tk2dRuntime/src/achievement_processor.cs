@@ -74,12 +74,11 @@ public static class achievement_processor
 			var eight = 0;
 			UnfortunateSurvivor.GetProgressVarValue(Eight, out eight);
 			var score = (one>0?1:0) + (two>0?1:0) + (three>0?1:0) + (four>0?1:0) + (five>0?1:0) + (six>0?1:0) + (seven>0?1:0) + (eight>0?1:0);
-			// The scale is not continuous: a full set returns 100, but a partial set returns a
-			// fraction from 0.125 to 0.875, e.g. 3 of 8 gives 0.375.
+			// A percentage: a partial set returns its share of 100, e.g. 3 of 8 gives 37.5.
 			if(score==8) return 100d;
 			// This guard returns the same value the division would, 0/8 = 0.
 			if(score==0) return 0d;
-			return (double)score / 8;
+			return (double)score / 8 * 100d;
         }
     }
 
@@ -114,10 +113,10 @@ public static class achievement_processor
 			var eight = 0;
 			MadEngineer.GetProgressVarValue(Eight, out eight);
 			var score = (one>0?1:0) + (two>0?1:0) + (three>0?1:0) + (four>0?1:0) + (five>0?1:0) + (six>0?1:0) + (seven>0?1:0) + (eight>0?1:0);
-			// The same 100-versus-fraction scale as UnfortunateSurvivor, e.g. 5 of 8 gives 0.625.
+			// The same percentage as UnfortunateSurvivor, e.g. 5 of 8 gives 62.5.
 			if(score==8) return 100d;
 			if(score==0) return 0d;
-			return (double)score / 8;
+			return (double)score / 8 * 100d;
         }
     }
 
@@ -152,10 +151,10 @@ public static class achievement_processor
 			var eight = 0;
 			SemperFodder.GetProgressVarValue(Eight, out eight);
 			var score = (one>0?1:0) + (two>0?1:0) + (three>0?1:0) + (four>0?1:0) + (five>0?1:0) + (six>0?1:0) + (seven>0?1:0) + (eight>0?1:0);
-			// The same scale, e.g. 7 of 8 gives 0.875 and a full set of 8 gives 100.
+			// The same scale, e.g. 7 of 8 gives 87.5 and a full set of 8 gives 100.
 			if(score==8) return 100d;
 			if(score==0) return 0d;
-			return (double)score / 8;
+			return (double)score / 8 * 100d;
         }
     }
 
@@ -189,8 +188,8 @@ public static class achievement_processor
 			var score = (exploder>0?1:0) + (babycrawler>0?1:0) + (crawler>0?1:0) + (bigcousin>0?1:0) + (seeker>0?1:0) + (samurai>0?1:0);
 			if(score==6) return 100d;
 			if(score==0) return 0d;
-			// For example, 4 of 6 types returns 0.666..., never a percentage.
-			return (double)score / 6;
+			// For example, 4 of 6 types returns 66.66...
+			return (double)score / 6 * 100d;
         }
     }
 
@@ -216,8 +215,8 @@ public static class achievement_processor
 			var score = (infestedhuman>0?1:0) + (mutatedhuman>0?1:0) + (skraax>0?1:0);
 			if(score==3) return 100d;
 			if(score==0) return 0d;
-			// For example, 2 of 3 returns 0.666...; a full set of 3 returns 100.
-			return (double)score / 3;
+			// For example, 2 of 3 returns 66.66...; a full set of 3 returns 100.
+			return (double)score / 3 * 100d;
         }
     }
 }

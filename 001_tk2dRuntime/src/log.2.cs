@@ -25,11 +25,11 @@ public class log {
     {
         get
         {
-            // The paragraph is wrapped at 65 and built only once. After that, neither the text nor
+            // The phrase is wrapped at 65 and built only once. After that, neither the text nor
             // the line count is ever recomputed.
             if (thePara == null)
             {
-                thePara = utils.makeParagraph(_message, 65);
+                thePara = utils.makeParagraph(localization.GetPhrase(_message), 65);
             }
             return thePara.theParagraph;
         }

@@ -803,11 +803,8 @@ public class scr_PlayerManager : MonoBehaviour
         {
             foreach (DarkMatterEnums.AmmoTypes type in Enum.GetValues(typeof(DarkMatterEnums.AmmoTypes)).Cast<DarkMatterEnums.AmmoTypes>())
             {
-				// -1 marks "not found". This relies on GetIntState leaving result untouched on a
-				// miss.
-				int result = -1;
-                WorldState.Instance.GetIntState(effect.ToString() + type.ToString() + "quantity", out result);
-                if (result != -1)
+				int result;
+                if (WorldState.Instance.GetIntState(effect.ToString() + type.ToString() + "quantity", out result))
                 {
                     // The -1 passed as the last argument means no cell index is given on restore,
                     // even though SaveAmmo also writes a "cell" key.

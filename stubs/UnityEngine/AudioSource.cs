@@ -79,6 +79,8 @@ namespace UnityEngine
 
 		private void Settle()
 		{
+			// Switching the source or its object off stops it.
+			if (playing && (!enabled || !gameObject.activeInHierarchy)) Stop();
 			if (!playing || paused || loop) return;
 			if (clip == null) { Stop(); return; }
 			if (timeAtAnchor + (Time.time - anchor) * pitch >= clip.length) Stop();

@@ -181,8 +181,10 @@ public static class cInput
 		return (Mathf.Abs(axis.Value) <= axis.Deadzone) ? 0f : axis.Value;
 	}
 
-	public static void RumbleStart(float force) { }
-	public static void RumbleStop() { }
+	// The force the gamepad motor was last started at; 0 once stopped.
+	public static float RumbleForce { get; private set; }
+	public static void RumbleStart(float force) { RumbleForce = force; }
+	public static void RumbleStop() { RumbleForce = 0f; }
 
 	public static string[] GetGameControllerNames()
 	{

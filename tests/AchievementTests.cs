@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class AchievementTests : IDisposable
+{
+	readonly string dir;
+	int unlocks;
+
+	public AchievementTests()
+	{
+		dir = Scene.New();
+		Start();
+		events_manager.AchievementUnlocked += OnUnlocked;
+	}
+
+	public void Dispose()
+	{
+		events_manager.AchievementUnlocked -= OnUnlocked;
+		ForgetManager();
+		Directory.Delete(dir, true);
+	}
+
+	void OnUnlocked(string id, bool popup)
+	{
+		unlocks++;
+	}
+
+	// The manager is a process-wide singleton that the engine's Reset does not touch; a new start of
+	// the game begins without it.
+	static void ForgetManager()
+	{
+		typeof(ach_manager).GetField("_achman", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	// A start of the game: a fresh manager and the scene's loader.
+	static void Start()
+	{
+		ForgetManager();
+		Scene.Add<achievement_manager_loader>("Managers");
+		Scene.Frames(1);
+	}
+
+	static void Restart()
+	{
+		PlayerLoop.Reset();
+		Start();
+	}
+
+	static double Percent(string id)
+	{
+		return ach_manager.GetAchievementById(id).percentCompleted;
+	}
+
+	[Fact]
+	public void LogSetReachesHundredOnceIsStoredAndReadBackOnNextStart()
+	{
+		Assert.IsType<DMSocialPlatform>(Social.Active);
+		Assert.True(ach_manager.AreAchievementsLoaded());
+		string file = Path.Combine(dir, Environment.UserName + "_ach.db");
+		Assert.True(File.Exists(file));
+
+		string[] logs = achievement_processor.UnfortunateSurvivorData.All;
+		foreach (string log in logs) achievement_processor.UnfortunateSurvivor.SetProgressVarValue(log, 0);
+		for (int i = 0; i < 3; i++) achievement_processor.UnfortunateSurvivor.SetProgressVarValue(logs[i], 1);
+		Assert.Equal(37.5, Percent(ach_manager.ACH_UNFORTUNATESURVIVOR));
+
+		foreach (string log in logs) achievement_processor.UnfortunateSurvivor.SetProgressVarValue(log, 1);
+		ach_manager.ReportProgress(ach_manager.ACH_UNFORTUNATESURVIVOR, 100);
+		Assert.Equal(1, unlocks);
+		Assert.Matches("\"ach_unfortunate\"\\s*\\{[^}]*\"percent_complete\"\\s*\"100\"", File.ReadAllText(file));
+
+		Restart();
+		Assert.True(ach_manager.IsAchievementAchieved(ach_manager.ACH_UNFORTUNATESURVIVOR));
+		Assert.False(ach_manager.IsAchievementAchieved(ach_manager.ACH_MADENGINEER));
+	}
+
+	[Fact]
+	public void CountedAchievementReportsItsShareAndResumesFromTheStoredPercent()
+	{
+		new DMAchievementSimple(ach_manager.ACH_CRAWLBANE, 4).IncrementCount();
+		Assert.Equal(25, Percent(ach_manager.ACH_CRAWLBANE));
+
+		Restart();
+		var crawlBane = new DMAchievementSimple(ach_manager.ACH_CRAWLBANE, 4);
+		crawlBane.IncrementCount(2);
+		Assert.Equal(75, Percent(ach_manager.ACH_CRAWLBANE));
+		Assert.False(crawlBane.IsAchieved());
+		crawlBane.IncrementCount();
+		Assert.True(crawlBane.IsAchieved());
+		Assert.Equal(1, unlocks);
+	}
+
+	[Theory]
+	[InlineData(-1)]
+	[InlineData(100.5)]
+	public void ProgressOutsideZeroToHundredIsRejected(double progress)
+	{
+		Assert.Throws<Exception>(() => ach_manager.ReportProgress(ach_manager.ACH_BIGLIGHTS, progress));
+		Restart();
+		Assert.Equal(0, Percent(ach_manager.ACH_BIGLIGHTS));
+	}
+}

@@ -1,0 +1,150 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Audio: the engine hands out pooled emitters at the volumes the options set; the music manager
+// crossfades between moods.
+public class AudioTests
+{
+	readonly List<string> errors;
+	readonly AudioEngine engine;
+
+	public AudioTests()
+	{
+		Scene.New();
+		errors = Scene.Errors();
+		IWPrefs.SetInt("MasterVolume", 80);
+		IWPrefs.SetInt("EffectsVolume", 50);
+		IWPrefs.SetInt("MusicVolume", 50);
+		SoundShared.NotifyEffectsVolumeChanged();
+		SoundShared.NotifyMusicVolumeChanged();
+		engine = Scene.Add<AudioEngine>("Audio");
+		engine.ChannelLevels.Enemies = 0.5f;
+	}
+
+	static AudioClip Clip(string name, float seconds)
+	{
+		return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false, false);
+	}
+
+	// The emitters handed out (active) under the engine.
+	AudioSource[] Emitters()
+	{
+		return engine.GetComponentsInChildren<AudioSource>();
+	}
+
+	[Fact]
+	public void EmitAudioPlaysOnAPooledEmitterAtTheOptionsVolumeAndReturnsIt()
+	{
+		Scene.Frames(1);
+		Assert.Equal(20, engine.transform.Cast<Transform>().Count(t => t.audio != null));
+		Assert.Empty(Emitters());
+
+		AudioClip growl = Clip("growl", 1);
+		AudioEngine.EmitAudio(new Vector3(4, 2, 0), AudioChannel.Enemies, 0.5f, growl);
+		Scene.Frames(10);
+		AudioSource emitter = Assert.Single(Emitters());
+		Assert.True(emitter.isPlaying);
+		Assert.Same(growl, emitter.clip);
+		Assert.Equal(new Vector3(4, 2, 0), emitter.transform.position);
+		// 0.5 x effects 50% x master 80% x the Enemies level 0.5.
+		Assert.Equal(0.1f, emitter.volume, 5);
+
+		Scene.Frames(50);
+		Assert.Empty(Emitters());
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void EffectsVolumeChangeRescalesPlayingSoundsAndAFullPoolDropsSounds()
+	{
+		for (int i = 0; i < 21; i++)
+			AudioEngine.EmitAudio(Vector3.zero, AudioChannel.Effect, 1, Clip("hum", 10));
+		Assert.Equal(new[] { "Failed to create sound\n" }, errors);
+		Scene.Frames(1);
+		Assert.Equal(20, Emitters().Length);
+
+		IWPrefs.SetInt("EffectsVolume", 100);
+		SoundShared.NotifyEffectsVolumeChanged();
+		Scene.Frames(1);
+		Assert.All(Emitters(), e => Assert.Equal(0.8f, e.volume, 5));
+	}
+
+	[Fact]
+	public void StopSoundSilencesTheClipAndReturnsItsEmitter()
+	{
+		AudioClip reload = Clip("reload", 2);
+		AudioEngine.EmitAudio(Vector3.zero, AudioChannel.Weapons, 1, reload);
+		Scene.Frames(1);
+		AudioSource emitter = Assert.Single(Emitters());
+
+		AudioEngine.StopSound(reload);
+		Scene.Frames(1);
+		Assert.Empty(Emitters());
+		Assert.False(emitter.isPlaying);
+		Assert.Empty(errors);
+	}
+
+	MusicManager Music(params MusicManager.Mood[] moods)
+	{
+		var music = Scene.Add<MusicManager>("Music");
+		music.Moods = moods;
+		music.StartingMood = moods[0].Name;
+		music.MusicStartingVolume = 0.5f;
+		return music;
+	}
+
+	static MusicManager.Mood Mood(string name, float seconds, float fade = 1)
+	{
+		return new MusicManager.Mood { Name = name, Clip = Clip(name, seconds), FadeInSpeed = fade, FadeOutSpeed = fade };
+	}
+
+	AudioSource Playing(string clip)
+	{
+		return Emitters().SingleOrDefault(s => s.isPlaying && s.clip.name == clip);
+	}
+
+	[Fact]
+	public void MusicStartsOnItsFirstUpdateAndCrossfadesToANewMood()
+	{
+		Music(Mood("Calm", 60), Mood("Fight", 60));
+		Scene.Frames(1);
+		AudioSource calm = Playing("Calm");
+		Assert.True(calm.volume < 0.1f);
+		Scene.Frames(60);
+		// Music 50% x master 80% x the starting volume 0.5.
+		Assert.Equal(0.2f, calm.volume, 5);
+
+		MusicManager.ChangeMood("Fight");
+		Scene.Frames(25);
+		AudioSource fight = Playing("Fight");
+		Assert.Equal(0.1f, fight.volume, 2);
+		Assert.Equal(0.1f, calm.volume, 2);
+		Scene.Frames(50);
+		Assert.False(calm.isPlaying);
+		Assert.Equal(0.2f, fight.volume, 5);
+
+		MusicManager.ChangeMood("Silence");
+		Scene.Frames(10);
+		Assert.Same(fight, Playing("Fight"));
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void AnAlternateMoodPlaysForOnePassWhenTheTrackLoops()
+	{
+		MusicManager.Mood calm = Mood("Calm", 1, 0.1f), eerie = Mood("Eerie", 1, 0.1f);
+		calm.AltMood = "Eerie";
+		calm.AltChance = 1;
+		Music(calm, eerie);
+		Scene.Frames(40);
+		Assert.NotNull(Playing("Calm"));
+		Scene.Frames(20);
+		Assert.NotNull(Playing("Eerie"));
+		Assert.Null(Playing("Calm"));
+		Scene.Frames(50);
+		Assert.NotNull(Playing("Calm"));
+		Assert.Empty(errors);
+	}
+}

@@ -1,0 +1,142 @@
+using UnityEngine;
+using Xunit;
+
+public class ShipMapTests
+{
+	readonly string dir = Scene.New();
+	readonly GameObject map;
+
+	public ShipMapTests()
+	{
+		Application.LoadLevel("level_01-1");
+		Scene.Frames(1);
+		// The ship map panel stays closed (inactive) until a test opens it.
+		map = new GameObject("ShipMap");
+		map.SetActive(false);
+		map.AddComponent<ShipMapContainer>();
+	}
+
+	ShipMapNode Node(string level, params ShipMapNode[] children)
+	{
+		var go = new GameObject(level);
+		go.transform.parent = map.transform;
+		var node = go.AddComponent<ShipMapNode>();
+		node.MapName = level;
+		node.Children = children;
+		node.Background = Part<tk2dSlicedSprite>("Background", go);
+		node.Glow = Part<tk2dSlicedSprite>("Glow", go);
+		node.ObjectiveDisplay = Part<Minimap_Objective_Blink>("Objective", go).gameObject;
+		node.ObjectiveDisplayPrefab = node.ObjectiveDisplay;
+		return node;
+	}
+
+	static T Part<T>(string name, GameObject parent) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go.AddComponent<T>();
+	}
+
+	static ShipMapNodeStates Saved(string level)
+	{
+		int state;
+		Assert.True(WorldState.Instance.GetIntState(level + "_ShipMapLevelState", out state));
+		return (ShipMapNodeStates)state;
+	}
+
+	[Fact]
+	public void OpeningTheMapInALevelMarksItsNodeVisitedAndRevealsItsNeighbour()
+	{
+		var next = Node("level_01-2");
+		var here = Node("level_01-1", next);
+
+		map.SetActive(true);
+		Scene.Frames(1);
+
+		Assert.Equal(ShipMapNodeStates.visited, Saved("level_01-1"));
+		Assert.Equal(ShipMapNodeStates.discovered, Saved("level_01-2"));
+		Assert.Equal(here.ExploredColour, here.Background.color);
+		Assert.True(here.Glow.gameObject.activeSelf);
+		Assert.Equal(next.DiscoveredColour, next.Background.color);
+		Assert.True(next.Background.gameObject.activeSelf);
+		Assert.False(next.Glow.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void RevealingNeighboursNeverLowersOneVisitedBefore()
+	{
+		WorldState.Instance.SaveIntState("level_01-2_ShipMapLevelState", (int)ShipMapNodeStates.visited);
+		var here = Node("level_01-1");
+		var next = Node("level_01-2");
+		here.Children = new[] { next };
+
+		map.SetActive(true);
+
+		Assert.Equal(ShipMapNodeStates.visited, next.NodeState);
+		Assert.Equal(ShipMapNodeStates.visited, Saved("level_01-2"));
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void TravelUnlockShowsTheChildLevelOnTheMapOpenOrClosed(bool mapOpen)
+	{
+		var piece = Node("level_02-3");
+		map.SetActive(mapOpen);
+		var unlock = Scene.Node<LevelUnlock>("StationUnlock");
+		unlock.StationLevels = new[] { "level_02-1" };
+		unlock.ChildLevels = new[] { "level_02-3" };
+		Scene.Frames(1);
+
+		Scene.Use(unlock);
+		map.SetActive(true);
+		Scene.Frames(1);
+
+		Assert.Equal(ShipMapNodeStates.visited, piece.NodeState);
+		Assert.False(piece.Glow.gameObject.activeSelf);
+		bool station;
+		Assert.True(WorldState.Instance.GetBoolState("level_02-1", out station));
+	}
+
+	[Fact]
+	public void UnlockShipLevelsNodeMakesEachLevelVisibleOnTheMap()
+	{
+		var unlock = Scene.Node<Node_UnlockShipLevels>("ShipLevelsUnlock");
+		unlock.levels = new[] { "level_02-1", "level_02-2" };
+		Scene.Frames(1);
+
+		Scene.Use(unlock);
+
+		bool visible;
+		Assert.True(WorldState.Instance.GetBoolState("level_02-1_VisableInMap", out visible) && visible);
+		Assert.True(WorldState.Instance.GetBoolState("level_02-2_VisableInMap", out visible) && visible);
+	}
+
+	[Fact]
+	public void TravelButtonLoadsItsLevelAtTheChosenSpawnPoint()
+	{
+		int menuCalls = 0;
+		events_manager.TravelMenuCalledDelegate onMenu = () => menuCalls++;
+		events_manager.TravelMenuCalled += onMenu;
+		try
+		{
+			var button = Scene.Node<ButtonNode>("TravelButton");
+			button.DestinationLevel = "level_02-1";
+			button.DestinationSpawn = 2;
+			Scene.Frames(1);
+
+			Scene.Use(button);
+			Scene.Frames(1);
+		}
+		finally
+		{
+			events_manager.TravelMenuCalled -= onMenu;
+		}
+
+		Assert.Equal(1, menuCalls);
+		Assert.Equal("level_02-1", Application.loadedLevelName);
+		int spawn;
+		Assert.True(WorldState.Instance.GetIntState("spawnpointlevel_02-1", out spawn));
+		Assert.Equal(2, spawn);
+	}
+}

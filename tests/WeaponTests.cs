@@ -1,0 +1,179 @@
+using Edelweiss.DecalSystem;
+using UnityEngine;
+using Xunit;
+using AmmoType = DarkMatterEnums.AmmoTypes;
+using Gun = DarkMatterEnums.Weapons;
+
+// Weapons: the player picks up a weapon, fires it (hitscan rounds into an enemy), reloads from the
+// inventory's ammo, and modules change the weapon's stats.
+public class WeaponTests
+{
+	readonly Player player;
+	readonly Inventory inventory;
+
+	public WeaponTests()
+	{
+		Scene.New();
+		var managers = new GameObject("Managers");
+		managers.tag = "LightManager";
+		managers.AddComponent<LightManager>();
+		managers.AddComponent<AudioEngine>();
+		managers.AddComponent<WeaponSoundLibrary>();
+		new GameObject("UI Camera").tag = "UICamera";
+		player = PlayerRig.Level(new Vector3(-1.5f, 0f, 0f));
+		inventory = player.GetComponent<Inventory>();
+		inventory.ShotgunPrefab = WeaponPrefab("pre_shotgun", Gun.Shotgun);
+		inventory.AssaultRiflePrefab = WeaponPrefab("pre_assaultrifle", Gun.AssaultRifle);
+		Scene.Frames(2);
+	}
+
+	// The weapon prefab: model, projectile, and its muzzle, mesh, flashlight, light, laser pointer and sound.
+	static GameObject WeaponPrefab(string name, Gun type)
+	{
+		var prefab = (GameObject)Resources.Load("weapons/" + name, typeof(GameObject));
+		var model = prefab.AddComponent<WeaponModel>();
+		prefab.AddComponent<Bullet>();
+		model.weaponMuzzle = Child("Muzzle", prefab).transform;
+		model.weapon_mesh = Child("Mesh", prefab);
+		model.Flashlight = Child("Flashlight", prefab);
+		model.Flashlight.AddComponent<Flashlight>().Light = model.Flashlight.AddComponent<Light>();
+		model.muzzleLight = Child("MuzzleLight", prefab).AddComponent<Light>();
+		var pointer = Child("Pointer", prefab);
+		pointer.AddComponent<LineRenderer>();
+		model.thePointer = pointer.AddComponent<LaserPointer>();
+		model.thePointer.StaticDecalsPrefab = Template<DS_Decals>("decals/static");
+		model.thePointer.SkinnedDecalsPrefab = Template<DS_SkinnedDecals>("decals/skinned");
+		var sound = Child("Sound", prefab);
+		sound.AddComponent<AudioSource>();
+		model.SoundEmitter = sound.AddComponent<WeaponSoundEmitter>();
+		model.SoundEmitter.WeaponType = type;
+		return prefab;
+	}
+
+	internal static GameObject Template<T>(string path) where T : Component
+	{
+		var prefab = (GameObject)Resources.Load(path, typeof(GameObject));
+		prefab.AddComponent<T>();
+		return prefab;
+	}
+
+	static GameObject Child(string name, GameObject parent)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	// Moves the cursor onto a world point as the mouse does: one frame of motion on the Mouse X/Y
+	// axes, at the default sensitivity (pref 20 gives 36 pixels a unit).
+	static void Aim(Vector3 world)
+	{
+		Vector3 delta = (Camera.main.WorldToScreenPoint(world) - Mouse.GetMousePosition()) / 36f;
+		PlayerLoop.SetAxis("Mouse X", delta.x);
+		PlayerLoop.SetAxis("Mouse Y", delta.y);
+		Scene.Frames(1);
+		PlayerLoop.SetAxis("Mouse X", 0f);
+		PlayerLoop.SetAxis("Mouse Y", 0f);
+	}
+
+	void PickUp(Gun type)
+	{
+		events_manager.FirePlayerPickedUpWeapon(DMConstants.GetWeaponSettings(type), DMConstants.GetWeaponAmmoSettings(type));
+	}
+
+	[Fact]
+	public void FiringSpendsARoundHitsTheEnemyAndReloadRefillsTheClipFromAmmo()
+	{
+		DamageablePart enemy = DamageTests.Enemy(100);
+		enemy.gameObject.layer = 11;
+		enemy.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 3f, 2f);
+		enemy.transform.position = new Vector3(4f, 1.5f, 0f);
+		Aim(enemy.transform.position);
+		int fired = 0, impacts = 0;
+		events_manager.WeaponFiredDelegate onFired = () => fired++;
+		events_manager.impactEvent onImpact = (point, normal, incoming, entity, effect, ammo, origin, damageable, target) => impacts++;
+		events_manager.WeaponFired += onFired;
+		events_manager.weaponImpactHere += onImpact;
+		try
+		{
+			// The shotgun comes with 12 shells: 6 loaded, 6 kept.
+			PickUp(Gun.Shotgun);
+			Weapon shotgun = player.EquippedWeapon;
+			Assert.Equal(6, shotgun.BulletsRemainingInClip);
+
+			PlayerLoop.SetMouseButton(0, true);
+			Scene.Frames(1);
+			PlayerLoop.SetMouseButton(0, false);
+			Scene.Frames(1);
+			Assert.Equal(5, shotgun.BulletsRemainingInClip);
+			Assert.Equal(1, fired);
+			Assert.Equal(5, impacts);
+			Assert.Equal(100 - 5 * 18, enemy.entity.Health, 3);
+
+			Scene.Press(KeyCode.R);
+			Assert.True(shotgun.Reloading);
+			Scene.Frames(100);
+			Assert.False(shotgun.Reloading);
+			Assert.Equal(6, shotgun.BulletsRemainingInClip);
+			Assert.Equal(5, inventory.GetAmmo(AmmoType.Shell, DarkMatterEnums.AmmoEffects.Standard).Quantity);
+
+			// A new weapon is drawn at once; the wheel switches back.
+			PickUp(Gun.AssaultRifle);
+			Assert.Equal(Gun.AssaultRifle, player.EquippedWeapon.Type);
+			PlayerLoop.SetAxis("Mouse ScrollWheel", 1f);
+			Scene.Frames(1);
+			PlayerLoop.SetAxis("Mouse ScrollWheel", 0f);
+			Scene.Frames(1);
+			Assert.Same(shotgun, player.EquippedWeapon);
+		}
+		finally
+		{
+			events_manager.WeaponFired -= onFired;
+			events_manager.weaponImpactHere -= onImpact;
+		}
+	}
+
+	[Fact]
+	public void ModulesMultiplyTheStatsAndRemovingOneReturnsTheSurplusRounds()
+	{
+		PickUp(Gun.AssaultRifle);
+		Weapon rifle = player.EquippedWeapon;
+		var icon = Template<InventoryClickIconAction>("icons/inventory/module");
+		events_manager.FirePlayerPickedUpWeaponModule(new ModuleSettings { Type = WeaponModuleType.Clip, ClipSizeMultiplier = 1.3f, Icon = icon });
+		events_manager.FirePlayerPickedUpWeaponModule(new ModuleSettings { Type = WeaponModuleType.Damage, DamageMultiplier = 1.5f, Icon = icon });
+		events_manager.FirePlayerPickedUpWeaponModule(new ModuleSettings { Type = WeaponModuleType.Damage, DamageMultiplier = 1.5f, Icon = icon });
+		WeaponModule[] modules = inventory.GetWeaponModules();
+		foreach (WeaponModule m in modules) m.Use();
+
+		// 24 × 1.3 = 31.2 floors to 31; two 1.5 damage modules stack to 2.25.
+		Assert.Equal(31, rifle.ClipSize);
+		Assert.Equal(18 * 2.25f, rifle.DamagePerProjectile, 3);
+		Assert.Equal(0, inventory.ClipModuleCount);
+
+		Scene.Press(KeyCode.R);
+		Scene.Frames(60);
+		Assert.Equal(31, rifle.BulletsRemainingInClip);
+		Assert.Equal(48 - 31, inventory.GetAmmo(AmmoType.Round, DarkMatterEnums.AmmoEffects.Standard).Quantity);
+
+		modules[0].Use();
+		modules[1].Use();
+		Assert.Equal(24, rifle.ClipSize);
+		Assert.Equal(24, rifle.BulletsRemainingInClip);
+		Assert.Equal(48 - 24, inventory.GetAmmo(AmmoType.Round, DarkMatterEnums.AmmoEffects.Standard).Quantity);
+		Assert.Equal(18 * 1.5f, rifle.DamagePerProjectile, 3);
+		Assert.Equal(1, inventory.ClipModuleCount);
+	}
+
+	[Theory]
+	[InlineData(AmmoType.Round, Gun.AssaultRifle, "#AssaultRifle", 250, "#25mmRounds")]
+	[InlineData(AmmoType.Shell, Gun.Shotgun, "#Shotgun", 120, "#12Gauge")]
+	[InlineData(AmmoType.EnergyPack, Gun.Beamweapon, "#EnergyBeamer", 100, "wrong")]
+	[InlineData(AmmoType.Fluid, Gun.Count, "No such weapon", 100, "wrong")]
+	public void AmmoTypeMapsToItsWeaponNameLimitAndAmmoName(AmmoType ammo, Gun weapon, string weaponName, int max, string ammoName)
+	{
+		Assert.Equal(weapon, DMConstants.GetWeaponForAmmoType(ammo));
+		Assert.Equal(weaponName, DMConstants.WeaponName(weapon));
+		Assert.Equal(max, DMConstants.returnMaxAmmo(ammo));
+		Assert.Equal(ammoName, DMConstants.AmmoName(ammo, DarkMatterEnums.AmmoEffects.Standard));
+	}
+}
