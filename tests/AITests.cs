@@ -8,7 +8,7 @@ using Xunit;
 // Enemy AI: an Agent builds its behaviour tree from XML at Start and runs it every frame.
 public class AITests : IDisposable
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "ai-" + Guid.NewGuid().ToString("N"));
+	readonly string dir = Scene.New();
 	readonly string cwd = Directory.GetCurrentDirectory();
 	readonly TextWriter stdout = Console.Out, stderr = Console.Error;
 	readonly StringWriter log = new StringWriter();
@@ -16,9 +16,6 @@ public class AITests : IDisposable
 
 	public AITests()
 	{
-		PlayerLoop.Reset();
-		PlayerLoop.PersistentDataPath = dir;
-		Directory.CreateDirectory(dir);
 		Console.SetOut(log);
 		Console.SetError(log);
 
@@ -26,18 +23,13 @@ public class AITests : IDisposable
 		// one parent with the scene managers, a path of two nodes, the waypoint manager with one patrol
 		// route, and the player.
 		var managers = new GameObject("Managers");
-		var cam = Child(managers, "Main Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
-		var paths = Child(managers, "Paths");
-		paths.tag = "PathManager";
-		paths.AddComponent<PathManager>();
-		var grid = Child(managers, "Grid").AddComponent<GridManager>();
+		Scene.Child("Main Camera", managers.transform, "MainCamera").AddComponent<Camera>();
+		Scene.Child("Paths", managers.transform, "PathManager").AddComponent<PathManager>();
+		var grid = Scene.Child("Grid", managers.transform).AddComponent<GridManager>();
 		grid.CellWidth = grid.CellHeight = 1;
 		grid.gameObject.AddComponent<LightManager>();
 		grid.tag = "LightManager";
-		var scene = Child(managers, "Scene Managers");
-		scene.tag = "sceneManagers";
+		var scene = Scene.Child("Scene Managers", managers.transform, "sceneManagers");
 		scene.SetActive(false);
 		var effects = scene.AddComponent<DM_EffectsManager>();
 		effects.ammoEffects.AcidEffect = new GameObject("Acid Blob");
@@ -51,9 +43,7 @@ public class AITests : IDisposable
 		edge.B = b;
 		a.Edges = new List<PathEdge> { edge };
 		b.Edges = new List<PathEdge> { edge };
-		var waypoints = new GameObject("Waypoints");
-		waypoints.tag = "WaypointManager";
-		waypoints.AddComponent<WaypointManager>();
+		Scene.Add<WaypointManager>("Waypoints", "WaypointManager");
 		var route = At<WaypointCollection>(0);
 		route.Waypoints.Add(At<Waypoint>(-5));
 		route.Waypoints.Add(At<Waypoint>(5));
@@ -68,14 +58,6 @@ public class AITests : IDisposable
 		Console.SetError(stderr);
 		Directory.SetCurrentDirectory(cwd);
 		PlayerLoop.Reset();
-		Directory.Delete(dir, true);
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
 	}
 
 	static T At<T>(float x) where T : Component
@@ -102,7 +84,7 @@ public class AITests : IDisposable
 		entity.Parts = new[] { part };
 		foreach (Type t in components)
 			Inspector(go.AddComponent(t), animation);
-		var sensor = Child(go, "Sensor");
+		var sensor = Scene.Child("Sensor", go.transform);
 		sensor.AddComponent<BoxCollider>().size = new Vector3(20, 4, 4);
 		var agent = go.AddComponent<Agent>();
 		agent.BehaviourTreeFilename = tree;
@@ -149,12 +131,6 @@ public class AITests : IDisposable
 		return started;
 	}
 
-	static void Frames(int n)
-	{
-		for (int i = 0; i < n; i++)
-			PlayerLoop.Frame(0.1f);
-	}
-
 	// A crawler with its own tree file; the player is in sight at x=5 and out of sight at x=50.
 	[Theory]
 	[InlineData(5f, "Pursue", "Patrol")]
@@ -170,7 +146,7 @@ public class AITests : IDisposable
 		var started = Started(crawler);
 		crawler.gameObject.SetActive(true);
 
-		Frames(5);
+		Scene.Frames(5, 0.1f);
 
 		Assert.Contains(taken, started);
 		Assert.DoesNotContain(notTaken, started);
@@ -189,7 +165,7 @@ public class AITests : IDisposable
 		Agent agent = Enemy("Test", typeof(CommonContext));
 		agent.GetComponent<CommonContext>().Dead = true;
 		agent.gameObject.SetActive(true);
-		Frames(1);
+		Scene.Frames(1, 0.1f);
 		return agent.Tree.VisitedNodesCurrentFrame;
 	}
 
@@ -247,12 +223,14 @@ public class AITests : IDisposable
 			Enemy("HeavyCrawler", typeof(CommonContext), typeof(HeavyCrawlerContext)),
 		};
 		var hunterStarted = Started(enemies[1]);
+		// Below zero the hunter's idle roll never wins, so what it starts does not hang on chance.
+		enemies[1].GetComponent<HunterContext>().IdleChance = -1;
 		foreach (Agent enemy in enemies)
 			enemy.gameObject.SetActive(true);
 
-		Frames(3);
+		Scene.Frames(3, 0.1f);
 		player.transform.position = new Vector3(3, 0, 0);
-		Frames(3);
+		Scene.Frames(3, 0.1f);
 
 		foreach (Agent enemy in enemies)
 			Assert.True(enemy.Tree.VisitedNodesCurrentFrame.Count > 1, enemy.name);

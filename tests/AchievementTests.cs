@@ -20,7 +20,6 @@ public class AchievementTests : IDisposable
 	{
 		events_manager.AchievementUnlocked -= OnUnlocked;
 		ForgetManager();
-		Directory.Delete(dir, true);
 	}
 
 	void OnUnlocked(string id, bool popup)

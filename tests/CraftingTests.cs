@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,18 +9,12 @@ public class CraftingTests
 
 	public CraftingTests()
 	{
-		PlayerLoop.Reset();
-		PlayerLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "crafting-tests-" + Guid.NewGuid());
+		Scene.New();
 		// The player object as the scene holds it; Player hands the CraftCraftable event to its Inventory.
 		var player = new GameObject("player");
 		player.SetActive(false);
-		var shoulders = new GameObject("shoulderPivot");
-		shoulders.tag = "shoulderPivot";
-		shoulders.transform.parent = player.transform;
-		var health = player.AddComponent<DamageableEntity>();
-		health.Parts = new DamageablePart[0];
-		health.ParticleEffects = new ParticleObjects();
-		health.EffectMaterials = new EffectMaterials();
+		Scene.Child("shoulderPivot", player.transform, "shoulderPivot");
+		player.AddComponent<DamageableEntity>();
 		inventory = player.AddComponent<Inventory>();
 		player.AddComponent<Player>();
 		player.SetActive(true);

@@ -12,30 +12,10 @@ public class DamageTests
 		if (Cheats.GodMode) Cheats.GodToggle();
 	}
 
-	// An enemy as a scene holds it: one hit zone, the entity summing it, and its death behaviour.
-	internal static DamageablePart Enemy(float health, ResistanceSettings resistances = null)
-	{
-		GameObject go = new GameObject("Crawler");
-		go.SetActive(false);
-		DamageablePart part = go.AddComponent<DamageablePart>();
-		part.Health = health;
-		if (resistances != null)
-		{
-			part.UseDefaultResistances = false;
-			part.ResistanceSettings = resistances;
-		}
-		DamageableEntity entity = go.AddComponent<DamageableEntity>();
-		entity.Parts = new[] { part };
-		entity.EffectMaterials.ApplyMaterialEffects = true;
-		go.AddComponent<deathBehaviourEntity>();
-		go.SetActive(true);
-		return part;
-	}
-
 	[Fact]
 	public void FireHitBurnsTheEnemyToDeathOnce()
 	{
-		DamageablePart part = Enemy(20);
+		DamageablePart part = Scene.Enemy(20);
 		int died = 0;
 		part.entity.Died += (effects, explosive, type) => died++;
 		Scene.Frames(1);
@@ -61,7 +41,7 @@ public class DamageTests
 	[InlineData(DamageType.Normal, false, false, true, 0f)]
 	public void HitIsScaledByTypeAndResistance(DamageType type, bool explosive, bool explosiveOnly, bool godModePlayer, float expected)
 	{
-		DamageablePart part = Enemy(100, new ResistanceSettings { StandardDirectResistance = 0.5f, FireDirectResistance = 0.5f, ExplosiveOnly = explosiveOnly });
+		DamageablePart part = Scene.Enemy(100, new ResistanceSettings { StandardDirectResistance = 0.5f, FireDirectResistance = 0.5f, ExplosiveOnly = explosiveOnly });
 		part.isPlayer = godModePlayer;
 		if (godModePlayer) Cheats.GodToggle();
 
@@ -74,7 +54,7 @@ public class DamageTests
 	[Fact]
 	public void DebuffTicksFivePerHalfSecondForThirty()
 	{
-		DamageableEntity entity = Enemy(100).entity;
+		DamageableEntity entity = Scene.Enemy(100).entity;
 		Scene.Frames(1);
 
 		// 30 damage over 3 s at 2 ticks a second.
@@ -93,7 +73,7 @@ public class DamageTests
 	[Fact]
 	public void DeathFiresOnceEvenBelowOneHealth()
 	{
-		DamageablePart part = Enemy(10);
+		DamageablePart part = Scene.Enemy(10);
 		int died = 0;
 		part.entity.Died += (effects, explosive, type) => died++;
 
@@ -109,8 +89,8 @@ public class DamageTests
 		Player player = PlayerRig.Level(Vector3.zero);
 		Inventory inventory = player.GetComponent<Inventory>();
 		DamageableEntity health = player.GetComponent<DamageableEntity>();
-		inventory.SmartAlloyArmourPrefab = WeaponTests.Template<SmartAlloyArmour>("armour");
-		inventory.RebreatherPrefab = WeaponTests.Template<Rebreather>("rebreather");
+		inventory.SmartAlloyArmourPrefab = Scene.Template<SmartAlloyArmour>("armour");
+		inventory.RebreatherPrefab = Scene.Template<Rebreather>("rebreather");
 		inventory.RebreatherPrefab.GetComponent<Rebreather>().OxygenConsumptionPerSecond = 1f;
 		Scene.Frames(1);
 		events_manager.FirePlayerPickedUpSmartAlloyArmour(new ArmourSettings { StandardDirectResistance = 0.5f });

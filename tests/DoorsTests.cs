@@ -15,15 +15,6 @@ public class DoorsTests
 		Scene.Add<TweenEngine>("CameraController", "CameraController");
 	}
 
-	// An interactive object as the level holds it: the access and receiver the player uses, and its action.
-	static T Interactive<T>(string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.AddComponent<DMObjectAccess>();
-		go.AddComponent<DMObjectReceiver>();
-		return go.AddComponent<T>();
-	}
-
 	// An Animation holding one-second "open" and "close" clips.
 	static Animation Animated(GameObject go)
 	{
@@ -39,7 +30,7 @@ public class DoorsTests
 
 	static DMDoor Door()
 	{
-		var door = Interactive<DMDoor>("Door");
+		var door = Scene.Usable<DMDoor>("Door");
 		Animated(door.gameObject);
 		door.openAnimation = "open";
 		door.closeAnimation = "close";
@@ -49,7 +40,7 @@ public class DoorsTests
 
 	static DMHatch Hatch()
 	{
-		var hatch = Interactive<DMHatch>("Hatch");
+		var hatch = Scene.Usable<DMHatch>("Hatch");
 		Animated(hatch.gameObject);
 		hatch.openAnimation = "open";
 		hatch.closeAnimation = "close";
@@ -168,7 +159,7 @@ public class DoorsTests
 			points[i] = Scene.Add<StageElevatorWayPoint>("Floor" + (i + 1));
 			points[i].transform.position = new Vector3(0, 10 * i, 0);
 			points[i].waypointNumber = i + 1;
-			doors[i] = Interactive<DMObjectAction>("FloorDoor" + (i + 1));
+			doors[i] = Scene.Usable<DMObjectAction>("FloorDoor" + (i + 1));
 			points[i].elevatorDoors = new[] { doors[i] };
 			var button = new GameObject("Button" + (i + 1));
 			button.SetActive(false);
@@ -270,7 +261,7 @@ public class DoorsTests
 	[Fact]
 	public void PlatformRidesToItsLastWaypointAndBackOnTheNextUse()
 	{
-		var platform = Interactive<Platform>("Platform");
+		var platform = Scene.Usable<Platform>("Platform");
 		platform.Speed = 5;
 		platform.Waypoints = new[] { Point(0, 0), Point(0, 5), Point(5, 5) };
 		Scene.Frames(2);
@@ -291,7 +282,7 @@ public class DoorsTests
 	{
 		var platform = Scene.Add<Platform>("Platform");
 		platform.Speed = 5;
-		var lever = Interactive<ElevatorSwitch>("Switch");
+		var lever = Scene.Usable<ElevatorSwitch>("Switch");
 		lever.theSwitchBone = Point(0, 0);
 		lever.moveDistance = 0.2f;
 		lever.theElev = platform;
@@ -334,7 +325,7 @@ public class DoorsTests
 		var marker = Scene.Add<TeleportMarker>("Marker");
 		marker.gameObject.AddComponent<MeshRenderer>();
 		player.GetComponent<Inventory>().TeleportSettings.Marker = marker;
-		var device = Interactive<TeleportationObject>("Device");
+		var device = Scene.Usable<TeleportationObject>("Device");
 		Scene.Frames(2);
 		Scene.Use(device);
 		Scene.Frames(2);

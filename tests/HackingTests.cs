@@ -14,7 +14,7 @@ public class HackingTests
 	/// <summary>A pickup lying between the cursor and the switch behind it.</summary>
 	static T Pickup<T>() where T : DMObjectAction
 	{
-		return InteractionTests.Interactive<DMObjectReceiver, T>("Pickup", new Vector3(0f, 1f, -1.5f)).GetComponent<T>();
+		return PlayerRig.Interactive<DMObjectReceiver, T>("Pickup", new Vector3(0f, 1f, -1.5f)).GetComponent<T>();
 	}
 
 	[Theory]
@@ -27,15 +27,15 @@ public class HackingTests
 		tool.gameObject.SetActive(true);
 		DMObjectAction action;
 		Light lamp;
-		DMObjectAccess access = InteractionTests.Switch<DMObjectReceiver>(out action, out lamp);
+		DMObjectAccess access = PlayerRig.Switch<DMObjectReceiver>(out action, out lamp);
 		access.hackLevelRequired = 2;
 		access.RequirementsMessage = "#NeedsLevel2";
 		Scene.Frames(3);
 
-		InteractionTests.Click();
+		Scene.Click(1);
 		Assert.False(tool.gameObject.activeSelf);
 		Assert.Equal(toolLevel, inventory.HackToolLevel());
-		InteractionTests.Click();
+		Scene.Click(1);
 		Assert.Equal(opens ? ActionObjectStates.enabled : ActionObjectStates.disabled, action.CurrentState);
 		if (!opens) Assert.Equal("#NeedsLevel2", Mouse.Instance.mouseText.text);
 
@@ -56,12 +56,12 @@ public class HackingTests
 		key.gameObject.SetActive(true);
 		DMObjectAction action;
 		Light lamp;
-		InteractionTests.Switch<DMObjectReceiver>(out action, out lamp).keyCodeRequired = "#sec1";
+		PlayerRig.Switch<DMObjectReceiver>(out action, out lamp).keyCodeRequired = "#sec1";
 		Scene.Frames(3);
 
-		InteractionTests.Click();
+		Scene.Click(1);
 		Assert.True(inventory.HasKeyCode("#sec1"));
-		InteractionTests.Click();
+		Scene.Click(1);
 		Assert.Equal(ActionObjectStates.enabled, action.CurrentState);
 
 		// Saved after the four keys every tool starts with.
@@ -83,7 +83,7 @@ public class HackingTests
 		{
 			DMObjectAction action;
 			Light lamp;
-			DMObjectAccess access = InteractionTests.Switch<DMObjectDelayedReceiver>(out action, out lamp);
+			DMObjectAccess access = PlayerRig.Switch<DMObjectDelayedReceiver>(out action, out lamp);
 			var hack = access.GetComponent<DMObjectDelayedReceiver>();
 			hack.Rate = 100f;
 			Scene.Frames(3);
@@ -117,7 +117,7 @@ public class HackingTests
 	{
 		DMObjectAction action;
 		Light lamp;
-		var hack = InteractionTests.Switch<DMObjectDelayedReceiver>(out action, out lamp).GetComponent<DMObjectDelayedReceiver>();
+		var hack = PlayerRig.Switch<DMObjectDelayedReceiver>(out action, out lamp).GetComponent<DMObjectDelayedReceiver>();
 		hack.Rate = 100f;
 		Scene.Frames(3);
 

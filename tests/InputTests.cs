@@ -1,22 +1,15 @@
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class InputTests : IDisposable
+public class InputTests
 {
 	public InputTests()
 	{
 		Scene.New();
 		// input_manager sets the keys up once a process; each test starts as a new process would.
 		typeof(input_manager).GetField("KeysHaveBeenInited", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		input_manager.UpdatePreferredControlMode(DMInputControlMode.KBMouse);
-	}
-
-	public void Dispose()
-	{
-		input_manager.UpdatePreferredControlMode(DMInputControlMode.KBMouse);
 	}
 
 	[Fact]
@@ -71,10 +64,7 @@ public class InputTests : IDisposable
 			Scene.Press(key);
 		if (wrong) Scene.Press(KeyCode.R);
 		Scene.Press(KeyCode.LeftShift);
-		PlayerLoop.SetMouseButton(1, true);
-		PlayerLoop.Frame(0.02f);
-		PlayerLoop.SetMouseButton(1, false);
-		PlayerLoop.Frame(0.02f);
+		Scene.Click(1);
 	}
 
 	[Fact]

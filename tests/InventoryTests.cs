@@ -17,27 +17,12 @@ public class InventoryTests
 	{
 		Scene.New();
 		errors = Scene.Errors();
-		var managers = new GameObject("Managers");
-		managers.tag = "LightManager";
-		managers.AddComponent<LightManager>();
-		managers.AddComponent<AudioEngine>();
-		managers.AddComponent<WeaponSoundLibrary>();
-		new GameObject("UI Camera").tag = "UICamera";
-		player = PlayerRig.Level(Vector3.zero);
+		player = PlayerRig.Armed(Vector3.zero);
 		inventory = player.GetComponent<Inventory>();
 		inventory.HandgunPrefab = Scene.WeaponPrefab("pre_handgun", Gun.Handgun);
 		inventory.ShotgunPrefab = Scene.WeaponPrefab("pre_shotgun", Gun.Shotgun);
 		inventory.AssaultRiflePrefab = Scene.WeaponPrefab("pre_assaultrifle", Gun.AssaultRifle);
 		Scene.Frames(2);
-	}
-
-	// A pickup as the level holds it: the access and receiver the player uses, and the pickup action.
-	static T Pickup<T>(string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.AddComponent<DMObjectAccess>();
-		go.AddComponent<DMObjectReceiver>();
-		return go.AddComponent<T>();
 	}
 
 	static void Click(Component pickup)
@@ -48,7 +33,7 @@ public class InventoryTests
 
 	static AmmoObject AmmoBox(Effect effect, int quantity)
 	{
-		var box = Pickup<AmmoObject>("Ammo");
+		var box = Scene.Usable<AmmoObject>("Ammo");
 		box.AmmoSettings = new AmmoSettings(effect, Rounds.Round, quantity);
 		box.DisappearsAfterPickingUp = true;
 		return box;
@@ -56,7 +41,7 @@ public class InventoryTests
 
 	static WeaponObject WeaponPickup(Gun type)
 	{
-		var gun = Pickup<WeaponObject>("Weapon" + type);
+		var gun = Scene.Usable<WeaponObject>("Weapon" + type);
 		gun.Weapon = type;
 		return gun;
 	}
@@ -137,14 +122,14 @@ public class InventoryTests
 	{
 		KeyCodeObject Key(string code)
 		{
-			var key = Pickup<KeyCodeObject>("Key");
+			var key = Scene.Usable<KeyCodeObject>("Key");
 			key.GetComponent<DMObjectAccess>().Message = code;
 			key.theLight = key.gameObject.AddComponent<Light>();
 			return key;
 		}
 		var early = Key("#eng1");
 		var late = Key("#sec2");
-		var tool = Pickup<HackToolObject>("HackTool");
+		var tool = Scene.Usable<HackToolObject>("HackTool");
 		Scene.Frames(2);
 
 		Click(early);

@@ -27,9 +27,7 @@ public class LevelScriptingTests
 		c.GetComponent<DMObjectAccess>().StartInteractive = true;
 		c.GetComponent<TriggerV2>().IsOneOff = true;
 		c.AddComponent<TriggerV2_Node_Click>();
-		var generator = new GameObject("Generator");
-		generator.transform.parent = c.transform;
-		var flag = generator.AddComponent<ActionNodeV2_WorldStateString>();
+		var flag = Scene.Child("Generator", c.transform).AddComponent<ActionNodeV2_WorldStateString>();
 		flag.NodeIndex = 1;
 		flag.Id = "generator_on";
 		console = c.GetComponent<ActionV2>();
@@ -64,12 +62,12 @@ public class LevelScriptingTests
 		Assert.Equal(0, console.ReturnCurrentState());
 		Assert.Equal(0, door.ReturnCurrentState());
 
-		InteractionTests.Click();
+		Scene.Click(1);
 		bool on;
 		Assert.Equal(1, console.ReturnCurrentState());
 		Assert.True(WorldState.Instance.GetBoolState("generator_on", out on) && on);
 		Scene.Frames(60);
-		InteractionTests.Click();
+		Scene.Click(1);
 		Assert.Equal(1, console.ReturnCurrentState());
 
 		scr_LoadSaveManager.Save("slot");
@@ -79,9 +77,9 @@ public class LevelScriptingTests
 		Level();
 		Assert.Equal(1, console.ReturnCurrentState());
 		Assert.Equal(1, door.ReturnCurrentState());
-		InteractionTests.Click();
+		Scene.Click(1);
 		Scene.Frames(60);
-		InteractionTests.Click();
+		Scene.Click(1);
 		Assert.Equal(1, console.ReturnCurrentState());
 	}
 
@@ -90,7 +88,7 @@ public class LevelScriptingTests
 	{
 		DMObjectAction action;
 		Light lamp;
-		GameObject sw = InteractionTests.Switch<DMObjectReceiver>(out action, out lamp).gameObject;
+		GameObject sw = PlayerRig.Switch<DMObjectReceiver>(out action, out lamp).gameObject;
 		var worker = new GameObject("Worker").AddComponent<V3Worker>();
 		worker.Actions = new List<V3Action> { sw.AddComponent<ReceiverAction>() };
 		var timer = new GameObject("Timer");

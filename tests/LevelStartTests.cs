@@ -18,20 +18,12 @@ public class LevelStartTests
 	{
 		Application.LoadLevel(name);
 		PlayerLoop.Frame(0.02f);
-		new GameObject("LoadSaveManager").AddComponent<scr_LoadSaveManager>();
-		var cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
-		cam.AddComponent<BlurEffect>();
-		cam.AddComponent<CameraSettings>();
+		Scene.SaveManager().gameObject.AddComponent<CameraSettings>();
 		Scene.Add<FadeSystem>("FadeCamera", "FadeCamera");
 		Scene.Add<TweenEngine>("CameraController", "CameraController");
 		for (int i = 0; i < 2; i++)
 		{
-			var go = new GameObject("SpawnPoint" + i);
-			go.AddComponent<DMObjectAccess>();
-			go.AddComponent<DMObjectReceiver>();
-			points[i] = go.AddComponent<SpawnPointLevel>();
+			points[i] = Scene.Usable<SpawnPointLevel>("SpawnPoint" + i);
 			points[i].Index = i;
 			points[i].spawnHere = new Vector3(10 * i, 2, 0);
 			var lamp = Scene.Add<Light>("Lamp" + i);
@@ -47,17 +39,10 @@ public class LevelStartTests
 	{
 		var prefab = (GameObject)Resources.Load("Player", typeof(GameObject));
 		prefab.tag = "thePlayer";
-		var shoulders = new GameObject("Shoulder");
-		shoulders.tag = "shoulderPivot";
-		shoulders.transform.parent = prefab.transform;
-		var head = new GameObject("Head");
-		head.tag = "Head";
-		head.transform.parent = prefab.transform;
+		var shoulders = Scene.Child("Shoulder", prefab.transform, "shoulderPivot");
+		Scene.Child("Head", prefab.transform, "Head");
 		prefab.AddComponent<CharacterController>();
-		var health = prefab.AddComponent<DamageableEntity>();
-		health.Parts = new DamageablePart[0];
-		health.ParticleEffects = new ParticleObjects();
-		health.EffectMaterials = new EffectMaterials();
+		prefab.AddComponent<DamageableEntity>();
 		prefab.AddComponent<Inventory>();
 		prefab.AddComponent<PlayerJump>();
 		prefab.AddComponent<PlayerCrawling>();

@@ -127,9 +127,7 @@ public class LightTests
 		Lamp(Vector3.zero, false);
 		var camera = managers.GetComponentInChildren<Camera>().gameObject;
 		DynamicDarkness darkness = camera.AddComponent<DynamicDarkness>();
-		var player = new GameObject("Player");
-		player.tag = "thePlayer";
-		var control = player.AddComponent<DynamicDarknessControl>();
+		var control = Scene.Add<DynamicDarknessControl>("Player", "thePlayer");
 		Scene.Frames(100);
 		Assert.Equal(1, darkness.Intensity, 3);
 
@@ -158,11 +156,7 @@ public class LightTests
 		DynamicDarkness darkness = managers.GetComponentInChildren<Camera>().gameObject.AddComponent<DynamicDarkness>();
 		var player = Scene.Add<DynamicDarknessControl>("Player", "thePlayer");
 		foreach (string part in new[] { "shoulderPivot", "PlayerLightOverlay" })
-		{
-			var go = new GameObject(part);
-			go.tag = part;
-			go.transform.parent = player.transform;
-		}
+			Scene.Child(part, player.transform, part);
 		var zone = new GameObject("Darkness Zone");
 		zone.SetActive(false);
 		var triple = zone.AddComponent<darknessTripleTrigger_scr>();
@@ -171,11 +165,8 @@ public class LightTests
 		triple.RightMostDarkness = 0.5f;
 		triple.MidPoint = new GameObject("Mid").transform;
 		triple.MidPoint.position = new Vector3(10, 0, 0);
-		var left = new GameObject("Left");
-		left.transform.parent = zone.transform;
-		var edge = left.AddComponent<darknessCollider_scr>();
-		var right = new GameObject("Right");
-		right.transform.parent = zone.transform;
+		var edge = Scene.Child("Left", zone.transform).AddComponent<darknessCollider_scr>();
+		var right = Scene.Child("Right", zone.transform);
 		right.transform.position = new Vector3(20, 0, 0);
 		right.AddComponent<darknessCollider_scr>();
 		zone.SetActive(true);

@@ -5,7 +5,7 @@ public class LocalizationTests
 {
 	public LocalizationTests()
 	{
-		PlayerLoop.Reset();
+		Scene.New();
 	}
 
 	[Fact]

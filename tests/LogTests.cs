@@ -30,10 +30,7 @@ public class LogTests
 		player.tag = "thePlayer";
 		new GameObject("Shoulder").tag = "shoulderPivot";
 		new GameObject("Head").tag = "Head";
-		var health = player.AddComponent<DamageableEntity>();
-		health.Parts = new DamageablePart[0];
-		health.ParticleEffects = new ParticleObjects();
-		health.EffectMaterials = new EffectMaterials();
+		player.AddComponent<DamageableEntity>();
 		var inventory = player.AddComponent<Inventory>();
 		player.AddComponent<Player>();
 		player.AddComponent<scr_PlayerManager>();

@@ -28,19 +28,11 @@ public class MenuPauseTests : IDisposable
 	public void Dispose()
 	{
 		events_manager.PauseStateChanged -= OnPause;
-		input_manager.UpdatePreferredControlMode(DMInputControlMode.KBMouse);
 	}
 
 	void OnPause(Game.State from, Game.State to)
 	{
 		pauses.Add(from + ">" + to);
-	}
-
-	static GameObject Child(string name, Transform parent)
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent;
-		return go;
 	}
 
 	static MenuController.ButtonColorSet Colors(Color c)
@@ -66,41 +58,40 @@ public class MenuPauseTests : IDisposable
 		var prefabs = new GameObject[types.Length];
 		for (int i = 0; i < types.Length; i++)
 		{
-			prefabs[i] = Child(types[i].ToString(), parts.transform);
+			prefabs[i] = Scene.Child(types[i].ToString(), parts.transform);
 			prefabs[i].AddComponent<tk2dSprite>();
 			prefabs[i].AddComponent<BoxCollider>();
 			var button = prefabs[i].AddComponent<MenuButton>();
 			button.BType = types[i];
-			button.Icon = Child("Icon", prefabs[i].transform).AddComponent<tk2dSprite>();
-			button.Label = Child("Label", prefabs[i].transform).AddComponent<tk2dTextMesh>();
-			button.Shadow = Child("Shadow", prefabs[i].transform).AddComponent<tk2dSprite>();
+			button.Icon = Scene.Child("Icon", prefabs[i].transform).AddComponent<tk2dSprite>();
+			button.Label = Scene.Child("Label", prefabs[i].transform).AddComponent<tk2dTextMesh>();
+			button.Shadow = Scene.Child("Shadow", prefabs[i].transform).AddComponent<tk2dSprite>();
 		}
 
 		var root = new GameObject("Menu");
 		root.tag = "Menu";
 		menus = root.AddComponent<MenusMovementController>();
-		menus.Logo = Child("Logo", root.transform);
+		menus.Logo = Scene.Child("Logo", root.transform);
 		menus.Logo.AddComponent<MeshRenderer>();
-		menus.BackButtonLoadSave = Child("BackLoadSave", root.transform);
-		menus.BackButtonOptions = Child("BackOptions", root.transform);
-		menus.BackButtonBrightnessCalibration = Child("BackCalibration", root.transform);
-		menus.LoadSaveAndOptionsHoverColors = new MenusMovementController.HoverColorMap[0];
+		menus.BackButtonLoadSave = Scene.Child("BackLoadSave", root.transform);
+		menus.BackButtonOptions = Scene.Child("BackOptions", root.transform);
+		menus.BackButtonBrightnessCalibration = Scene.Child("BackCalibration", root.transform);
 
-		var options = Child("Options", root.transform);
+		var options = Scene.Child("Options", root.transform);
 		options.SetActive(false);
 		menus.Options = options.AddComponent<OptionsController>();
 		menus.Options.Controller = menus;
 		menus.Options.MenuCamera = uiCamera;
-		menus.Options.ModalDialog = Child("Modal", options.transform).AddComponent<OptionsModalDialogInterface>();
+		menus.Options.ModalDialog = Scene.Child("Modal", options.transform).AddComponent<OptionsModalDialogInterface>();
 		menus.Options.ModalDialog.gameObject.SetActive(false);
 
-		var calibration = Child("Calibration", root.transform);
+		var calibration = Scene.Child("Calibration", root.transform);
 		calibration.SetActive(false);
 		menus.BrightnessCalibration = calibration.AddComponent<BrightnessCalibrationController>();
 		menus.BrightnessCalibration.Controller = menus;
 		menus.BrightnessCalibration.MenuCamera = uiCamera;
 
-		menu = Child("Buttons", root.transform).AddComponent<MenuController>();
+		menu = Scene.Child("Buttons", root.transform).AddComponent<MenuController>();
 		menus.Menu = menu;
 		menu.Controller = menus;
 		menu.MenuCamera = uiCamera;
@@ -115,14 +106,14 @@ public class MenuPauseTests : IDisposable
 	/// <summary>The calibration screen's slider (thumb between x 0 and 1) and its back button.</summary>
 	Slider Calibration()
 	{
-		var slider = Child("Slider", menus.BrightnessCalibration.transform).AddComponent<Slider>();
+		var slider = Scene.Child("Slider", menus.BrightnessCalibration.transform).AddComponent<Slider>();
 		slider.MenuCamera = uiCamera;
-		slider.LeftArrow = Child("Left", slider.transform).AddComponent<tk2dSprite>();
-		slider.RightArrow = Child("Right", slider.transform).AddComponent<tk2dSprite>();
-		slider.Thumb = Child("Thumb", slider.transform).AddComponent<tk2dSprite>();
+		slider.LeftArrow = Scene.Child("Left", slider.transform).AddComponent<tk2dSprite>();
+		slider.RightArrow = Scene.Child("Right", slider.transform).AddComponent<tk2dSprite>();
+		slider.Thumb = Scene.Child("Thumb", slider.transform).AddComponent<tk2dSprite>();
 		slider.ThumbTransform = slider.Thumb.transform;
-		slider.LeftBound = Child("LeftBound", slider.transform).transform;
-		slider.RightBound = Child("RightBound", slider.transform).transform;
+		slider.LeftBound = Scene.Child("LeftBound", slider.transform).transform;
+		slider.RightBound = Scene.Child("RightBound", slider.transform).transform;
 		slider.RightBound.localPosition = new Vector3(1, 0, 0);
 		slider.gameObject.AddComponent<BrightnessSlider>().Slider = slider;
 		menus.BackButtonBrightnessCalibration.AddComponent<BrightnessCalibrationBackButton>();
@@ -135,14 +126,6 @@ public class MenuPauseTests : IDisposable
 	{
 		input_manager.UpdatePreferredControlMode(DMInputControlMode.GamePad);
 		menu.HandleGamepadNav(dir);
-	}
-
-	static void Click()
-	{
-		PlayerLoop.SetMouseButton(0, true);
-		PlayerLoop.Frame(0.02f);
-		PlayerLoop.SetMouseButton(0, false);
-		PlayerLoop.Frame(0.02f);
 	}
 
 	/// <summary>Holds the key, then lets it go until cInput's axes are back at rest.</summary>
@@ -195,7 +178,7 @@ public class MenuPauseTests : IDisposable
 		Stick(UINavDirection.Down);
 		Stick(UINavDirection.Down);
 		Assert.Equal(Hovered, Background(Button(Kind.Options)));
-		Click();
+		Scene.Click(0);
 		Assert.Equal(State.Moving, menus.State);
 		Scene.Frames(25);
 		Assert.Equal(State.AtOptions, menus.State);
@@ -225,7 +208,7 @@ public class MenuPauseTests : IDisposable
 
 		Scene.Press(KeyCode.Escape);
 		Stick(UINavDirection.Down);
-		Click();
+		Scene.Click(0);
 		Assert.False(MenuController.IsMenuOpen());
 		Assert.False(blur.enabled);
 		Assert.Equal(1f, Time.timeScale);
@@ -263,7 +246,7 @@ public class MenuPauseTests : IDisposable
 		Slider slider = Calibration();
 		Scene.Frames(1);
 		Stick(UINavDirection.Down);
-		Click();
+		Scene.Click(0);
 		Scene.Frames(25);
 		Assert.Equal(State.AtFirstBrightnessCalibration, menus.State);
 
@@ -273,7 +256,7 @@ public class MenuPauseTests : IDisposable
 		Assert.Equal(slider.Value, gamma.gamma);
 
 		Stick(UINavDirection.Down);
-		Click();
+		Scene.Click(0);
 		Assert.Equal(slider.Value, IWPrefs.GetFloat("Brightness", 1f));
 		Assert.False(IWPrefs.GetBool(DMConstants.FirstNewGame, true));
 		Assert.Equal("level_training", Application.loadedLevelName);
@@ -291,7 +274,7 @@ public class MenuPauseTests : IDisposable
 	{
 		Build("startingScreen", Kind.NewGame, Kind.Options);
 		Slider slider = Calibration();
-		var calibrate = Child("Calibrate", menus.Options.transform).AddComponent<OptionCalibrate>();
+		var calibrate = Scene.Child("Calibrate", menus.Options.transform).AddComponent<OptionCalibrate>();
 		Scene.Frames(1);
 		menus.SwitchTo(State.AtOptions);
 		Scene.Frames(25);
@@ -313,8 +296,8 @@ public class MenuPauseTests : IDisposable
 
 	static T Checkbox<T>(Transform parent) where T : OptionCheckbox
 	{
-		var box = Child(typeof(T).Name, parent).AddComponent<T>();
-		box.CheckObject = Child("Check", box.transform);
+		var box = Scene.Child(typeof(T).Name, parent).AddComponent<T>();
+		box.CheckObject = Scene.Child("Check", box.transform);
 		box.CheckObject.AddComponent<MeshRenderer>();
 		return box;
 	}
@@ -326,9 +309,9 @@ public class MenuPauseTests : IDisposable
 		Transform options = menus.Options.transform;
 		var feedback = Checkbox<OptionForceFeedback>(options);
 		var rawMouse = Checkbox<OptionRawMouseInput>(options);
-		var sensitivity = Child("Sensitivity", options).AddComponent<OptionMouseSensitivity>();
-		sensitivity.PercentText = Child("Percent", sensitivity.transform).AddComponent<tk2dTextMesh>();
-		sensitivity.SliderHider = Child("Hider", sensitivity.transform).AddComponent<tk2dSprite>();
+		var sensitivity = Scene.Child("Sensitivity", options).AddComponent<OptionMouseSensitivity>();
+		sensitivity.PercentText = Scene.Child("Percent", sensitivity.transform).AddComponent<tk2dTextMesh>();
+		sensitivity.SliderHider = Scene.Child("Hider", sensitivity.transform).AddComponent<tk2dSprite>();
 		var sound = Scene.Add<AudioSource>("Sound");
 		sound.volume = 0.5f;
 		sound.gameObject.AddComponent<SoundEmitter>();

@@ -6,17 +6,13 @@ using ProtoBuf;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests : IDisposable
+public class MenuTests
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N"));
+	readonly string dir = Scene.New();
 	readonly MenusMovementController menu;
 
 	public MenuTests()
 	{
-		PlayerLoop.Reset();
-		PlayerLoop.PersistentDataPath = dir;
-		Directory.CreateDirectory(dir);
-
 		// The menu root the option and load/save objects find by its tag, with the parts its Start moves.
 		var root = new GameObject("Menu");
 		root.tag = "Menu";
@@ -27,26 +23,11 @@ public class MenuTests : IDisposable
 		menu.BackButtonLoadSave = new GameObject("BackLoadSave");
 		menu.BackButtonOptions = new GameObject("BackOptions");
 		menu.BackButtonBrightnessCalibration = new GameObject("BackCalibration");
-		menu.LoadSaveAndOptionsHoverColors = new MenusMovementController.HoverColorMap[0];
-	}
-
-	public void Dispose()
-	{
-		Directory.Delete(dir, true);
 	}
 
 	static tk2dTextMesh Text(string name, Transform parent)
 	{
-		var go = new GameObject(name);
-		go.transform.parent = parent;
-		return go.AddComponent<tk2dTextMesh>();
-	}
-
-	static GameObject Child(string name, Transform parent)
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent;
-		return go;
+		return Scene.Child(name, parent).AddComponent<tk2dTextMesh>();
 	}
 
 	void WriteSave(string name, DateTime time)
@@ -67,10 +48,10 @@ public class MenuTests : IDisposable
 		// The row prefab (label and delete button) and the parts the list only writes to stay inactive.
 		var parts = new GameObject("Parts");
 		parts.SetActive(false);
-		var row = Child("SavedGame", parts.transform);
+		var row = Scene.Child("SavedGame", parts.transform);
 		var rowScript = row.AddComponent<SavedGame>();
 		rowScript.LabelName = Text("Label", row.transform);
-		rowScript.DeleteButton = Child("Delete", row.transform).AddComponent<SavedGameDelete>();
+		rowScript.DeleteButton = Scene.Child("Delete", row.transform).AddComponent<SavedGameDelete>();
 
 		var listObject = new GameObject("SavedGamesList");
 		listObject.SetActive(false);
@@ -78,21 +59,21 @@ public class MenuTests : IDisposable
 		menu.SavedGamesList = list;
 		list.Controller = menu;
 		list.SavedGamePrefab = row;
-		list.SaveGameListAnchor = Child("Anchor", listObject.transform).transform;
-		list.Scroller = Child("Scroller", listObject.transform).AddComponent<LoadSaveScroller>();
-		list.LoadButton = Child("LoadButton", parts.transform).AddComponent<LoadSaveLoadGame>();
-		list.InfoPanel = Child("Info", parts.transform).AddComponent<LoadSaveInfoPanelInterface>();
+		list.SaveGameListAnchor = Scene.Child("Anchor", listObject.transform).transform;
+		list.Scroller = Scene.Child("Scroller", listObject.transform).AddComponent<LoadSaveScroller>();
+		list.LoadButton = Scene.Child("LoadButton", parts.transform).AddComponent<LoadSaveLoadGame>();
+		list.InfoPanel = Scene.Child("Info", parts.transform).AddComponent<LoadSaveInfoPanelInterface>();
 		list.InfoPanel.ChapterText = Text("Chapter", parts.transform);
 		list.InfoPanel.PlaytimeText = Text("Playtime", parts.transform);
 		list.InfoPanel.SavetimeText = Text("Savetime", parts.transform);
-		var shot = Child("Screenshot", parts.transform);
+		var shot = Scene.Child("Screenshot", parts.transform);
 		shot.AddComponent<MeshRenderer>();
 		list.ScreenshotDisplay = shot.AddComponent<LoadSaveScreenshotDisplay>();
-		list.ModalDialog = Child("Modal", listObject.transform);
+		list.ModalDialog = Scene.Child("Modal", listObject.transform);
 		list.ModalDialog.SetActive(false);
 		list.ModalLabel = Text("Message", list.ModalDialog.transform);
-		var yes = Child("Yes", list.ModalDialog.transform).AddComponent<LoadSaveModalConfirmYes>();
-		var no = Child("No", list.ModalDialog.transform).AddComponent<LoadSaveModalConfirmNo>();
+		var yes = Scene.Child("Yes", list.ModalDialog.transform).AddComponent<LoadSaveModalConfirmYes>();
+		var no = Scene.Child("No", list.ModalDialog.transform).AddComponent<LoadSaveModalConfirmNo>();
 
 		// Shown as SwitchTo(LoadSave) shows it: the rows are built on enable.
 		listObject.SetActive(true);
@@ -127,11 +108,11 @@ public class MenuTests : IDisposable
 		var options = optionsObject.AddComponent<OptionsController>();
 		menu.Options = options;
 		options.Controller = menu;
-		var modal = Child("Modal", optionsObject.transform);
+		var modal = Scene.Child("Modal", optionsObject.transform);
 		modal.SetActive(false);
 		options.ModalDialog = modal.AddComponent<OptionsModalDialogInterface>();
 		options.ModalDialog.MessageLabel = Text("Message", modal.transform);
-		var key = Child("JumpKey", optionsObject.transform).AddComponent<OptionSetKey>();
+		var key = Scene.Child("JumpKey", optionsObject.transform).AddComponent<OptionSetKey>();
 		key.ButtonName = "Jump";
 		key.KeyNameLabel = Text("Name", key.transform);
 		key.KeyNameLabel.text = "#Jump";

@@ -22,7 +22,6 @@ public class NarratorTests : IDisposable
 
 		Scene.Add<notification_storage>("SceneManagers");
 		audioEngine = Scene.Add<AudioEngine>("AudioEngine");
-		audioEngine.ChannelLevels = new ChannelVolumes();
 		subtitles = Scene.Add<tk2dTextMesh>("Subtitles");
 		subtitles.gameObject.AddComponent<notification_processor>();
 	}

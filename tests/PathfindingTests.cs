@@ -24,7 +24,6 @@ public class PathfindingTests
 	{
 		var node = Scene.Add<PathNode>("Node");
 		node.transform.position = new Vector3(x, y, 0);
-		node.Edges = new List<PathEdge>();
 		return node;
 	}
 

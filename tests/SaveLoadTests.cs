@@ -1,33 +1,17 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
 
-public class SaveLoadTests : IDisposable
+public class SaveLoadTests
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "saveload-" + Guid.NewGuid().ToString("N"));
+	readonly string dir = Scene.New();
 
 	public SaveLoadTests()
 	{
-		PlayerLoop.Reset();
-		PlayerLoop.PersistentDataPath = dir;
-		Directory.CreateDirectory(dir);
-		WorldState.Instance.Clear();
-
-		// The scene holds the save manager and a main camera with its blur, which the thumbnail uses.
-		new GameObject("LoadSaveManager").AddComponent<scr_LoadSaveManager>();
-		var cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
-		cam.AddComponent<BlurEffect>();
+		Scene.SaveManager();
 		PlayerLoop.Frame(0.02f);
-	}
-
-	public void Dispose()
-	{
-		Directory.Delete(dir, true);
 	}
 
 	string SavePath(string name)

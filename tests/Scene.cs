@@ -9,10 +9,15 @@ using UnityEngine;
 /// </summary>
 static class Scene
 {
+	static string dir;
+
+	/// <summary>Empties the scene and gives it a new data folder in place of the last one.</summary>
 	public static string New()
 	{
 		PlayerLoop.Reset();
-		string dir = Path.Combine(Path.GetTempPath(), "scene-" + Guid.NewGuid().ToString("N"));
+		if (dir != null && Directory.Exists(dir)) Directory.Delete(dir, true);
+		dir = Path.Combine(Path.GetTempPath(), "scene-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
 		PlayerLoop.PersistentDataPath = dir;
 		WorldState.Instance.Clear();
 		// Handlers that objects of an earlier test left on the game's static events (some scripts,
@@ -26,6 +31,8 @@ static class Scene
 			f.SetValue(null, d);
 		}
 		Game.SetPauseState(Game.State.Unpaused);
+		// Tests on a gamepad leave the control mode there.
+		input_manager.UpdatePreferredControlMode(DMInputControlMode.KBMouse);
 		return dir;
 	}
 
@@ -51,6 +58,34 @@ static class Scene
 		PlayerLoop.Frame(0.02f);
 	}
 
+	/// <summary>Presses a mouse button for one frame, then lets it go for one frame (0 left: menus and
+	/// fire; 1 right: use).</summary>
+	public static void Click(int button)
+	{
+		PlayerLoop.SetMouseButton(button, true);
+		PlayerLoop.Frame(0.02f);
+		PlayerLoop.SetMouseButton(button, false);
+		PlayerLoop.Frame(0.02f);
+	}
+
+	/// <summary>A new child of parent, with an optional tag.</summary>
+	public static GameObject Child(string name, Transform parent, string tag = null)
+	{
+		var go = new GameObject(name);
+		if (tag != null) go.tag = tag;
+		go.transform.parent = parent;
+		return go;
+	}
+
+	/// <summary>An object the player uses, as the level holds it: the access and receiver, and T (its action).</summary>
+	public static T Usable<T>(string name) where T : Component
+	{
+		var go = new GameObject(name);
+		go.AddComponent<DMObjectAccess>();
+		go.AddComponent<DMObjectReceiver>();
+		return go.AddComponent<T>();
+	}
+
 	/// <summary>A V1 scripted object (access, action and receiver) holding the node T.</summary>
 	public static T Node<T>(string name) where T : Component
 	{
@@ -61,7 +96,7 @@ static class Scene
 		return go.AddComponent<T>();
 	}
 
-	/// <summary>Uses an object made by Node, as the player's use reaches its receiver.</summary>
+	/// <summary>Uses an object made by Node or Usable, as the player's use reaches its receiver.</summary>
 	public static void Use(Component node)
 	{
 		node.GetComponent<DMObjectReceiver>().beenCalled(false, false);
@@ -72,19 +107,40 @@ static class Scene
 	public static GameObject Managers()
 	{
 		var managers = new GameObject("Managers");
-		Child(managers, "Main Camera", "MainCamera").AddComponent<Camera>();
-		Child(managers, "Paths", "PathManager").AddComponent<PathManager>();
-		Child(managers, "Lights", "LightManager").AddComponent<LightManager>();
-		Child(managers, "Grid", "Untagged").AddComponent<GridManager>();
+		Child("Main Camera", managers.transform, "MainCamera").AddComponent<Camera>();
+		Child("Paths", managers.transform, "PathManager").AddComponent<PathManager>();
+		Child("Lights", managers.transform, "LightManager").AddComponent<LightManager>();
+		Child("Grid", managers.transform).AddComponent<GridManager>();
 		return managers;
 	}
 
-	static GameObject Child(GameObject parent, string name, string tag)
+	/// <summary>The save manager and the main camera with the blur that the save's thumbnail uses.</summary>
+	public static Camera SaveManager()
 	{
-		var go = new GameObject(name);
-		go.tag = tag;
-		go.transform.parent = parent.transform;
-		return go;
+		new GameObject("LoadSaveManager").AddComponent<scr_LoadSaveManager>();
+		var cam = Add<Camera>("Main Camera", "MainCamera");
+		cam.gameObject.AddComponent<BlurEffect>();
+		return cam;
+	}
+
+	/// <summary>An enemy as a scene holds it: one hit zone, the entity summing it, and its death behaviour.</summary>
+	public static DamageablePart Enemy(float health, ResistanceSettings resistances = null)
+	{
+		GameObject go = new GameObject("Crawler");
+		go.SetActive(false);
+		DamageablePart part = go.AddComponent<DamageablePart>();
+		part.Health = health;
+		if (resistances != null)
+		{
+			part.UseDefaultResistances = false;
+			part.ResistanceSettings = resistances;
+		}
+		DamageableEntity entity = go.AddComponent<DamageableEntity>();
+		entity.Parts = new[] { part };
+		entity.EffectMaterials.ApplyMaterialEffects = true;
+		go.AddComponent<deathBehaviourEntity>();
+		go.SetActive(true);
+		return part;
 	}
 
 	/// <summary>Moves the cursor onto a world point as the mouse does: one frame of motion on the Mouse X/Y
@@ -106,22 +162,28 @@ static class Scene
 		var prefab = (GameObject)Resources.Load("weapons/" + name, typeof(GameObject));
 		var model = prefab.AddComponent<WeaponModel>();
 		prefab.AddComponent<Bullet>();
-		model.weaponMuzzle = Child(prefab, "Muzzle", "Untagged").transform;
-		model.weapon_mesh = Child(prefab, "Mesh", "Untagged");
-		model.Flashlight = Child(prefab, "Flashlight", "Untagged");
+		model.weaponMuzzle = Child("Muzzle", prefab.transform).transform;
+		model.weapon_mesh = Child("Mesh", prefab.transform);
+		model.Flashlight = Child("Flashlight", prefab.transform);
 		model.Flashlight.AddComponent<Flashlight>().Light = model.Flashlight.AddComponent<Light>();
-		model.muzzleLight = Child(prefab, "MuzzleLight", "Untagged").AddComponent<Light>();
-		var pointer = Child(prefab, "Pointer", "Untagged");
+		model.muzzleLight = Child("MuzzleLight", prefab.transform).AddComponent<Light>();
+		var pointer = Child("Pointer", prefab.transform);
 		pointer.AddComponent<LineRenderer>();
 		model.thePointer = pointer.AddComponent<LaserPointer>();
-		model.thePointer.StaticDecalsPrefab = (GameObject)Resources.Load("decals/static", typeof(GameObject));
-		model.thePointer.StaticDecalsPrefab.AddComponent<Edelweiss.DecalSystem.DS_Decals>();
-		model.thePointer.SkinnedDecalsPrefab = (GameObject)Resources.Load("decals/skinned", typeof(GameObject));
-		model.thePointer.SkinnedDecalsPrefab.AddComponent<Edelweiss.DecalSystem.DS_SkinnedDecals>();
-		var sound = Child(prefab, "Sound", "Untagged");
+		model.thePointer.StaticDecalsPrefab = Template<Edelweiss.DecalSystem.DS_Decals>("decals/static");
+		model.thePointer.SkinnedDecalsPrefab = Template<Edelweiss.DecalSystem.DS_SkinnedDecals>("decals/skinned");
+		var sound = Child("Sound", prefab.transform);
 		sound.AddComponent<AudioSource>();
 		model.SoundEmitter = sound.AddComponent<WeaponSoundEmitter>();
 		model.SoundEmitter.WeaponType = type;
+		return prefab;
+	}
+
+	/// <summary>The asset at path (a template outside the scene) with T added.</summary>
+	public static GameObject Template<T>(string path) where T : Component
+	{
+		var prefab = (GameObject)Resources.Load(path, typeof(GameObject));
+		prefab.AddComponent<T>();
 		return prefab;
 	}
 

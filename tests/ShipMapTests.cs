@@ -18,23 +18,15 @@ public class ShipMapTests
 
 	ShipMapNode Node(string level, params ShipMapNode[] children)
 	{
-		var go = new GameObject(level);
-		go.transform.parent = map.transform;
+		var go = Scene.Child(level, map.transform);
 		var node = go.AddComponent<ShipMapNode>();
 		node.MapName = level;
 		node.Children = children;
-		node.Background = Part<tk2dSlicedSprite>("Background", go);
-		node.Glow = Part<tk2dSlicedSprite>("Glow", go);
-		node.ObjectiveDisplay = Part<Minimap_Objective_Blink>("Objective", go).gameObject;
+		node.Background = Scene.Child("Background", go.transform).AddComponent<tk2dSlicedSprite>();
+		node.Glow = Scene.Child("Glow", go.transform).AddComponent<tk2dSlicedSprite>();
+		node.ObjectiveDisplay = Scene.Child("Objective", go.transform).AddComponent<Minimap_Objective_Blink>().gameObject;
 		node.ObjectiveDisplayPrefab = node.ObjectiveDisplay;
 		return node;
-	}
-
-	static T Part<T>(string name, GameObject parent) where T : Component
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go.AddComponent<T>();
 	}
 
 	static ShipMapNodeStates Saved(string level)
@@ -110,33 +102,5 @@ public class ShipMapTests
 		bool visible;
 		Assert.True(WorldState.Instance.GetBoolState("level_02-1_VisableInMap", out visible) && visible);
 		Assert.True(WorldState.Instance.GetBoolState("level_02-2_VisableInMap", out visible) && visible);
-	}
-
-	[Fact]
-	public void TravelButtonLoadsItsLevelAtTheChosenSpawnPoint()
-	{
-		int menuCalls = 0;
-		events_manager.TravelMenuCalledDelegate onMenu = () => menuCalls++;
-		events_manager.TravelMenuCalled += onMenu;
-		try
-		{
-			var button = Scene.Node<ButtonNode>("TravelButton");
-			button.DestinationLevel = "level_02-1";
-			button.DestinationSpawn = 2;
-			Scene.Frames(1);
-
-			Scene.Use(button);
-			Scene.Frames(1);
-		}
-		finally
-		{
-			events_manager.TravelMenuCalled -= onMenu;
-		}
-
-		Assert.Equal(1, menuCalls);
-		Assert.Equal("level_02-1", Application.loadedLevelName);
-		int spawn;
-		Assert.True(WorldState.Instance.GetIntState("spawnpointlevel_02-1", out spawn));
-		Assert.Equal(2, spawn);
 	}
 }

@@ -60,9 +60,7 @@ public class SpawnerTests
 	{
 		var audio = Scene.Add<AudioEngine>("Audio");
 		audio.gameObject.AddComponent<EnemySoundLibrary>();
-		var sound = new GameObject("Sound");
-		sound.transform.parent = body.transform;
-		var emitter = sound.AddComponent<EnemySoundEmitter>();
+		var emitter = Scene.Child("Sound", body.transform).AddComponent<EnemySoundEmitter>();
 		emitter.EnemyType = type;
 		return emitter;
 	}
@@ -172,9 +170,7 @@ public class SpawnerTests
 		var action = hive.AddComponent<ActionV2>();
 		hive.AddComponent<SequelizerV2>();
 		action.NumberOfStates = 2;
-		var node = new GameObject("Spawner");
-		node.transform.parent = action.transform;
-		var spawner = node.AddComponent<ActionNodeV2_EnemySpawner>();
+		var spawner = Scene.Child("Spawner", action.transform).AddComponent<ActionNodeV2_EnemySpawner>();
 		spawner.NodeIndex = 1;
 		spawner.StandardList = new[] { seeker };
 		spawner.MaximumSpawns = 2;

@@ -1,29 +1,17 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class StoryTests : IDisposable
+public class StoryTests
 {
-	readonly string dir = Scene.New();
 	GameObject managers;
 
 	public StoryTests()
 	{
-		Directory.CreateDirectory(dir);
+		Scene.New();
 		story_storage.SetCurrentChapterName(null);
-		new GameObject("LoadSaveManager").AddComponent<scr_LoadSaveManager>();
-		var cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
-		cam.AddComponent<BlurEffect>();
+		Scene.SaveManager();
 		Managers();
 		Scene.Frames(1);
-	}
-
-	public void Dispose()
-	{
-		Directory.Delete(dir, true);
 	}
 
 	// The level's managers: the story tables and the objective positions.

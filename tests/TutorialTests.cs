@@ -17,17 +17,17 @@ public class TutorialTests
 		// The prefabs: a hologram with its text, background and key-icon anchor, and the key icon.
 		var prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
-		var icon = Child("KeyIcon", prefabs.transform);
+		var icon = Scene.Child("KeyIcon", prefabs.transform);
 		var keyIcon = icon.AddComponent<KeyIcon>();
 		keyIcon.KeyTextBackground = icon.AddComponent<tk2dSlicedSprite>();
-		keyIcon.KeySprite = Child("Sprite", icon.transform).AddComponent<tk2dSprite>();
-		keyIcon.KeyText = Child("Text", icon.transform).AddComponent<tk2dTextMesh>();
+		keyIcon.KeySprite = Scene.Child("Sprite", icon.transform).AddComponent<tk2dSprite>();
+		keyIcon.KeyText = Scene.Child("Text", icon.transform).AddComponent<tk2dTextMesh>();
 		icon.AddComponent<KeyIconSet_scr>();
-		var hologram = Child("Hologram", prefabs.transform);
+		var hologram = Scene.Child("Hologram", prefabs.transform);
 		var label = hologram.AddComponent<TutorialHologram>();
-		label.DisplayLine = Child("Line", hologram.transform).AddComponent<tk2dTextMesh>();
-		label.DaddySprite = Child("Back", hologram.transform).AddComponent<tk2dSlicedSprite>();
-		label.KeyIconAnchor = Child("Anchor", hologram.transform).transform;
+		label.DisplayLine = Scene.Child("Line", hologram.transform).AddComponent<tk2dTextMesh>();
+		label.DaddySprite = Scene.Child("Back", hologram.transform).AddComponent<tk2dSlicedSprite>();
+		label.KeyIconAnchor = Scene.Child("Anchor", hologram.transform).transform;
 		label.KeyIconPrefab = icon;
 
 		// The tutorial spot: a key listener driving an action whose child node shows the hologram.
@@ -38,18 +38,11 @@ public class TutorialTests
 		var listener = spot.AddComponent<TutorialListener_KeyPress>();
 		listener.triggerKey = KeyCode.F;
 		listener.isOneOff = true;
-		node = Child("Hint", spot.transform).AddComponent<DisplayTutorialHologram>();
+		node = Scene.Child("Hint", spot.transform).AddComponent<DisplayTutorialHologram>();
 		node.Objective = hologram;
 		node.HologramText = "Switch the light";
 		node.DisplayKey = SupportedTutorialKeys.Flashlight;
 		spot.SetActive(true);
-	}
-
-	static GameObject Child(string name, Transform parent)
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent;
-		return go;
 	}
 
 	GameObject Shown()

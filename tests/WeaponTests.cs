@@ -1,4 +1,3 @@
-using Edelweiss.DecalSystem;
 using UnityEngine;
 using Xunit;
 using AmmoType = DarkMatterEnums.AmmoTypes;
@@ -14,66 +13,11 @@ public class WeaponTests
 	public WeaponTests()
 	{
 		Scene.New();
-		var managers = new GameObject("Managers");
-		managers.tag = "LightManager";
-		managers.AddComponent<LightManager>();
-		managers.AddComponent<AudioEngine>();
-		managers.AddComponent<WeaponSoundLibrary>();
-		new GameObject("UI Camera").tag = "UICamera";
-		player = PlayerRig.Level(new Vector3(-1.5f, 0f, 0f));
+		player = PlayerRig.Armed(new Vector3(-1.5f, 0f, 0f));
 		inventory = player.GetComponent<Inventory>();
-		inventory.ShotgunPrefab = WeaponPrefab("pre_shotgun", Gun.Shotgun);
-		inventory.AssaultRiflePrefab = WeaponPrefab("pre_assaultrifle", Gun.AssaultRifle);
+		inventory.ShotgunPrefab = Scene.WeaponPrefab("pre_shotgun", Gun.Shotgun);
+		inventory.AssaultRiflePrefab = Scene.WeaponPrefab("pre_assaultrifle", Gun.AssaultRifle);
 		Scene.Frames(2);
-	}
-
-	// The weapon prefab: model, projectile, and its muzzle, mesh, flashlight, light, laser pointer and sound.
-	static GameObject WeaponPrefab(string name, Gun type)
-	{
-		var prefab = (GameObject)Resources.Load("weapons/" + name, typeof(GameObject));
-		var model = prefab.AddComponent<WeaponModel>();
-		prefab.AddComponent<Bullet>();
-		model.weaponMuzzle = Child("Muzzle", prefab).transform;
-		model.weapon_mesh = Child("Mesh", prefab);
-		model.Flashlight = Child("Flashlight", prefab);
-		model.Flashlight.AddComponent<Flashlight>().Light = model.Flashlight.AddComponent<Light>();
-		model.muzzleLight = Child("MuzzleLight", prefab).AddComponent<Light>();
-		var pointer = Child("Pointer", prefab);
-		pointer.AddComponent<LineRenderer>();
-		model.thePointer = pointer.AddComponent<LaserPointer>();
-		model.thePointer.StaticDecalsPrefab = Template<DS_Decals>("decals/static");
-		model.thePointer.SkinnedDecalsPrefab = Template<DS_SkinnedDecals>("decals/skinned");
-		var sound = Child("Sound", prefab);
-		sound.AddComponent<AudioSource>();
-		model.SoundEmitter = sound.AddComponent<WeaponSoundEmitter>();
-		model.SoundEmitter.WeaponType = type;
-		return prefab;
-	}
-
-	internal static GameObject Template<T>(string path) where T : Component
-	{
-		var prefab = (GameObject)Resources.Load(path, typeof(GameObject));
-		prefab.AddComponent<T>();
-		return prefab;
-	}
-
-	static GameObject Child(string name, GameObject parent)
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	// Moves the cursor onto a world point as the mouse does: one frame of motion on the Mouse X/Y
-	// axes, at the default sensitivity (pref 20 gives 36 pixels a unit).
-	static void Aim(Vector3 world)
-	{
-		Vector3 delta = (Camera.main.WorldToScreenPoint(world) - Mouse.GetMousePosition()) / 36f;
-		PlayerLoop.SetAxis("Mouse X", delta.x);
-		PlayerLoop.SetAxis("Mouse Y", delta.y);
-		Scene.Frames(1);
-		PlayerLoop.SetAxis("Mouse X", 0f);
-		PlayerLoop.SetAxis("Mouse Y", 0f);
 	}
 
 	void PickUp(Gun type)
@@ -84,11 +28,11 @@ public class WeaponTests
 	[Fact]
 	public void FiringSpendsARoundHitsTheEnemyAndReloadRefillsTheClipFromAmmo()
 	{
-		DamageablePart enemy = DamageTests.Enemy(100);
+		DamageablePart enemy = Scene.Enemy(100);
 		enemy.gameObject.layer = 11;
 		enemy.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 3f, 2f);
 		enemy.transform.position = new Vector3(4f, 1.5f, 0f);
-		Aim(enemy.transform.position);
+		Scene.Aim(enemy.transform.position);
 		int fired = 0, impacts = 0;
 		events_manager.WeaponFiredDelegate onFired = () => fired++;
 		events_manager.impactEvent onImpact = (point, normal, incoming, entity, effect, ammo, origin, damageable, target) => impacts++;
@@ -101,10 +45,7 @@ public class WeaponTests
 			Weapon shotgun = player.EquippedWeapon;
 			Assert.Equal(6, shotgun.BulletsRemainingInClip);
 
-			PlayerLoop.SetMouseButton(0, true);
-			Scene.Frames(1);
-			PlayerLoop.SetMouseButton(0, false);
-			Scene.Frames(1);
+			Scene.Click(0);
 			Assert.Equal(5, shotgun.BulletsRemainingInClip);
 			Assert.Equal(1, fired);
 			Assert.Equal(5, impacts);
@@ -138,7 +79,7 @@ public class WeaponTests
 	{
 		PickUp(Gun.AssaultRifle);
 		Weapon rifle = player.EquippedWeapon;
-		var icon = Template<InventoryClickIconAction>("icons/inventory/module");
+		var icon = Scene.Template<InventoryClickIconAction>("icons/inventory/module");
 		events_manager.FirePlayerPickedUpWeaponModule(new ModuleSettings { Type = WeaponModuleType.Clip, ClipSizeMultiplier = 1.3f, Icon = icon });
 		events_manager.FirePlayerPickedUpWeaponModule(new ModuleSettings { Type = WeaponModuleType.Damage, DamageMultiplier = 1.5f, Icon = icon });
 		events_manager.FirePlayerPickedUpWeaponModule(new ModuleSettings { Type = WeaponModuleType.Damage, DamageMultiplier = 1.5f, Icon = icon });

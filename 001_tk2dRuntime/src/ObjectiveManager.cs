@@ -9,7 +9,6 @@ public class ObjectiveManager : MonoBehaviour
 {
 	public class ObjectiveTarget
 	{
-		public int Id;
 		public string Level;
 		public Vector3 Position;
 	}
@@ -29,7 +28,7 @@ public class ObjectiveManager : MonoBehaviour
 				story_objective obj;
 				if (story_storage.objectives.TryGetValue(pair.Key, out obj) && obj.GetState() == storyStates.inprogress)
 				{
-					return new ObjectiveTarget { Id = pair.Key, Level = obj.level_name, Position = pair.Value };
+					return new ObjectiveTarget { Level = obj.level_name, Position = pair.Value };
 				}
 			}
 			return null;

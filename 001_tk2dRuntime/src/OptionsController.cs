@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -7,20 +6,8 @@ using UnityEngine;
 /// Drives the options screen: hover and clicks over the registered options by mouse or gamepad, the
 /// key type whose bindings are shown, and the Yes/No dialog that guards the keys reset.
 /// </summary>
-public class OptionsController : MonoBehaviour
+public class OptionsController : MenuHoverController<OptionsController, OptionObject>
 {
-	/// <summary>
-	/// Explicit navigation targets of one option; null means the nearest option in that direction.
-	/// </summary>
-	[Serializable]
-	public struct ForcedNextObject
-	{
-		public OptionObject Up;
-		public OptionObject Down;
-		public OptionObject Left;
-		public OptionObject Right;
-	}
-
 	/// <summary>
 	/// Values are cInput's binding slots: keyboard bindings are the primary (1), gamepad bindings
 	/// the secondary (2) ones.
@@ -31,19 +18,9 @@ public class OptionsController : MonoBehaviour
 		GamePad = 2
 	}
 
-	public MenusMovementController Controller;
-
-	public Camera MenuCamera;
-
 	public OptionsModalDialogInterface ModalDialog;
 
 	public string KeysResetMessage = "#Options_ResetKeysConfirm";
-
-	/// <summary>
-	/// Filled by each option's own Start.
-	/// </summary>
-	[HideInInspector]
-	public List<OptionObject> ActionableObjects = new List<OptionObject>();
 
 	/// <summary>
 	/// The dropdown whose list is open, set and cleared by OptionDropdown.
@@ -51,55 +28,9 @@ public class OptionsController : MonoBehaviour
 	[HideInInspector]
 	public OptionDropdown CurrentDropDown;
 
-	private static OptionsController Instance;
-
 	private static ButtonKeyType currentKeyType = ButtonKeyType.Keyboard;
 
-	private OptionObject currentHover;
-
-	private LayerMask layerMask;
-
 	private bool wasScanning;
-
-	public static OptionsController Get()
-	{
-		return Instance;
-	}
-
-	void Awake()
-	{
-		Instance = this;
-	}
-
-	void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
-	void Start()
-	{
-		layerMask = 1 << LayerMask.NameToLayer("Menu");
-	}
-
-	public void AddObject(OptionObject obj)
-	{
-		if (!ActionableObjects.Contains(obj))
-		{
-			ActionableObjects.Add(obj);
-		}
-	}
-
-	public void RemoveObject(OptionObject obj)
-	{
-		ActionableObjects.Remove(obj);
-		if (obj == currentHover)
-		{
-			currentHover = null;
-		}
-	}
 
 	/// <summary>
 	/// Leaving the screen or switching key type waits until no dialog is open and no key scan runs.
@@ -173,53 +104,34 @@ public class OptionsController : MonoBehaviour
 	/// <summary>
 	/// While the dialog is open only its buttons can be reached; otherwise every active option.
 	/// </summary>
-	private List<OptionObject> GetNavigableObjects()
+	protected override List<OptionObject> GetNavigableObjects()
 	{
 		bool modal = IsModalOpen();
 		return ActionableObjects.Where(x => x.gameObject.activeInHierarchy &&
 			(x is OptionsModalConfirmYes || x is OptionsModalConfirmNo) == modal).ToList();
 	}
 
-	private void SetCurrentHover(OptionObject newHover)
+	protected override OptionObject GetForcedNextObject(OptionObject obj, UINavDirection dir)
 	{
-		if (newHover != currentHover)
-		{
-			if (currentHover != null)
-			{
-				currentHover.EndHover();
-			}
-			if (newHover != null)
-			{
-				newHover.StartHover();
-			}
-			Mouse.SetMouseInHotArea(newHover != null);
-			currentHover = newHover;
-		}
+		return obj.GetForcedNextObject(dir);
+	}
+
+	protected override void StartHover(OptionObject obj)
+	{
+		obj.StartHover();
+	}
+
+	protected override void EndHover(OptionObject obj)
+	{
+		obj.EndHover();
 	}
 
 	public void HandleGamepadNav(UINavDirection dir)
 	{
-		if (Controller.State != MenusMovementController.MenusState.AtOptions || cInput.scanning)
+		if (Controller.State == MenusMovementController.MenusState.AtOptions && !cInput.scanning)
 		{
-			return;
+			Navigate(dir);
 		}
-
-		List<OptionObject> objects = GetNavigableObjects();
-		OptionObject newHover;
-		if (currentHover == null)
-		{
-			newHover = utils.Sorters.GetFirstObject(dir, objects);
-		}
-		else
-		{
-			// A forced target wins over the nearest option when it can be reached.
-			newHover = currentHover.GetForcedNextObject(dir);
-			if (newHover == null || !objects.Contains(newHover))
-			{
-				newHover = utils.Sorters.GetNextObjectUI(dir, objects, currentHover, true);
-			}
-		}
-		SetCurrentHover(newHover ?? currentHover);
 	}
 
 	/// <summary>
@@ -271,25 +183,6 @@ public class OptionsController : MonoBehaviour
 		{
 			currentHover.OnClick(OptionSlider.ONCLICK_IGNORE);
 		}
-	}
-
-	/// <summary>
-	/// With no option under the mouse the hover is cleared.
-	/// </summary>
-	private bool CheckMouseHoverChange(out Vector3 hitPoint)
-	{
-		RaycastHit hit;
-		OptionObject newHover = null;
-		hitPoint = Vector3.zero;
-		Ray ray = MenuCamera.ScreenPointToRay(Mouse.GetMousePosition());
-		if (Physics.Raycast(ray, out hit, MenuCamera.farClipPlane, layerMask))
-		{
-			GameObject hitObject = hit.collider.gameObject;
-			newHover = GetNavigableObjects().Find(x => x.gameObject == hitObject);
-			hitPoint = hit.point;
-		}
-		SetCurrentHover(newHover);
-		return newHover != null;
 	}
 
 	/// <summary>

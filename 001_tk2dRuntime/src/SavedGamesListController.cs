@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -7,24 +6,8 @@ using UnityEngine;
 /// The load/save screen: one row per save file, newest first, the selected save's details, and a
 /// Yes/No dialog before a save is deleted or overwritten.
 /// </summary>
-public class SavedGamesListController : MonoBehaviour
+public class SavedGamesListController : MenuHoverController<SavedGamesListController, LoadSaveObject>
 {
-	/// <summary>
-	/// Explicit navigation targets of one object; null means the nearest object in that direction.
-	/// </summary>
-	[Serializable]
-	public struct ForcedNextObject
-	{
-		public LoadSaveObject Up;
-		public LoadSaveObject Down;
-		public LoadSaveObject Left;
-		public LoadSaveObject Right;
-	}
-
-	public MenusMovementController Controller;
-
-	public Camera MenuCamera;
-
 	/// <summary>
 	/// Parent of the save rows; LoadSaveScroller moves it.
 	/// </summary>
@@ -68,44 +51,12 @@ public class SavedGamesListController : MonoBehaviour
 	[HideInInspector]
 	public string SaveToSelectOnReload;
 
-	[HideInInspector]
-	public List<LoadSaveObject> ActionableObjects = new List<LoadSaveObject>();
-
-	private static SavedGamesListController Instance;
-
 	private List<SavedGame> savedGames = new List<SavedGame>();
-
-	private LoadSaveObject currentHover;
-
-	private LayerMask layerMask;
 
 	/// <summary>
 	/// Run by OnModalYes.
 	/// </summary>
 	private System.Action modalAction;
-
-	public static SavedGamesListController Get()
-	{
-		return Instance;
-	}
-
-	void Awake()
-	{
-		Instance = this;
-	}
-
-	void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
-	void Start()
-	{
-		layerMask = 1 << LayerMask.NameToLayer("Menu");
-	}
 
 	void OnEnable()
 	{
@@ -115,23 +66,6 @@ public class SavedGamesListController : MonoBehaviour
 			NewSaveName = scr_LoadSaveManager.GetDefaultNewSaveName();
 		}
 		ReloadButtons();
-	}
-
-	public void AddObject(LoadSaveObject obj)
-	{
-		if (!ActionableObjects.Contains(obj))
-		{
-			ActionableObjects.Add(obj);
-		}
-	}
-
-	public void RemoveObject(LoadSaveObject obj)
-	{
-		ActionableObjects.Remove(obj);
-		if (obj == currentHover)
-		{
-			currentHover = null;
-		}
 	}
 
 	/// <summary>
@@ -181,9 +115,9 @@ public class SavedGamesListController : MonoBehaviour
 		LoadButton.saveName = saveName;
 
 		SaveFileHeader header = string.IsNullOrEmpty(saveName) ? null : scr_LoadSaveManager.GetSaveHeader(saveName);
-		SetInfoText(InfoPanel.ChapterText, header == null ? string.Empty : header.Chapter);
-		SetInfoText(InfoPanel.PlaytimeText, header == null ? string.Empty : header.GetFormattedPlaytime());
-		SetInfoText(InfoPanel.SavetimeText, header == null ? string.Empty : header.GetFormattedSavetime());
+		utils.setTextMeshText(InfoPanel.ChapterText, header == null ? string.Empty : header.Chapter);
+		utils.setTextMeshText(InfoPanel.PlaytimeText, header == null ? string.Empty : header.GetFormattedPlaytime());
+		utils.setTextMeshText(InfoPanel.SavetimeText, header == null ? string.Empty : header.GetFormattedSavetime());
 		Vector3 pos = InfoPanel.transform.localPosition;
 		InfoPanel.transform.localPosition = new Vector3(pos.x, header == null ? InfoPanel.NoSelectionPos : InfoPanel.SelectedPos, pos.z);
 
@@ -195,12 +129,6 @@ public class SavedGamesListController : MonoBehaviour
 		{
 			ScreenshotDisplay.SetSaveImage(saveName);
 		}
-	}
-
-	private void SetInfoText(tk2dTextMesh text, string value)
-	{
-		text.text = value;
-		text.Commit();
 	}
 
 	public void RequestSaveDelete(string saveName)
@@ -260,53 +188,34 @@ public class SavedGamesListController : MonoBehaviour
 	/// <summary>
 	/// While the dialog is open only its buttons can be reached; otherwise every active object.
 	/// </summary>
-	private List<LoadSaveObject> GetNavigableObjects()
+	protected override List<LoadSaveObject> GetNavigableObjects()
 	{
 		bool modal = ModalDialog.activeSelf;
 		return ActionableObjects.Where(x => x.gameObject.activeInHierarchy &&
 			(x is LoadSaveModalConfirmYes || x is LoadSaveModalConfirmNo) == modal).ToList();
 	}
 
-	private void SetCurrentHover(LoadSaveObject newHover)
+	protected override LoadSaveObject GetForcedNextObject(LoadSaveObject obj, UINavDirection dir)
 	{
-		if (newHover != currentHover)
-		{
-			if (currentHover != null)
-			{
-				currentHover.EndHover();
-			}
-			if (newHover != null)
-			{
-				newHover.StartHover();
-			}
-			Mouse.SetMouseInHotArea(newHover != null);
-			currentHover = newHover;
-		}
+		return obj.GetForcedNextObject(dir);
+	}
+
+	protected override void StartHover(LoadSaveObject obj)
+	{
+		obj.StartHover();
+	}
+
+	protected override void EndHover(LoadSaveObject obj)
+	{
+		obj.EndHover();
 	}
 
 	public void HandleGamepadNav(UINavDirection dir)
 	{
-		if (Controller.State != MenusMovementController.MenusState.LoadSave)
+		if (Controller.State == MenusMovementController.MenusState.LoadSave)
 		{
-			return;
+			Navigate(dir);
 		}
-
-		List<LoadSaveObject> objects = GetNavigableObjects();
-		LoadSaveObject newHover;
-		if (currentHover == null)
-		{
-			newHover = utils.Sorters.GetFirstObject(dir, objects);
-		}
-		else
-		{
-			// A forced target wins over the nearest object when it can be reached.
-			newHover = currentHover.GetForcedNextObject(dir);
-			if (newHover == null || !objects.Contains(newHover))
-			{
-				newHover = utils.Sorters.GetNextObjectUI(dir, objects, currentHover, true);
-			}
-		}
-		SetCurrentHover(newHover ?? currentHover);
 	}
 
 	void Update()
@@ -316,30 +225,15 @@ public class SavedGamesListController : MonoBehaviour
 			return;
 		}
 
+		Vector3 hitPoint;
 		if (input_manager.PreferredControlMode != DMInputControlMode.GamePad)
 		{
-			CheckMouseHoverChange();
+			CheckMouseHoverChange(out hitPoint);
 		}
 
 		if (currentHover != null && (Input.GetMouseButtonDown(0) || cInput.GetButtonDown("Fire1") || cInput.GetButtonDown("Fire2")))
 		{
 			currentHover.OnClick();
 		}
-	}
-
-	/// <summary>
-	/// With nothing under the mouse the hover is cleared.
-	/// </summary>
-	private void CheckMouseHoverChange()
-	{
-		RaycastHit hit;
-		LoadSaveObject newHover = null;
-		Ray ray = MenuCamera.ScreenPointToRay(Mouse.GetMousePosition());
-		if (Physics.Raycast(ray, out hit, MenuCamera.farClipPlane, layerMask))
-		{
-			GameObject hitObject = hit.collider.gameObject;
-			newHover = GetNavigableObjects().Find(x => x.gameObject == hitObject);
-		}
-		SetCurrentHover(newHover);
 	}
 }

@@ -7,19 +7,7 @@ using System.Globalization;
 /// </summary>
 public class WorldState
 {
-    static WorldState instance;
-
-    public static WorldState Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new WorldState();
-            }
-            return instance;
-        }
-    }
+    public static readonly WorldState Instance = new WorldState();
 
     public WorldData WorldData = new WorldData();
 

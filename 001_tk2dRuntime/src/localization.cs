@@ -10,19 +10,7 @@ public class localization
 {
     const string TablePath = "Localization/";
 
-    static localization instance;
-
-    public static localization Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new localization();
-            }
-            return instance;
-        }
-    }
+    public static readonly localization Instance = new localization();
 
     // Only the English table ships with the game.
     SystemLanguage currentLanguage = SystemLanguage.English;

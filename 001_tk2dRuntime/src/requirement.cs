@@ -23,28 +23,14 @@ public class requirement
     /// </summary>
     private static blueprints BlueprintFor(craftables craftable)
     {
+        // The ammo comes in fives, standard then Fire, Ice, Acid and Emp: the order of blueprints
+        // None to Emp.
+        if (craftable < craftables.Healthpack)
+        {
+            return (blueprints)((int)craftable % 5);
+        }
         switch (craftable)
         {
-            case craftables.Firerounds:
-            case craftables.Fireshells:
-            case craftables.Firerockets:
-            case craftables.Firegrenades:
-                return blueprints.Fire;
-            case craftables.Icerounds:
-            case craftables.Iceshells:
-            case craftables.Icerockets:
-            case craftables.Icegrenades:
-                return blueprints.Ice;
-            case craftables.Acidrounds:
-            case craftables.Acidshells:
-            case craftables.Acidrockets:
-            case craftables.Acidgrenades:
-                return blueprints.Acid;
-            case craftables.Emprounds:
-            case craftables.Empshells:
-            case craftables.Emprockets:
-            case craftables.Empgrenades:
-                return blueprints.Emp;
             case craftables.WeapClipincrease: return blueprints.Extraammoclip;
             case craftables.WeapDamageincrease: return blueprints.Higherdamage;
             case craftables.WeapRofincrease: return blueprints.Higherrof;

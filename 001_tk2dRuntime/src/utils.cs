@@ -265,7 +265,6 @@ public static class utils
             Unknown,
             FS43,
             WS1610,
-            WS169,
         }
 
         public static DMAspectRatio GetCurrentAspectRatio()
@@ -285,10 +284,6 @@ public static class utils
             if (Mathf.Abs(ratio - 16f / 10f) < 0.01f)
             {
                 return DMAspectRatio.WS1610;
-            }
-            if (Mathf.Abs(ratio - 16f / 9f) < 0.01f)
-            {
-                return DMAspectRatio.WS169;
             }
             return DMAspectRatio.Unknown;
         }
