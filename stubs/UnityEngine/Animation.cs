@@ -91,17 +91,11 @@ namespace UnityEngine
 			Play(animation, mode);
 		}
 
-		// Starts the state once every other playing state has stopped (CompleteOthers), or now (PlayNow).
+		// Starts the state once every other playing state has stopped.
 		public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
 		{
 			AnimationState state = Find(animation);
 			if (state == null) return null;
-			if (queue == QueueMode.PlayNow)
-			{
-				StopOthers(state, mode);
-				state.Start(Time.time);
-				return state;
-			}
 			float wait = 0f;
 			foreach (AnimationState s in States)
 				if (s != state) wait = Mathf.Max(wait, s.Remaining);

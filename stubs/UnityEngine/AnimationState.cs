@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's API: AnimationState.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	// Playing is worked out from Time.time when asked: a state runs from the moment it was
@@ -13,7 +11,6 @@ namespace UnityEngine
 		public float weight;
 		public WrapMode wrapMode = WrapMode.Default;
 		internal Animation owner;
-		private List<Transform> mixingTransforms = new List<Transform>();
 		private bool on;
 		private float anchor;
 		private float timeAtAnchor;
@@ -39,7 +36,6 @@ namespace UnityEngine
 			anchor = source.anchor;
 			timeAtAnchor = source.timeAtAnchor;
 			rate = source.rate;
-			mixingTransforms = new List<Transform>(source.mixingTransforms);
 		}
 
 		public float length
@@ -92,15 +88,13 @@ namespace UnityEngine
 			set { time = value * length; }
 		}
 
-		// The bones this state animates (none listed: all); kept, as nothing is animated.
+		// Nothing is animated, so the bones a state would animate are not kept.
 		public void AddMixingTransform(Transform mix, bool recursive = true)
 		{
-			if (!mixingTransforms.Contains(mix)) mixingTransforms.Add(mix);
 		}
 
 		public void RemoveMixingTransform(Transform mix)
 		{
-			mixingTransforms.Remove(mix);
 		}
 
 		internal WrapMode EffectiveWrapMode

@@ -4,17 +4,11 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		private int sampleCount;
-		private int channelCount = 1;
 		private int sampleRate = 44100;
 
 		public int samples
 		{
 			get { return sampleCount; }
-		}
-
-		public int channels
-		{
-			get { return channelCount; }
 		}
 
 		public int frequency
@@ -32,7 +26,6 @@ namespace UnityEngine
 			AudioClip clip = new AudioClip();
 			clip.name = name;
 			clip.sampleCount = lengthSamples;
-			clip.channelCount = channels;
 			clip.sampleRate = frequency;
 			return clip;
 		}

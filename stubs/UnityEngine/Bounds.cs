@@ -1,7 +1,4 @@
 // Stand-in for the Unity engine's API: Bounds.
-using System;
-using System.Globalization;
-
 namespace UnityEngine
 {
 	// Axis-aligned box.
@@ -19,48 +16,26 @@ namespace UnityEngine
 		public Vector3 center
 		{
 			get { return m_Center; }
-			set { m_Center = value; }
 		}
 
 		public Vector3 size
 		{
 			get { return m_Extents * 2f; }
-			set { m_Extents = value * 0.5f; }
 		}
 
 		public Vector3 extents
 		{
 			get { return m_Extents; }
-			set { m_Extents = value; }
 		}
 
 		public Vector3 min
 		{
 			get { return m_Center - m_Extents; }
-			set { SetMinMax(value, max); }
 		}
 
 		public Vector3 max
 		{
 			get { return m_Center + m_Extents; }
-			set { SetMinMax(min, value); }
-		}
-
-		public void SetMinMax(Vector3 min, Vector3 max)
-		{
-			m_Extents = (max - min) * 0.5f;
-			m_Center = min + m_Extents;
-		}
-
-		public void Encapsulate(Vector3 point)
-		{
-			SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-		}
-
-		public void Encapsulate(Bounds bounds)
-		{
-			Encapsulate(bounds.center - bounds.extents);
-			Encapsulate(bounds.center + bounds.extents);
 		}
 
 		public bool Contains(Vector3 point)
@@ -73,71 +48,6 @@ namespace UnityEngine
 		{
 			Vector3 lo = min, hi = max, olo = bounds.min, ohi = bounds.max;
 			return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-		}
-
-		public bool IntersectRay(Ray ray)
-		{
-			float distance;
-			return IntersectRay(ray, out distance);
-		}
-
-		// Slab test. distance is where the ray enters the box; it is negative when the ray starts inside.
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			Vector3 lo = min, hi = max;
-			Vector3 o = ray.origin, d = ray.direction;
-			float tmin = float.NegativeInfinity;
-			float tmax = float.PositiveInfinity;
-			for (int i = 0; i < 3; i++)
-			{
-				if (Math.Abs(d[i]) < 1e-12f)
-				{
-					if (o[i] < lo[i] || o[i] > hi[i])
-					{
-						distance = 0f;
-						return false;
-					}
-					continue;
-				}
-				float t1 = (lo[i] - o[i]) / d[i];
-				float t2 = (hi[i] - o[i]) / d[i];
-				if (t1 > t2)
-				{
-					float tmp = t1;
-					t1 = t2;
-					t2 = tmp;
-				}
-				tmin = Math.Max(tmin, t1);
-				tmax = Math.Min(tmax, t2);
-			}
-			if (tmin > tmax || tmax < 0f)
-			{
-				distance = 0f;
-				return false;
-			}
-			distance = tmin;
-			return true;
-		}
-
-		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-		public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Bounds))
-				return false;
-			Bounds b = (Bounds)other;
-			return center.Equals(b.center) && extents.Equals(b.extents);
-		}
-
-		public override int GetHashCode()
-		{
-			return center.GetHashCode() ^ (extents.GetHashCode() << 2);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extents);
 		}
 	}
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
 		public int cullingMask = -1;
 		public RenderTexture targetTexture;
 		private float setAspect = -1f;
-		private Shader replacementShader;
-		private string replacementTag;
 
 		// The first enabled camera on an active object tagged "MainCamera".
 		public static Camera main
@@ -20,7 +18,7 @@ namespace UnityEngine
 			get
 			{
 				foreach (Camera c in Object.FindObjectsOfType<Camera>())
-					if (c != null && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera") return c;
+					if (c.enabled && c.gameObject.tag == "MainCamera") return c;
 				return null;
 			}
 		}
@@ -28,7 +26,6 @@ namespace UnityEngine
 		public bool isOrthoGraphic
 		{
 			get { return orthographic; }
-			set { orthographic = value; }
 		}
 
 		public float aspect
@@ -54,11 +51,7 @@ namespace UnityEngine
 
 		public void Render() { }
 
-		public void SetReplacementShader(Shader shader, string replacementTag)
-		{
-			replacementShader = shader;
-			this.replacementTag = replacementTag;
-		}
+		public void SetReplacementShader(Shader shader, string replacementTag) { }
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{

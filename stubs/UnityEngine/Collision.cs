@@ -1,29 +1,23 @@
 // Stand-in for the Unity engine's API: Collision.
 namespace UnityEngine
 {
+	// Nothing is simulated, so no collision message is sent and no Collision is made; the game's
+	// handlers read these.
 	public class Collision
 	{
-		internal Collider other;
-		internal ContactPoint[] contactPoints = new ContactPoint[0];
-
-		public Collider collider
-		{
-			get { return other; }
-		}
-
 		public GameObject gameObject
 		{
-			get { return other != null ? other.gameObject : null; }
+			get { return null; }
 		}
 
 		public Transform transform
 		{
-			get { return other != null ? other.transform : null; }
+			get { return null; }
 		}
 
 		public ContactPoint[] contacts
 		{
-			get { return contactPoints; }
+			get { return new ContactPoint[0]; }
 		}
 	}
 }

@@ -4,11 +4,6 @@ namespace UnityEngine
 	public enum CollisionFlags
 	{
 		None = 0,
-		Sides = 1,
-		CollidedSides = 1,
-		Above = 2,
-		CollidedAbove = 2,
-		Below = 4,
-		CollidedBelow = 4
+		Below = 4
 	}
 }

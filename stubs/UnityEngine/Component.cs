@@ -42,13 +42,13 @@ namespace UnityEngine
 		}
 
 		// Unity 4 shortcuts.
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Renderer renderer { get { return m_GameObject.renderer; } }
+		public Collider collider { get { return m_GameObject.collider; } }
+		public Rigidbody rigidbody { get { return m_GameObject.rigidbody; } }
+		public AudioSource audio { get { return m_GameObject.audio; } }
+		public Camera camera { get { return m_GameObject.camera; } }
 		public Light light { get { return GetComponent<Light>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
+		public Animation animation { get { return m_GameObject.animation; } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}

@@ -1,19 +1,17 @@
 // Stand-in for the Unity engine's API: ContactPoint.
 namespace UnityEngine
 {
+	// No contact is ever made here (see Collision).
 	public struct ContactPoint
 	{
-		internal Vector3 contactPoint;
-		internal Vector3 contactNormal;
-
 		public Vector3 point
 		{
-			get { return contactPoint; }
+			get { return Vector3.zero; }
 		}
 
 		public Vector3 normal
 		{
-			get { return contactNormal; }
+			get { return Vector3.zero; }
 		}
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Routine;
-		internal string m_MethodName;
 		internal bool m_Done;
 		internal Wait m_Wait;
 		// The first frame the routine may go on in.
@@ -26,12 +25,11 @@ namespace UnityEngine
 		}
 
 		// Runs the routine up to its first yield, then leaves it to PlayerLoop.
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine c = new Coroutine();
 			c.m_Owner = owner;
 			c.m_Routine = routine;
-			c.m_MethodName = methodName;
 			if (owner.m_Coroutines == null) owner.m_Coroutines = new List<Coroutine>();
 			else owner.m_Coroutines.RemoveAll(x => x.m_Done);
 			owner.m_Coroutines.Add(c);
@@ -40,14 +38,16 @@ namespace UnityEngine
 			return c;
 		}
 
+		// Done, or made done now that its owner is destroyed.
+		private bool Ended()
+		{
+			if (m_Owner.m_Destroyed) m_Done = true;
+			return m_Done;
+		}
+
 		internal void Step()
 		{
-			if (m_Done) return;
-			if (m_Owner.m_Destroyed)
-			{
-				m_Done = true;
-				return;
-			}
+			if (Ended()) return;
 			bool more;
 			try
 			{
@@ -89,7 +89,7 @@ namespace UnityEngine
 			}
 			else if (y is Coroutine || y is IEnumerator)
 			{
-				Coroutine child = y as Coroutine ?? Start(m_Owner, (IEnumerator)y, null);
+				Coroutine child = y as Coroutine ?? Start(m_Owner, (IEnumerator)y);
 				if (child.m_Done)
 				{
 					m_Wait = Wait.Frame;
@@ -109,12 +109,7 @@ namespace UnityEngine
 		// Called by PlayerLoop after Update (endOfFrame false) and at the end of the frame (true).
 		internal void Poll(bool endOfFrame)
 		{
-			if (m_Done) return;
-			if (m_Owner.m_Destroyed)
-			{
-				m_Done = true;
-				return;
-			}
+			if (Ended()) return;
 			if (Time.frameCount < m_ResumeFrame) return;
 			if (endOfFrame != (m_Wait == Wait.EndOfFrame)) return;
 			switch (m_Wait)

@@ -49,7 +49,7 @@ namespace UnityEngine
 		{
 		}
 
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f)
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
 		{
 		}
 	}

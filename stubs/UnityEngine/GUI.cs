@@ -15,10 +15,7 @@ namespace UnityEngine
 				if (currentSkin == null) currentSkin = new GUISkin();
 				return currentSkin;
 			}
-			set { currentSkin = value; }
 		}
-
-		public static void Label(Rect position, string text) { }
 
 		public static void Label(Rect position, string text, GUIStyle style) { }
 

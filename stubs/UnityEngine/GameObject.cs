@@ -227,10 +227,7 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
 		// ---- Messages ----
 
@@ -266,9 +263,9 @@ namespace UnityEngine
 		{
 			bool fromRoot = name.StartsWith("/");
 			string[] path = name.TrimStart('/').Split('/');
-			foreach (GameObject go in PlayerLoop.objects)
+			foreach (GameObject go in FindObjectsOfType<GameObject>())
 			{
-				if (go.m_Destroyed || !go.m_InScene || go.m_Name != path[path.Length - 1] || !go.activeInHierarchy) continue;
+				if (go.m_Name != path[path.Length - 1]) continue;
 				Transform t = go.transform;
 				bool match = true;
 				for (int i = path.Length - 2; i >= 0 && match; i--)
@@ -288,17 +285,12 @@ namespace UnityEngine
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			foreach (GameObject go in PlayerLoop.objects)
-				if (!go.m_Destroyed && go.m_InScene && go.m_Tag == tag && go.activeInHierarchy) return go;
-			return null;
+			return Array.Find(FindObjectsOfType<GameObject>(), go => go.m_Tag == tag);
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in PlayerLoop.objects)
-				if (!go.m_Destroyed && go.m_InScene && go.m_Tag == tag && go.activeInHierarchy) found.Add(go);
-			return found.ToArray();
+			return Array.FindAll(FindObjectsOfType<GameObject>(), go => go.m_Tag == tag);
 		}
 	}
 }

@@ -17,7 +17,5 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
-
-		public static void DrawRay(Ray r) { }
 	}
 }

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// Fed by PlayerLoop.SetKey/SetMouseButton/SetAxis/SetMousePosition. A key is "down" (or "up") in
-	// the one frame that follows the change of its state.
+	// Fed by PlayerLoop.SetKey/SetMouseButton/SetAxis; the mouse stays at the origin. A key is "down"
+	// (or "up") in the one frame that follows the change of its state.
 	public static class Input
 	{
 		internal static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
@@ -16,7 +16,6 @@ namespace UnityEngine
 		private static readonly bool[] s_MouseDown = new bool[3];
 		private static readonly bool[] s_MouseUp = new bool[3];
 		internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
-		internal static Vector3 s_MousePosition;
 
 		internal static void BeginFrame()
 		{
@@ -44,7 +43,6 @@ namespace UnityEngine
 			s_Up.Clear();
 			for (int i = 0; i < s_Mouse.Length; i++) s_Mouse[i] = s_MouseLastFrame[i] = s_MouseDown[i] = s_MouseUp[i] = false;
 			s_Axes.Clear();
-			s_MousePosition = Vector3.zero;
 		}
 
 		public static bool GetKey(KeyCode key)
@@ -96,7 +94,7 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition
 		{
-			get { return s_MousePosition; }
+			get { return Vector3.zero; }
 		}
 
 		public static bool anyKeyDown

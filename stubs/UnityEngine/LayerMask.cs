@@ -20,12 +20,6 @@ namespace UnityEngine
 			return n;
 		}
 
-		public int value
-		{
-			get { return m_Mask; }
-			set { m_Mask = value; }
-		}
-
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 
 		public static implicit operator LayerMask(int intVal)
@@ -35,30 +29,20 @@ namespace UnityEngine
 			return mask;
 		}
 
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer >= 32)
-				return "";
-			return names[layer] ?? "";
-		}
-
 		// -1 once all 32 layers are named.
 		public static int NameToLayer(string layerName)
 		{
 			if (string.IsNullOrEmpty(layerName))
 				return -1;
-			lock (names)
+			for (int i = 0; i < 32; i++)
+				if (names[i] == layerName)
+					return i;
+			for (int i = 8; i < 32; i++)
 			{
-				for (int i = 0; i < 32; i++)
-					if (names[i] == layerName)
-						return i;
-				for (int i = 8; i < 32; i++)
+				if (names[i] == null)
 				{
-					if (names[i] == null)
-					{
-						names[i] = layerName;
-						return i;
-					}
+					names[i] = layerName;
+					return i;
 				}
 			}
 			return -1;

@@ -4,8 +4,6 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		private Vector3[] positions = new Vector3[2];
-		private float startWidth = 1f;
-		private float endWidth = 1f;
 
 		public void SetPosition(int index, Vector3 position)
 		{
@@ -14,10 +12,6 @@ namespace UnityEngine
 			positions[index] = position;
 		}
 
-		public void SetWidth(float start, float end)
-		{
-			startWidth = start;
-			endWidth = end;
-		}
+		public void SetWidth(float start, float end) { }
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		private Dictionary<string, Matrix4x4> matrices = new Dictionary<string, Matrix4x4>();
 		private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		private Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
-		private Dictionary<string, Vector2> textureScales = new Dictionary<string, Vector2>();
 
 		public Material(Shader shader)
 		{
@@ -29,7 +28,6 @@ namespace UnityEngine
 			matrices = new Dictionary<string, Matrix4x4>(source.matrices);
 			textures = new Dictionary<string, Texture>(source.textures);
 			textureOffsets = new Dictionary<string, Vector2>(source.textureOffsets);
-			textureScales = new Dictionary<string, Vector2>(source.textureScales);
 		}
 
 		public Color color
@@ -52,8 +50,7 @@ namespace UnityEngine
 
 		public Vector2 mainTextureScale
 		{
-			get { Vector2 v; return textureScales.TryGetValue("_MainTex", out v) ? v : Vector2.one; }
-			set { textureScales["_MainTex"] = value; }
+			set { }
 		}
 
 		public void SetTextureOffset(string propertyName, Vector2 offset) { textureOffsets[propertyName] = offset; }

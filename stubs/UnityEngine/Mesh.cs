@@ -3,18 +3,12 @@ namespace UnityEngine
 {
 	public class Mesh : Object
 	{
-		private Vector3[] vertexArray = new Vector3[0];
 		private Color[] colorArray = new Color[0];
 
-		public Vector3[] vertices
-		{
-			get { return (Vector3[])vertexArray.Clone(); }
-			set { vertexArray = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
-		}
-
+		// No mesh data is loaded or built here, so a mesh has no vertices.
 		public int vertexCount
 		{
-			get { return vertexArray.Length; }
+			get { return 0; }
 		}
 
 		public Color[] colors
@@ -27,7 +21,6 @@ namespace UnityEngine
 		{
 			Mesh copy = new Mesh();
 			copy.name = name;
-			copy.vertexArray = vertexArray;
 			copy.colorArray = colorArray;
 			return copy;
 		}

@@ -18,7 +18,6 @@ namespace UnityEngine
 				instancedBy = this;
 				return sharedMesh;
 			}
-			set { sharedMesh = value; instancedBy = this; }
 		}
 	}
 }

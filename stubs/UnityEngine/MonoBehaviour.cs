@@ -101,21 +101,15 @@ namespace UnityEngine
 			return none;
 		}
 
-		internal void CallMessage(string name)
+		internal void CallMessage(string name, params object[] args)
 		{
 			MethodInfo m = FindMessage(GetType(), name);
-			if (m != null) Call(m, null);
-		}
-
-		internal void CallMessage(string name, object arg)
-		{
-			MethodInfo m = FindMessage(GetType(), name);
-			if (m != null) Call(m, new object[] { arg });
+			if (m != null) Call(m, args);
 		}
 
 		// Calls a script method; an exception is logged and the game goes on, as in the engine.
-		// A method that returns IEnumerator runs as a coroutine.
-		internal void Call(MethodInfo m, object[] args)
+		// A method that returns IEnumerator runs as a coroutine, which is returned.
+		internal Coroutine Call(MethodInfo m, object[] args)
 		{
 			object result;
 			try
@@ -125,15 +119,15 @@ namespace UnityEngine
 			catch (TargetInvocationException e)
 			{
 				Debug.LogException(e.InnerException ?? e);
-				return;
+				return null;
 			}
 			catch (ArgumentException e)
 			{
 				Debug.LogException(e);
-				return;
+				return null;
 			}
 			IEnumerator routine = result as IEnumerator;
-			if (routine != null) StartCoroutine(routine);
+			return routine != null ? StartCoroutine(routine) : null;
 		}
 
 		// ---- Invoke ----
@@ -148,12 +142,6 @@ namespace UnityEngine
 			PlayerLoop.invokes.Add(new PlayerLoop.InvokeCall(this, methodName, Time.s_Time + time, repeatRate));
 		}
 
-		public void CancelInvoke()
-		{
-			foreach (PlayerLoop.InvokeCall c in PlayerLoop.invokes)
-				if (c.owner == (object)this) c.cancelled = true;
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			foreach (PlayerLoop.InvokeCall c in PlayerLoop.invokes)
@@ -161,11 +149,6 @@ namespace UnityEngine
 		}
 
 		// ---- Coroutines ----
-
-		public Coroutine StartCoroutine(IEnumerator routine)
-		{
-			return StartCoroutine(routine, null);
-		}
 
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
@@ -175,20 +158,10 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			IEnumerator routine;
-			try
-			{
-				routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
-			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException ?? e);
-				return null;
-			}
-			return StartCoroutine(routine, methodName);
+			return Call(m, m.GetParameters().Length == 0 ? null : new object[] { value });
 		}
 
-		private Coroutine StartCoroutine(IEnumerator routine, string methodName)
+		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (m_GameObject == null || !m_GameObject.IsLive)
@@ -196,7 +169,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			return Coroutine.Start(this, routine, methodName);
+			return Coroutine.Start(this, routine);
 		}
 
 		public void StopAllCoroutines()

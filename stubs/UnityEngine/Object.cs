@@ -399,7 +399,7 @@ namespace UnityEngine
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in PlayerLoop.objects)
 			{
-				if (go.m_Destroyed || !go.m_InScene || !go.activeInHierarchy) continue;
+				if (!go.IsLive) continue;
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.m_Components)
 					if (type.IsInstanceOfType(c)) found.Add(c);

@@ -9,8 +9,6 @@ namespace UnityEngine
 		public Color startColor = Color.white;
 		public float startSize = 1f;
 		private bool playing;
-		private float anchor;
-		private float timeAtAnchor;
 
 		public bool isPlaying
 		{
@@ -22,30 +20,19 @@ namespace UnityEngine
 			get { return 0; }
 		}
 
-		// Seconds played since Play, counted from Time.time while playing; 0 once stopped.
 		public float time
 		{
-			get { return playing ? timeAtAnchor + (Time.time - anchor) : timeAtAnchor; }
-			set { timeAtAnchor = value; anchor = Time.time; }
+			set { }
 		}
 
 		public void Play(bool withChildren = true)
 		{
-			foreach (ParticleSystem ps in Systems(withChildren))
-			{
-				if (ps.playing) continue;
-				ps.playing = true;
-				ps.anchor = Time.time;
-			}
+			foreach (ParticleSystem ps in Systems(withChildren)) ps.playing = true;
 		}
 
 		public void Stop(bool withChildren = true)
 		{
-			foreach (ParticleSystem ps in Systems(withChildren))
-			{
-				ps.playing = false;
-				ps.timeAtAnchor = 0f;
-			}
+			foreach (ParticleSystem ps in Systems(withChildren)) ps.playing = false;
 		}
 
 		public void Clear(bool withChildren = true)

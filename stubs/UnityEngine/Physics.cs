@@ -10,12 +10,11 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		private static HashSet<System.Tuple<Collider, Collider>> ignoredPairs = new HashSet<System.Tuple<Collider, Collider>>();
 
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
 		{
 			System.Tuple<Collider, Collider> pair = System.Tuple.Create(collider1, collider2);
 			if (ignore) ignoredPairs.Add(pair);
@@ -27,7 +26,7 @@ namespace UnityEngine
 			return ignoredPairs.Contains(System.Tuple.Create(a, b)) || ignoredPairs.Contains(System.Tuple.Create(b, a));
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask = DefaultRaycastLayers)
 		{
 			RaycastHit hit;
 			return Cast(origin, direction, 0f, Vector3.zero, distance, layerMask, out hit);
@@ -38,52 +37,46 @@ namespace UnityEngine
 			return Cast(origin, direction, 0f, Vector3.zero, distance, layerMask, out hitInfo);
 		}
 
-		public static bool Raycast(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Cast(ray.origin, ray.direction, 0f, Vector3.zero, distance, layerMask, out hit);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			return Cast(ray.origin, ray.direction, 0f, Vector3.zero, distance, layerMask, out hitInfo);
 		}
 
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask = DefaultRaycastLayers)
 		{
 			return Cast(origin, direction, radius, Vector3.zero, distance, layerMask, out hitInfo);
 		}
 
-		public static bool SphereCast(Ray ray, float radius, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static bool SphereCast(Ray ray, float radius, float distance, int layerMask)
 		{
 			RaycastHit hit;
 			return Cast(ray.origin, ray.direction, radius, Vector3.zero, distance, layerMask, out hit);
 		}
 
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			return Cast(ray.origin, ray.direction, radius, Vector3.zero, distance, layerMask, out hitInfo);
 		}
 
-		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float distance, int layerMask)
 		{
 			return CastAll(ray.origin, ray.direction, radius, Vector3.zero, distance, layerMask);
 		}
 
-		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float distance, int layerMask = DefaultRaycastLayers)
 		{
 			return CastAll(origin, direction, radius, Vector3.zero, distance, layerMask);
 		}
 
 		// The capsule is swept as its box: the segment's box grown by the radius.
-		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float distance, int layerMask)
 		{
 			Vector3 d = point2 - point1;
 			Vector3 half = new Vector3(Mathf.Abs(d.x), Mathf.Abs(d.y), Mathf.Abs(d.z)) * 0.5f;
 			return CastAll((point1 + point2) * 0.5f, direction, radius, half, distance, layerMask);
 		}
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
 			List<Collider> found = new List<Collider>();
 			foreach (Collider c in Candidates(layerMask))
@@ -103,9 +96,7 @@ namespace UnityEngine
 		{
 			foreach (Collider c in Object.FindObjectsOfType<Collider>())
 			{
-				if (c == null || !c.enabled || !c.gameObject.activeInHierarchy) continue;
-				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				yield return c;
+				if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0) yield return c;
 			}
 		}
 

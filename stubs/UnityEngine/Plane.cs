@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's API: Plane.
-using System;
-
 namespace UnityEngine
 {
 	// The points p with Dot(normal, p) + distance == 0.
@@ -15,52 +13,14 @@ namespace UnityEngine
 			m_Distance = -Vector3.Dot(m_Normal, inPoint);
 		}
 
-		public Plane(Vector3 inNormal, float d)
-		{
-			m_Normal = inNormal.normalized;
-			m_Distance = d;
-		}
-
-		public Plane(Vector3 a, Vector3 b, Vector3 c)
-		{
-			m_Normal = Vector3.Cross(b - a, c - a).normalized;
-			m_Distance = -Vector3.Dot(m_Normal, a);
-		}
-
 		public Vector3 normal
 		{
 			get { return m_Normal; }
-			set { m_Normal = value; }
-		}
-
-		public float distance
-		{
-			get { return m_Distance; }
-			set { m_Distance = value; }
 		}
 
 		public float GetDistanceToPoint(Vector3 inPt)
 		{
 			return Vector3.Dot(m_Normal, inPt) + m_Distance;
-		}
-
-		public bool GetSide(Vector3 inPt)
-		{
-			return GetDistanceToPoint(inPt) > 0f;
-		}
-
-		// True when the ray meets the plane in front of its origin; enter is the distance along the ray.
-		public bool Raycast(Ray ray, out float enter)
-		{
-			float vdot = Vector3.Dot(ray.direction, m_Normal);
-			float ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
-			if (Math.Abs(vdot) < 1e-6f)
-			{
-				enter = 0f;
-				return false;
-			}
-			enter = ndot / vdot;
-			return enter > 0f;
 		}
 	}
 }

@@ -55,11 +55,6 @@ namespace UnityEngine
 			Input.s_Axes[axisName] = value;
 		}
 
-		public static void SetMousePosition(Vector3 position)
-		{
-			Input.s_MousePosition = position;
-		}
-
 		// ---- Bookkeeping (internal) ----
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();

@@ -87,10 +87,16 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
-		public static int GetInt(string key, int defaultValue)
+		// The stored value when it is of the type asked for, else the default.
+		private static T Get<T>(string key, T defaultValue)
 		{
 			object v;
-			return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
+			return Values.TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
+		}
+
+		public static int GetInt(string key, int defaultValue)
+		{
+			return Get(key, defaultValue);
 		}
 
 		public static void SetInt(string key, int value)
@@ -100,8 +106,7 @@ namespace UnityEngine
 
 		public static float GetFloat(string key, float defaultValue)
 		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
+			return Get(key, defaultValue);
 		}
 
 		public static void SetFloat(string key, float value)
@@ -111,8 +116,7 @@ namespace UnityEngine
 
 		public static string GetString(string key, string defaultValue)
 		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
+			return Get(key, defaultValue);
 		}
 
 		public static void SetString(string key, string value)
@@ -128,11 +132,6 @@ namespace UnityEngine
 		public static void DeleteKey(string key)
 		{
 			Values.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
 		}
 	}
 }

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public static class QualitySettings
 	{
-		private static string[] levelNames = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
+		// Unity's six default levels, Fastest (0) to Fantastic (5); Good (3) to start with.
 		private static int level = 3;
 
 		public static int GetQualityLevel()
@@ -13,7 +13,7 @@ namespace UnityEngine
 
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
 		{
-			if (index < 0 || index >= levelNames.Length) return;
+			if (index < 0 || index > 5) return;
 			level = index;
 		}
 	}

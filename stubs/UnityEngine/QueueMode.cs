@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public enum QueueMode
 	{
-		CompleteOthers = 0,
-		PlayNow = 5
+		CompleteOthers = 0
 	}
 }

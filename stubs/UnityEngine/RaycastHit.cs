@@ -21,19 +21,16 @@ namespace UnityEngine
 		public Vector3 point
 		{
 			get { return hitPoint; }
-			set { hitPoint = value; }
 		}
 
 		public Vector3 normal
 		{
 			get { return hitNormal; }
-			set { hitNormal = value; }
 		}
 
 		public float distance
 		{
 			get { return hitDistance; }
-			set { hitDistance = value; }
 		}
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's API: Rect.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Rect
@@ -18,79 +16,18 @@ namespace UnityEngine
 			m_Height = height;
 		}
 
-		public float x { get { return m_XMin; } set { m_XMin = value; } }
-		public float y { get { return m_YMin; } set { m_YMin = value; } }
+		public float x { get { return m_XMin; } }
+		public float y { get { return m_YMin; } }
 		public float width { get { return m_Width; } set { m_Width = value; } }
-		public float height { get { return m_Height; } set { m_Height = value; } }
-
-		// Setting a min edge keeps the opposite edge where it is.
-		public float xMin
-		{
-			get { return m_XMin; }
-			set
-			{
-				float xmax = xMax;
-				m_XMin = value;
-				m_Width = xmax - m_XMin;
-			}
-		}
-
-		public float yMin
-		{
-			get { return m_YMin; }
-			set
-			{
-				float ymax = yMax;
-				m_YMin = value;
-				m_Height = ymax - m_YMin;
-			}
-		}
-
-		public float xMax
-		{
-			get { return m_Width + m_XMin; }
-			set { m_Width = value - m_XMin; }
-		}
-
-		public float yMax
-		{
-			get { return m_Height + m_YMin; }
-			set { m_Height = value - m_YMin; }
-		}
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
+		public float height { get { return m_Height; } }
+		public float xMin { get { return m_XMin; } }
+		public float yMin { get { return m_YMin; } }
+		public float xMax { get { return m_Width + m_XMin; } }
+		public float yMax { get { return m_Height + m_YMin; } }
 
 		public bool Contains(Vector3 point)
 		{
 			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public static bool operator ==(Rect lhs, Rect rhs)
-		{
-			return lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height;
-		}
-
-		public static bool operator !=(Rect lhs, Rect rhs) { return !(lhs == rhs); }
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Rect))
-				return false;
-			Rect r = (Rect)other;
-			return x.Equals(r.x) && y.Equals(r.y) && width.Equals(r.width) && height.Equals(r.height);
-		}
-
-		public override int GetHashCode()
-		{
-			return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
 		}
 	}
 }

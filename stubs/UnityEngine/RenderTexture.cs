@@ -13,12 +13,12 @@ namespace UnityEngine
 			h = height;
 		}
 
-		public override int width
+		public int width
 		{
 			get { return w; }
 		}
 
-		public override int height
+		public int height
 		{
 			get { return h; }
 		}

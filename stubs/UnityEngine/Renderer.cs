@@ -22,12 +22,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])sharedMats.Clone(); }
-			set { sharedMats = value == null ? new Material[0] : (Material[])value.Clone(); instancedBy = null; }
-		}
-
 		public Material material
 		{
 			get
@@ -42,7 +36,6 @@ namespace UnityEngine
 		public Material[] materials
 		{
 			get { MakeInstances(); return (Material[])sharedMats.Clone(); }
-			set { sharedMaterials = value; instancedBy = this; }
 		}
 
 		public Bounds bounds

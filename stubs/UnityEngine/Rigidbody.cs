@@ -13,13 +13,7 @@ namespace UnityEngine
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			if (isKinematic) return;
-			switch (mode)
-			{
-				case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-				case ForceMode.Impulse: velocity += force / mass; break;
-				case ForceMode.VelocityChange: velocity += force; break;
-			}
+			velocity += mode == ForceMode.Impulse ? force / mass : force * (Time.fixedDeltaTime / mass);
 		}
 	}
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public static bool fullScreen
 		{
 			get { return s_FullScreen; }
-			set { s_FullScreen = value; }
 		}
 
 		public static Resolution currentResolution
@@ -43,8 +42,6 @@ namespace UnityEngine
 			s_Width = 1280;
 			s_Height = 720;
 			s_FullScreen = true;
-			showCursor = true;
-			lockCursor = false;
 		}
 	}
 }

@@ -5,15 +5,5 @@ namespace UnityEngine
 	{
 		public FilterMode filterMode = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-
-		public virtual int width
-		{
-			get { return 0; }
-		}
-
-		public virtual int height
-		{
-			get { return 0; }
-		}
 	}
 }

@@ -16,22 +16,6 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear)
 		{
 			this.format = format;
-			Resize(width, height);
-		}
-
-		public override int width
-		{
-			get { return w; }
-		}
-
-		public override int height
-		{
-			get { return h; }
-		}
-
-		// Sets a new size; the pixels start clear.
-		internal void Resize(int width, int height)
-		{
 			w = width;
 			h = height;
 			pixels = new Color[width * height];
@@ -41,14 +25,6 @@ namespace UnityEngine
 		{
 			if (x < 0 || y < 0 || x >= w || y >= h) return;
 			pixels[y * w + x] = color;
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			if (w == 0 || h == 0) return new Color(0f, 0f, 0f, 0f);
-			if (x < 0) x = 0; if (x >= w) x = w - 1;
-			if (y < 0) y = 0; if (y >= h) y = h - 1;
-			return pixels[y * w + x];
 		}
 
 		public void Apply() { }

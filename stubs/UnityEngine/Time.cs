@@ -32,7 +32,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime
 		{
 			get { return s_FixedDeltaTime; }
-			set { s_FixedDeltaTime = value; }
 		}
 
 		public static float realtimeSinceStartup

@@ -138,9 +138,8 @@ public class CurvySpline : MonoBehaviour
 			return 0f;
 		float best = 0f;
 		float bestDistance = float.MaxValue;
-		for (int i = 0; i <= last; i++)
+		void Try(float tf)
 		{
-			float tf = (float)i / last;
 			float d = (Interpolate(tf) - p).sqrMagnitude;
 			if (d < bestDistance)
 			{
@@ -148,20 +147,15 @@ public class CurvySpline : MonoBehaviour
 				best = tf;
 			}
 		}
+		for (int i = 0; i <= last; i++)
+			Try((float)i / last);
 		// Refines between the neighbouring samples.
 		float step = 0.5f / last;
 		for (int i = 0; i < 12; i++, step *= 0.5f)
 		{
-			foreach (float tf in new float[] { best - step, best + step })
-			{
-				float clamped = Mathf.Clamp01(tf);
-				float d = (Interpolate(clamped) - p).sqrMagnitude;
-				if (d < bestDistance)
-				{
-					bestDistance = d;
-					best = clamped;
-				}
-			}
+			float around = best;
+			Try(Mathf.Clamp01(around - step));
+			Try(Mathf.Clamp01(around + step));
 		}
 		return best;
 	}

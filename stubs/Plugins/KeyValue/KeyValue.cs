@@ -36,14 +36,14 @@ public class KeyValue
 		}
 	}
 
-	public bool AsBoolean(bool defaultValue = false)
+	public bool AsBoolean(bool defaultValue)
 	{
 		int number;
 		return int.TryParse(Value, out number) ? number != 0 : defaultValue;
 	}
 
 	// The current culture, as the game writes its floats with ToString().
-	public float AsFloat(float defaultValue = 0f)
+	public float AsFloat(float defaultValue)
 	{
 		float number;
 		return float.TryParse(Value, NumberStyles.Float, CultureInfo.CurrentCulture, out number) ? number : defaultValue;

@@ -164,21 +164,17 @@ public static class cInput
 	public static bool GetButtonDown(string name) { return ButtonState(name, 1); }
 	public static bool GetButtonUp(string name) { return ButtonState(name, 2); }
 
-	public static float GetAxisRaw(string name)
-	{
-		Axis axis;
-		if (!axes.TryGetValue(name, out axis))
-			return 0f;
-		float value = RawAxis(axis);
-		return (Mathf.Abs(value) <= axis.Deadzone) ? 0f : value;
-	}
+	public static float GetAxisRaw(string name) { return AxisValue(name, true); }
+	public static float GetAxis(string name) { return AxisValue(name, false); }
 
-	public static float GetAxis(string name)
+	// The axis's value now (raw) or as moved toward it; 0 inside the deadzone or for an unknown axis.
+	private static float AxisValue(string name, bool raw)
 	{
 		Axis axis;
 		if (!axes.TryGetValue(name, out axis))
 			return 0f;
-		return (Mathf.Abs(axis.Value) <= axis.Deadzone) ? 0f : axis.Value;
+		float value = raw ? RawAxis(axis) : axis.Value;
+		return (Mathf.Abs(value) <= axis.Deadzone) ? 0f : value;
 	}
 
 	// The force the gamepad motor was last started at; 0 once stopped.

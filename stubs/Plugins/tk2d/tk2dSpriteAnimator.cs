@@ -3,10 +3,7 @@ using UnityEngine;
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-	private int clipId = -1;
-
 	public void Play(int clipId)
 	{
-		this.clipId = clipId;
 	}
 }

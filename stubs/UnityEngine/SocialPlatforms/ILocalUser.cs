@@ -6,9 +6,5 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser : IUserProfile
 	{
 		void Authenticate(Action<bool> callback);
-		void LoadFriends(Action<bool> callback);
-		IUserProfile[] friends { get; }
-		bool authenticated { get; }
-		bool underage { get; }
 	}
 }
