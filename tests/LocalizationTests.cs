@@ -17,6 +17,11 @@ public class LocalizationTests
 		Assert.Equal(SystemLanguage.English, localization.GetCurrentLanguage());
 		Assert.True(localization.PhraseExists("#Options_On"));
 		Assert.Equal("On", localization.GetPhrase("#Options_On"));
+
+		// A text mesh given a key shows its phrase.
+		var label = Scene.Add<tk2dTextMesh>("Label");
+		utils.setTextMeshText(label, "#Options_On");
+		Assert.Equal("On", label.FormattedText);
 	}
 
 	[Fact]

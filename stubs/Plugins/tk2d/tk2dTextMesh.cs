@@ -24,6 +24,9 @@ public class tk2dTextMesh : MonoBehaviour
 	// Turns a "#key" text into the phrase to show; the game's localization sets it.
 	public static Func<string, string> Localize;
 
+	/// <summary>The text the mesh shows since the last Commit.</summary>
+	public string FormattedText { get; private set; }
+
 	/// <summary>Setting the text directly drops a textFunc.</summary>
 	public string text
 	{
@@ -35,6 +38,7 @@ public class tk2dTextMesh : MonoBehaviour
 	{
 		if (textFunc != null)
 			_text = textFunc() ?? string.Empty;
+		FormattedText = Shown(_text);
 	}
 
 	private static string Shown(string str)
