@@ -32,6 +32,23 @@ public class DamageTests
 		Assert.True(WorldState.Instance.GetBoolState(utils.BaseId(part.gameObject) + "deathBehaviourEntity_dead", out dead) && dead);
 	}
 
+	[Fact]
+	public void DeathDropsItsFullereneWithAPromptInWords()
+	{
+		DamageablePart part = Scene.Enemy(10);
+		var death = part.GetComponent<deathBehaviourEntity>();
+		death.FullereneOnDeath = 12;
+		death.FullereneObject = Scene.Template<DMObjectAccess>("pickups/fullerene");
+		death.FullereneObject.AddComponent<ScrapObject>().type = ResourceType.Fullerene;
+		Scene.Frames(1);
+
+		part.TakeDamage(50, false, DamageType.Normal);
+
+		var drop = (ScrapObject)Object.FindObjectOfType(typeof(ScrapObject));
+		Assert.Equal(12, drop.scrapValue);
+		Assert.Equal("12 Fullerene", drop.GetComponent<DMObjectAccess>().Message);
+	}
+
 	[Theory]
 	[InlineData(DamageType.Normal, false, false, false, 5f)]
 	[InlineData(DamageType.Fire, false, false, false, 0.5f)]

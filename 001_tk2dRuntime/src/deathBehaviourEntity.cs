@@ -226,7 +226,7 @@ public class deathBehaviourEntity : MonoBehaviour {
 		{
 			// The drop prefab must carry a DMObjectAccess.
 			droppedThing.GetComponent<DMObjectAccess>().Message = string.Format(localization.GetPhrase("#resname"),
-				thisMuch, ResourceHelper.GetResourceName(type));
+				thisMuch, localization.GetPhrase(ResourceHelper.GetResourceName(type)));
 
 			droppedThing.SendMessage("updateScrap", thisMuch);
 		}
