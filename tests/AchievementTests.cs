@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -100,5 +101,30 @@ public class AchievementTests : IDisposable
 		Assert.Throws<Exception>(() => ach_manager.ReportProgress(ach_manager.ACH_BIGLIGHTS, progress));
 		Restart();
 		Assert.Equal(0, Percent(ach_manager.ACH_BIGLIGHTS));
+	}
+
+	[Fact]
+	public void ScreenShowsTheNamesAndDescriptionsOfItsFirstPage()
+	{
+		// The cell prefab: its text, progress bar and bar container.
+		var cell = Scene.Template<AchievementCellInterface>("achievements/cell").GetComponent<AchievementCellInterface>();
+		cell.Text = Scene.Child("Text", cell.transform).AddComponent<tk2dTextMesh>();
+		cell.ProgressBar = Scene.Child("Bar", cell.transform).AddComponent<tk2dSprite>();
+		cell.ProgressBarContainer = Scene.Child("Container", cell.transform).AddComponent<tk2dSprite>();
+		var screen = new GameObject("Achievements");
+		screen.SetActive(false);
+		var ui = screen.AddComponent<AchievementsInterface>();
+		ui.cellPrefab = cell.gameObject;
+		ui.PagePrevButton = Scene.Add<MeshRenderer>("Prev").gameObject;
+		ui.PageNextButton = Scene.Add<MeshRenderer>("Next").gameObject;
+		ui.PagePrevButton.AddComponent<BoxCollider>();
+		ui.PageNextButton.AddComponent<BoxCollider>();
+
+		screen.SetActive(true);
+
+		var texts = screen.GetComponentsInChildren<AchievementCellInterface>().Select(c => c.Text.FormattedText).ToArray();
+		Assert.Equal(8, texts.Length);
+		Assert.Equal("Achievement skipping: Achievement skipping description", texts[0]);
+		Assert.DoesNotContain(texts, x => x.Contains("#"));
 	}
 }

@@ -49,7 +49,7 @@ public class LogTests
 	}
 
 	[Fact]
-	public void UsingALogTerminalShowsTheLogWrappedAtSixtyFiveAndTheSaveHoldsIt()
+	public void UsingALogTerminalShowsTheLogsPhrasesAndTheSaveHoldsIt()
 	{
 		var inventory = Player();
 		var terminal = Terminal(3);
@@ -58,8 +58,9 @@ public class LogTests
 		Scene.Use(terminal);
 
 		Assert.Equal(3, inventory.GetAllLogs().Single().LogID);
-		Assert.Equal("#log_3_title", reader.logTitle.text);
-		Assert.Equal("Placeholder diary text, long enough to wrap onto a second line of\nthe log reader.", reader.logBody.text);
+		Assert.Equal("Log 3 title", reader.logTitle.FormattedText);
+		Assert.Equal("Log 3 owner", reader.logSubTitle.FormattedText);
+		Assert.Equal("Log 3 text", reader.logBody.FormattedText);
 		WorldState.Instance.FirePreSave();
 		string saved;
 		Assert.True(WorldState.Instance.GetStringState("collected_logs", out saved));

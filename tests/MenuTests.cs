@@ -84,6 +84,7 @@ public class MenuTests
 
 		rows[1].DeleteButton.OnClick();
 		Assert.True(list.ModalDialog.activeSelf);
+		Assert.Equal("Delete older?", list.ModalLabel.FormattedText);
 		no.OnClick();
 		Assert.False(list.ModalDialog.activeSelf);
 		Assert.True(File.Exists(Path.Combine(dir, "older.sav")));
@@ -92,6 +93,12 @@ public class MenuTests
 		yes.OnClick();
 		Assert.False(File.Exists(Path.Combine(dir, "older.sav")));
 		Assert.Equal(new[] { "newer" }, list.SaveGameListAnchor.gameObject.GetComponentsInChildren<SavedGame>().Select(x => x.saveName));
+
+		// Saving under a name taken asks first, naming the save.
+		var newSave = Scene.Child("NewSave", listObject.transform).AddComponent<LoadSaveNewSave>();
+		list.NewSaveName = "newer";
+		newSave.OnClick();
+		Assert.Equal("Overwrite newer?", list.ModalLabel.FormattedText);
 	}
 
 	[Fact]
@@ -134,6 +141,7 @@ public class MenuTests
 
 		OptionsController.RequestKeysReset();
 		Assert.True(modal.activeSelf);
+		Assert.Equal("Reset keys to defaults?", options.ModalDialog.MessageLabel.FormattedText);
 		Assert.Equal("J", cInput.GetText("Jump", 1));
 		OptionsController.OnModalYes();
 		Assert.False(modal.activeSelf);

@@ -51,7 +51,7 @@ public class NarratorTests : IDisposable
 	}
 
 	[Fact]
-	public void NarratorNodePlaysItsVoiceAndTypesTheLineWrappedAtSixty()
+	public void NarratorNodePlaysItsVoiceAndTypesTheLine()
 	{
 		var narrator = Scene.Node<DM_Narrator>("NarratorTrigger");
 		narrator.theMessage = 1;
@@ -62,7 +62,7 @@ public class NarratorTests : IDisposable
 		Assert.Equal("narrator_1", PlayingVoice());
 
 		Scene.Frames(100);
-		Assert.Equal("Placeholder narrator line, long enough to wrap onto a second\nsubtitle line.", subtitles.text);
+		Assert.Equal("Narrator line 1", subtitles.text);
 
 		// The line stays up for its voice (3 s) and a little more, then goes.
 		Scene.Frames(50);
@@ -81,8 +81,8 @@ public class NarratorTests : IDisposable
 		node.TriggerNode(node.NodeIndex, false);
 		Scene.Frames(3);
 		Assert.Equal("novoice", PlayingVoice());
-		Scene.Frames(10);
-		Assert.Equal("#narr2", subtitles.text);
+		Scene.Frames(15);
+		Assert.Equal("Narrator line 2", subtitles.text);
 		Scene.Frames(20);
 		Assert.Equal(string.Empty, subtitles.text);
 	}
@@ -97,11 +97,11 @@ public class NarratorTests : IDisposable
 		events_manager.narratorString(3, 3f, 2);
 
 		Scene.Frames(155);
-		Assert.StartsWith("Placeholder", subtitles.text);
-		Scene.Frames(10);
-		Assert.Equal("#narr3", subtitles.text);
+		Assert.Equal("Narrator line 1", subtitles.text);
+		Scene.Frames(18);
+		Assert.Equal("Narrator line 3", subtitles.text);
 		// Line 2 would be showing now had it stayed in the queue.
-		Scene.Frames(25);
+		Scene.Frames(17);
 		Assert.Equal(string.Empty, subtitles.text);
 	}
 
@@ -124,7 +124,7 @@ public class NarratorTests : IDisposable
 			for (int i = 0; i < 120; i++)
 			{
 				Scene.Frames(1);
-				if (subtitles.text.Length == 8 && !shown.Contains(subtitles.text)) shown.Add(subtitles.text);
+				if (subtitles.text.Length == 17 && !shown.Contains(subtitles.text)) shown.Add(subtitles.text);
 			}
 		}
 		finally
@@ -133,7 +133,7 @@ public class NarratorTests : IDisposable
 		}
 
 		Assert.Equal(new[] { 90, -1, -2, 90, -3, -4, -5, -6, 90, -7, -8, -9, -10 }, fired);
-		Assert.Equal(new[] { "#narr90a", "#narr90b", "#narr90c" }, shown);
+		Assert.Equal(new[] { "Narrator line 90a", "Narrator line 90b", "Narrator line 90c" }, shown);
 		int type;
 		Assert.True(WorldState.Instance.GetIntState("notification_90_type", out type));
 		Assert.Equal(notification_types.disabled, (notification_types)type);
