@@ -108,7 +108,7 @@ public class Stats : MonoBehaviour
     {
         Weapon theWeapon = currentWeapon;
 
-        // The handgun (infinite ammo) shows the infinity icon instead of clips. A null weapon falls to the
+        // Handgun weapons show the infinity icon instead of clips. A null weapon falls to the
         // else branch, but its panel is hidden below.
         if (theWeapon != null && theWeapon.Type == Weapons.Handgun) 
         {

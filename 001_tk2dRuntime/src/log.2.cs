@@ -25,7 +25,7 @@ public class log {
     {
         get
         {
-            // The phrase is wrapped at 65 and built only once. After that, neither the text nor
+            // The paragraph is wrapped at 65 and built only once. After that, neither the text nor
             // the line count is ever recomputed.
             if (thePara == null)
             {
