@@ -77,4 +77,21 @@ public class TutorialTests
 		Scene.Press(KeyCode.F);
 		Assert.False(Shown().activeSelf);
 	}
+
+	[Fact]
+	public void HoldingDFiresTheMovementTutorialOnce()
+	{
+		var spot = new GameObject("MoveTutorial");
+		spot.SetActive(false);
+		spot.AddComponent<DMObjectAccess>();
+		var move = spot.AddComponent<DMObjectAction>();
+		spot.AddComponent<TutorialListener_Movement>().isOneOff = true;
+		spot.SetActive(true);
+		Scene.Frames(2);
+		Assert.Equal(ActionObjectStates.disabled, move.CurrentState);
+
+		PlayerLoop.SetKey(KeyCode.D, true);
+		Scene.Frames(3);
+		Assert.Equal(ActionObjectStates.enabled, move.CurrentState);
+	}
 }

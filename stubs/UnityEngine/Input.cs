@@ -80,10 +80,20 @@ namespace UnityEngine
 			return GetAxisRaw(axisName);
 		}
 
+		// The engine's default input settings bind "Horizontal" to A/D and the left/right arrows, "Vertical"
+		// to S/W and the down/up arrows; a value given by SetAxis wins while it is not zero.
 		public static float GetAxisRaw(string axisName)
 		{
 			float v;
-			return s_Axes.TryGetValue(axisName, out v) ? v : 0f;
+			if (s_Axes.TryGetValue(axisName, out v) && v != 0f) return v;
+			if (axisName == "Horizontal") return KeyAxis(KeyCode.A, KeyCode.LeftArrow, KeyCode.D, KeyCode.RightArrow);
+			if (axisName == "Vertical") return KeyAxis(KeyCode.S, KeyCode.DownArrow, KeyCode.W, KeyCode.UpArrow);
+			return 0f;
+		}
+
+		private static float KeyAxis(KeyCode negative, KeyCode negative2, KeyCode positive, KeyCode positive2)
+		{
+			return (GetKey(positive) || GetKey(positive2) ? 1f : 0f) - (GetKey(negative) || GetKey(negative2) ? 1f : 0f);
 		}
 
 		// The engine's default input settings bind "Jump" to the space bar.
