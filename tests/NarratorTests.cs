@@ -55,7 +55,9 @@ public class NarratorTests : IDisposable
 	{
 		var narrator = Scene.Node<DM_Narrator>("NarratorTrigger");
 		narrator.theMessage = 1;
+		var errors = Scene.Errors();
 		Scene.Frames(1);
+		Assert.Empty(errors);
 
 		Scene.Use(narrator);
 		Scene.Frames(1);

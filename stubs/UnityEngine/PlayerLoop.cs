@@ -262,6 +262,7 @@ namespace UnityEngine
 			Time.s_Time = 0;
 			Time.s_FixedTime = 0;
 			Time.s_RealTime = 0;
+			Time.s_LastRealRead = 0f;
 			Time.s_LevelTime = 0;
 			Time.s_DeltaTime = 0f;
 			Time.s_TimeScale = 1f;

@@ -7,6 +7,7 @@ namespace UnityEngine
 		internal static double s_Time;
 		internal static double s_FixedTime;
 		internal static double s_RealTime;
+		internal static float s_LastRealRead;
 		internal static double s_LevelTime;
 		internal static float s_DeltaTime;
 		internal static float s_TimeScale = 1f;
@@ -34,9 +35,16 @@ namespace UnityEngine
 			get { return s_FixedDeltaTime; }
 		}
 
+		// The engine reads a running clock, so a later read is later: within a frame each read moves on
+		// by the least step a float shows.
 		public static float realtimeSinceStartup
 		{
-			get { return (float)s_RealTime; }
+			get
+			{
+				float t = (float)s_RealTime;
+				s_LastRealRead = (t > s_LastRealRead) ? t : System.MathF.BitIncrement(s_LastRealRead);
+				return s_LastRealRead;
+			}
 		}
 
 		public static float timeSinceLevelLoad
