@@ -294,6 +294,39 @@ public class MenuPauseTests : IDisposable
 		Assert.Equal("startingScreen", Application.loadedLevelName);
 	}
 
+	[Fact]
+	public void EscapeDuringAKeyScanCancelsTheScanOnlyAndThenLeavesOptions()
+	{
+		// The splash's input_manager starts cInput, whose hook outlives it into the menu level.
+		Scene.Add<input_manager>("SplashInput");
+		Build("startingScreen", Kind.Options);
+		menus.BackButtonOptions.AddComponent<OptionBackButton>();
+		var tab = Scene.Child("VideoTab", menus.Options.transform).AddComponent<OptionTab>();
+		tab.TabType = OptionTab.OptionTabType.Video;
+		tab.BgSelected = Scene.Child("Selected", tab.transform);
+		tab.BgSelected.AddComponent<MeshRenderer>();
+		tab.BgUnselected = Scene.Child("Unselected", tab.transform);
+		tab.BgUnselected.AddComponent<MeshRenderer>();
+		var key = Scene.Child("JumpKey", menus.Options.transform).AddComponent<OptionSetKey>();
+		key.ButtonName = input_manager.DMButtons.Jump;
+		key.KeyNameLabel = Scene.Child("Name", key.transform).AddComponent<tk2dTextMesh>();
+		key.KeyTextLabel = Scene.Child("Key", key.transform).AddComponent<tk2dTextMesh>();
+		Scene.Frames(1);
+		menus.SwitchTo(State.AtOptions);
+		Scene.Frames(25);
+		string bound = cInput.GetText(input_manager.DMButtons.Jump, 1);
+
+		key.OnClick(OptionSlider.ONCLICK_IGNORE);
+		Scene.Frames(1);
+		Scene.Press(KeyCode.Escape);
+		Assert.False(cInput.scanning);
+		Assert.Equal(State.AtOptions, menus.State);
+		Assert.Equal(bound, key.KeyTextLabel.text);
+
+		Scene.Press(KeyCode.Escape);
+		Assert.NotEqual(State.AtOptions, menus.State);
+	}
+
 	static T Checkbox<T>(Transform parent) where T : OptionCheckbox
 	{
 		var box = Scene.Child(typeof(T).Name, parent).AddComponent<T>();

@@ -220,6 +220,13 @@ public static class cInput
 
 	private static void Scan()
 	{
+		// Escape ended the scan on the frame before; the flag stayed up through that frame, so the
+		// game's own Escape handling saw the scan and did not leave the screen too.
+		if (scanButton == null)
+		{
+			scanning = false;
+			return;
+		}
 		string found = null;
 		foreach (KeyCode code in Enum.GetValues(typeof(KeyCode)))
 		{
@@ -248,9 +255,12 @@ public static class cInput
 		if (found == null)
 			return;
 
-		scanning = false;
 		if (found == "Escape")
+		{
+			scanButton = null;
 			return;
+		}
+		scanning = false;
 		if (!allowDuplicates)
 		{
 			foreach (string[] slots in keys.Values)
