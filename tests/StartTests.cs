@@ -13,6 +13,7 @@ public class StartTests
 		{
 			RedirectStandardOutput = true,
 			UseShellExecute = false,
+			WorkingDirectory = Directory.CreateDirectory(dataDir).FullName,
 		};
 		start.Environment["PERSISTENT_DATA_PATH"] = dataDir;
 		using (Process game = Process.Start(start))
@@ -38,9 +39,11 @@ public class StartTests
 			"MouseSensitivity\t20", "MouseRawInput\t1", "ForceFeedback\t1" })
 			Assert.Contains(stored, prefs);
 
-		// A second start is not a first run: what the player changed stays as it is.
+		// A second start is not a first run: what the player changed stays as it is. The game takes -debug
+		// from the command line and writes its debug log in the working folder.
 		File.WriteAllText(prefsFile, prefs.Replace("MasterVolume\t90", "MasterVolume\t50"));
-		StartGame(dir, "10");
+		StartGame(dir, "10 -debug");
+		Assert.Single(Directory.GetFiles(dir, "debuglog-*.txt"));
 		prefs = File.ReadAllText(prefsFile);
 		Assert.Contains("MasterVolume\t50", prefs);
 		Assert.Contains("IsFirstRun\t0", prefs);

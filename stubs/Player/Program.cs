@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player: the program's start. It builds the first scene's objects with
 // the game's own start components, runs frames through the engine stand-in and quits the way the host would.
-// Usage: Player [frames] [KEY@FRAME ...]   e.g. `Player 400 Space@150` holds Space down for frame 150.
+// Usage: Player [frames] [KEY@FRAME ...] [-game-argument ...]   e.g. `Player 400 Space@150` holds Space down
+// for frame 150. Arguments beginning with '-' are the game's own (it reads them from the command line, e.g. -debug).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,9 +22,9 @@ static class Program
 				if (!presses.ContainsKey(at)) presses[at] = new List<KeyCode>();
 				presses[at].Add(key);
 			}
-			else if (!int.TryParse(arg, out frames))
+			else if (!arg.StartsWith("-") && !int.TryParse(arg, out frames))
 			{
-				Console.Error.WriteLine("usage: Player [frames] [KEY@FRAME ...]");
+				Console.Error.WriteLine("usage: Player [frames] [KEY@FRAME ...] [-game-argument ...]");
 				return 2;
 			}
 		}
