@@ -112,6 +112,7 @@ namespace UnityEngine
 					{
 						Time.s_FixedTime += Time.s_FixedDeltaTime;
 						SendToRunning("FixedUpdate");
+						Rigidbody.Step();
 						TriggerContacts.Step();
 					}
 				}

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's API: Rigidbody.
 namespace UnityEngine
 {
-	// No simulation runs: forces only change the stored velocity, and the body does not move.
+	// Forces change the stored velocity; on each physics step a non-kinematic body moves by its
+	// velocity (no gravity and no collision response: there is no floor to stop a fall).
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
@@ -14,6 +15,13 @@ namespace UnityEngine
 		{
 			if (isKinematic) return;
 			velocity += mode == ForceMode.Impulse ? force / mass : force * (Time.fixedDeltaTime / mass);
+		}
+
+		// Run by PlayerLoop after each FixedUpdate step.
+		internal static void Step()
+		{
+			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+				if (!body.isKinematic) body.transform.position += body.velocity * Time.s_FixedDeltaTime;
 		}
 	}
 }
