@@ -155,13 +155,14 @@ static class Scene
 		PlayerLoop.SetAxis("Mouse Y", 0f);
 	}
 
-	/// <summary>A weapon prefab as an asset holds it: model, projectile, and its muzzle, mesh, flashlight,
-	/// light, laser pointer and sound. The level needs a LightManager and a UICamera.</summary>
+	/// <summary>A weapon prefab as an asset holds it: model, projectile (the launchers' explosive), and its
+	/// muzzle, mesh, flashlight, light, laser pointer and sound. The level needs a LightManager and a UICamera.</summary>
 	public static GameObject WeaponPrefab(string name, DarkMatterEnums.Weapons type)
 	{
 		var prefab = (GameObject)Resources.Load("weapons/" + name, typeof(GameObject));
 		var model = prefab.AddComponent<WeaponModel>();
-		prefab.AddComponent<Bullet>();
+		if (type == DarkMatterEnums.Weapons.Grenadelauncher || type == DarkMatterEnums.Weapons.Rocketlauncher) prefab.AddComponent<Explosive>();
+		else prefab.AddComponent<Bullet>();
 		model.weaponMuzzle = Child("Muzzle", prefab.transform).transform;
 		model.weapon_mesh = Child("Mesh", prefab.transform);
 		model.Flashlight = Child("Flashlight", prefab.transform);

@@ -75,6 +75,37 @@ public class WeaponTests
 	}
 
 	[Fact]
+	public void GrenadeFliesDetonatesOnItsTimerAndTheBlastDamagesTheEnemyInReach()
+	{
+		DamageablePart enemy = Scene.Enemy(100);
+		enemy.gameObject.AddComponent<BoxCollider>();
+		enemy.gameObject.AddComponent<Rigidbody>();
+		enemy.transform.position = new Vector3(6f, 1.5f, 0f);
+		DamageablePart far = Scene.Enemy(100);
+		far.gameObject.AddComponent<BoxCollider>();
+		far.gameObject.AddComponent<Rigidbody>();
+		far.transform.position = new Vector3(12f, 1.5f, 0f);
+		inventory.GrenadeLauncherPrefab = Scene.WeaponPrefab("pre_grenadelauncher", Gun.Grenadelauncher);
+		inventory.GrenadeLauncherPrefab.GetComponent<Explosive>().Velocity = 1f;
+		Scene.Aim(new Vector3(10f, 1.5f, 0f));
+		PickUp(Gun.Grenadelauncher);
+
+		Scene.Click(0);
+		var grenade = (ExplosiveObject)Object.FindObjectOfType(typeof(ExplosiveObject));
+		Vector3 start = grenade.transform.position;
+		// Untouched, it detonates once its timer has run from DetonationTime down to -DetonationTime.
+		Scene.Frames((int)(2 * grenade.DetonationTime / 0.02f) - 10);
+		Assert.True(grenade.gameObject.activeSelf);
+		Assert.True(grenade.transform.position.x > start.x + 5f);
+		Assert.Equal(100f, enemy.entity.Health);
+		Scene.Frames(20);
+
+		Assert.False(grenade.gameObject.activeSelf);
+		Assert.Equal(100f - 25f, enemy.entity.Health);
+		Assert.Equal(100f, far.entity.Health);
+	}
+
+	[Fact]
 	public void ModulesMultiplyTheStatsAndRemovingOneReturnsTheSurplusRounds()
 	{
 		PickUp(Gun.AssaultRifle);
