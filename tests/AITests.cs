@@ -131,11 +131,12 @@ public class AITests : IDisposable
 		return started;
 	}
 
-	// A crawler with its own tree file; the player is in sight at x=5 and out of sight at x=50.
+	// A crawler with its own tree file; the player is in sight at x=5 and out of sight at x=50. In
+	// sight, its own pursuit (the velocity it gives its body) brings it up to the player to attack.
 	[Theory]
-	[InlineData(5f, "Pursue", "Patrol")]
-	[InlineData(50f, "Patrol", "Pursue")]
-	public void CrawlerPursuesThePlayerOnlyInSight(float playerX, string taken, string notTaken)
+	[InlineData(5f, "Attack", "Patrol", true)]
+	[InlineData(50f, "Patrol", "Pursue", false)]
+	public void CrawlerClosesInOnThePlayerOnlyInSight(float playerX, string taken, string notTaken, bool closesIn)
 	{
 		player.transform.position = new Vector3(playerX, 0, 0);
 		Agent crawler = Crawler();
@@ -143,13 +144,17 @@ public class AITests : IDisposable
 		context.StartSeeDistance = 10;
 		context.AttackDistance = 1.5f;
 		context.JumpChance = 0;
+		context.Speed = 2;
+		context.PursueSpeed = 4;
+		context.RotationSpeed = 10;
 		var started = Started(crawler);
 		crawler.gameObject.SetActive(true);
 
-		Scene.Frames(5, 0.1f);
+		Scene.Frames(12, 0.1f);
 
 		Assert.Contains(taken, started);
 		Assert.DoesNotContain(notTaken, started);
+		Assert.Equal(closesIn, Vector3.Distance(player.transform.position, crawler.transform.position) < 2f);
 		Assert.False(log.ToString().Contains("Exception"), log.ToString());
 	}
 

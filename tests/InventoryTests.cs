@@ -85,6 +85,36 @@ public class InventoryTests
 	}
 
 	[Fact]
+	public void TheInventoryScreenOpensWithTheAmmoAndModulesHeld()
+	{
+		// The screen as the level holds it: its tab group and, closed, the grid with its cell prefab.
+		var tabs = Scene.Add<InventoryTabGroup>("Tabs", "InventoryTabGroup");
+		tabs.DismantleTab = Scene.Child("Dismantle", tabs.transform).AddComponent<Tab>();
+		var cell = Scene.Template<InventoryCellInterface>("ui/inventory_cell");
+		var quantity = Scene.Child("Quantity", cell.transform);
+		quantity.AddComponent<MeshRenderer>();
+		cell.GetComponent<InventoryCellInterface>().Quantity = quantity.AddComponent<tk2dTextMesh>();
+		var screen = Scene.Child("Grid", tabs.transform);
+		screen.SetActive(false);
+		var grid = screen.AddComponent<InventoryInterface>();
+		grid.cellPrefab = cell;
+		grid.Columns = grid.Rows = 3;
+		Click(WeaponPickup(Gun.AssaultRifle));
+		Click(AmmoBox(Effect.Fire, 10));
+		events_manager.FirePlayerPickedUpWeaponModule(inventory.CreateDamageModule());
+		inventory.AddArmourModule(inventory.CreateHealthRegenerationModule());
+
+		screen.SetActive(true);
+		Scene.Frames(2);
+
+		// Every item but the weapon in hand: the rifle's rounds, the fire rounds and the two modules.
+		var shown = Object.FindObjectsOfType<InventoryClickIconAction>().Select(icon => icon.Item);
+		Assert.Equal(inventory.Items.Where(item => !(item is Weapon)).ToHashSet(), shown.ToHashSet());
+		Assert.Equal(4, shown.Count());
+		Assert.Empty(errors);
+	}
+
+	[Fact]
 	public void AmmoStacksByTypeAndEffectAndRemovalTakesAtMostTheStack()
 	{
 		Click(AmmoBox(Effect.Standard, 10));

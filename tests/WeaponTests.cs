@@ -110,7 +110,7 @@ public class WeaponTests
 	{
 		PickUp(Gun.AssaultRifle);
 		Weapon rifle = player.EquippedWeapon;
-		var icon = Scene.Template<InventoryClickIconAction>("icons/inventory/module");
+		var icon = icon_manager.GetInventoryIcon(icon_manager.InventoryIcon.DamageModule);
 		events_manager.FirePlayerPickedUpWeaponModule(new ModuleSettings { Type = WeaponModuleType.Clip, ClipSizeMultiplier = 1.3f, Icon = icon });
 		events_manager.FirePlayerPickedUpWeaponModule(new ModuleSettings { Type = WeaponModuleType.Damage, DamageMultiplier = 1.5f, Icon = icon });
 		events_manager.FirePlayerPickedUpWeaponModule(new ModuleSettings { Type = WeaponModuleType.Damage, DamageMultiplier = 1.5f, Icon = icon });
