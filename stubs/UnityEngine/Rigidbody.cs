@@ -21,7 +21,7 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
-				if (!body.isKinematic) body.transform.position += body.velocity * Time.s_FixedDeltaTime;
+				if (!body.isKinematic) body.transform.position += body.velocity * Time.fixedDeltaTime;
 		}
 	}
 }
