@@ -33,6 +33,8 @@ static class Scene
 		Game.SetPauseState(Game.State.Unpaused);
 		// Tests on a gamepad leave the control mode there.
 		input_manager.UpdatePreferredControlMode(DMInputControlMode.KBMouse);
+		// The program's first scene loads the phrase table, so text meshes show phrases from then on.
+		localization.Instance.TryInit();
 		return dir;
 	}
 
