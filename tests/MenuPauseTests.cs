@@ -240,8 +240,11 @@ public class MenuPauseTests : IDisposable
 	}
 
 	[Fact]
-	public void FirstNewGameCalibratesBrightnessThenGoesToTheTrainingLevel()
+	public void FirstNewGameCalibratesBrightnessThenGoesToTheTrainingLevelWithNoTimePlayed()
 	{
+		// Play time as at the program's start, after a game of three hours was loaded.
+		scr_LevelManager.GameStartTime = utils.Time.UnixEpoch;
+		scr_LevelManager.SavedGameTimePlayed = TimeSpan.FromHours(3);
 		Build("startingScreen", Kind.NewGame, Kind.Options);
 		Slider slider = Calibration();
 		Scene.Frames(1);
@@ -267,6 +270,17 @@ public class MenuPauseTests : IDisposable
 		levelCamera.AddComponent<ApplyBrightness>().gamma = levelGamma;
 		Scene.Frames(1);
 		Assert.Equal(slider.Value, levelGamma.gamma);
+
+		// The menu is gone: a stick push on an open panel reaches only the panel.
+		Scene.Add<UIManager>("UI");
+		UIManager.PanelOpened();
+		events_manager.playerMovedGamepadStick(UINavDirection.Down);
+		UIManager.PanelClosed();
+
+		Scene.SaveManager();
+		Scene.Frames(1);
+		scr_LoadSaveManager.Save("first");
+		Assert.True(scr_LoadSaveManager.GetSaveHeader("first").TimePlayed < TimeSpan.FromMinutes(1));
 	}
 
 	[Fact]

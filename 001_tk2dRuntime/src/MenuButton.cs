@@ -91,6 +91,9 @@ public class MenuButton : MonoBehaviour
     void StartNewGame()
     {
         WorldState.Instance.Clear();
+        // A new game counts its play time from now.
+        scr_LevelManager.GameStartTime = System.DateTime.UtcNow;
+        scr_LevelManager.SavedGameTimePlayed = System.TimeSpan.Zero;
         if (IWPrefs.GetBool(DMConstants.FirstNewGame, true))
         {
             MenuController.Controller.SwitchTo(MenusMovementController.MenusState.AtFirstBrightnessCalibration);

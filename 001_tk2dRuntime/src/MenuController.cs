@@ -125,6 +125,8 @@ public class MenuController : MonoBehaviour
     void OnDestroy()
     {
         Instance = null;
+        // Unhooks the stick, so a push after the menu is gone does not reach it.
+        isActive = false;
     }
 
     // Use this for initialization

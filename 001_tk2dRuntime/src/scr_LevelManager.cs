@@ -20,7 +20,8 @@ public class scr_LevelManager : MonoBehaviour {
     private string targetLevelName;
 
     /// <summary>
-    /// Both statics survive level loads; the deserializer resets them when a save is read.
+    /// Both statics survive level loads; the deserializer resets them when a save is read, and a
+    /// new game when it starts.
     /// </summary>
     public static DateTime GameStartTime = utils.Time.UnixEpoch;
     public static TimeSpan SavedGameTimePlayed = TimeSpan.Zero;

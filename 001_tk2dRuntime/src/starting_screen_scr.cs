@@ -18,7 +18,7 @@ public class starting_screen_scr : MonoBehaviour {
 		CreateThem();
         EnableFirst();
 		// Records the start time when the start screen first appears.
-		scr_LevelManager.GameStartTime = utils.Time.UnixEpoch;
+		scr_LevelManager.GameStartTime = System.DateTime.UtcNow;
 	}
 	
 	// Update is called once per frame
