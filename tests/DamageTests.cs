@@ -84,6 +84,26 @@ public class DamageTests
 	}
 
 	[Fact]
+	public void DamageZoneHurtsWithTheTypeOfItsEffectOnlyWhileSwitchedOn()
+	{
+		// Only acid gets through this enemy (10% of it at once, no lasting harm).
+		DamageablePart part = Scene.Enemy(100, new ResistanceSettings { AcidDirectResistance = 1f });
+		part.gameObject.AddComponent<BoxCollider>();
+		part.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		var zone = Scene.Usable<DMEnvironmentalDamage>("AcidPool");
+		zone.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		zone.thisEffect = DarkMatterEnums.AmmoEffects.Acid;
+		zone.damagePerTick = 10f;
+		zone.ticksPerSecond = 2f;
+		Scene.Frames(50);
+		Assert.Equal(100, part.entity.Health);
+
+		Scene.Use(zone);
+		Scene.Frames(50);
+		Assert.Equal(98, part.entity.Health, 3);
+	}
+
+	[Fact]
 	public void ArmourFromThePickupAndARebreatherWithOxygenShieldThePlayerInHazards()
 	{
 		Player player = PlayerRig.Level(Vector3.zero);

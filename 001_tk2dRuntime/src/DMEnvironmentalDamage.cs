@@ -47,8 +47,24 @@ public class DMEnvironmentalDamage : DMObjectAction
 		}
 	}
 
+	/// <summary>
+	/// While active, deals damagePerTick of the type its effect gives, as Bullet maps it.
+	/// </summary>
 	public void damageVictim(DamageablePart thisPart)
 	{
+		if (!currentlyActive)
+		{
+			return;
+		}
+		DamageType dmgType = DamageType.Normal;
+		switch (thisEffect)
+		{
+			case DarkMatterEnums.AmmoEffects.Acid: dmgType = DamageType.Acid; break;
+			case DarkMatterEnums.AmmoEffects.Ice: dmgType = DamageType.Ice; break;
+			case DarkMatterEnums.AmmoEffects.Fire: dmgType = DamageType.Fire; break;
+			case DarkMatterEnums.AmmoEffects.Energy: dmgType = DamageType.Energy; break;
+		}
+		thisPart.TakeDamage(damagePerTick, false, dmgType);
 	}
 
 	private void OnTriggerEnter(Collider theOther)
