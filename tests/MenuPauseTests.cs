@@ -323,6 +323,7 @@ public class MenuPauseTests : IDisposable
 		Transform options = menus.Options.transform;
 		var feedback = Checkbox<OptionForceFeedback>(options);
 		var rawMouse = Checkbox<OptionRawMouseInput>(options);
+		var subtitles = Checkbox<OptionSubtitles>(options);
 		var sensitivity = Scene.Child("Sensitivity", options).AddComponent<OptionMouseSensitivity>();
 		sensitivity.PercentText = Scene.Child("Percent", sensitivity.transform).AddComponent<tk2dTextMesh>();
 		sensitivity.SliderHider = Scene.Child("Hider", sensitivity.transform).AddComponent<tk2dSprite>();
@@ -333,20 +334,24 @@ public class MenuPauseTests : IDisposable
 		menus.SwitchTo(State.AtOptions);
 		Scene.Frames(25);
 		Assert.True(feedback.IsChecked());
+		Assert.True(subtitles.IsChecked());
 
 		var heard = new List<string>();
 		events_manager.ForceFeedbackOptionChangeDelegate onFeedback = () => heard.Add("ForceFeedback " + IWPrefs.GetBool("ForceFeedback", true));
 		events_manager.MouseRawInputOptionChangeDelegate onRaw = () => heard.Add("MouseRawInput " + IWPrefs.GetBool("MouseRawInput", true));
 		events_manager.MouseSensitivityOptionChangeDelegate onSensitivity = () => heard.Add("MouseSensitivity " + IWPrefs.GetInt("MouseSensitivity", 20));
+		events_manager.SubtitleOptionChangeDelegate onSubtitles = on => heard.Add("Subtitles " + on + " " + IWPrefs.GetBool("Subtitles", true) + " " + OptionSubtitles.SubsEnabled);
 		events_manager.ForceFeedbackOptionChange += onFeedback;
 		events_manager.MouseRawInputOptionChange += onRaw;
 		events_manager.MouseSensitivityOptionChange += onSensitivity;
+		events_manager.SubtitleOptionChange += onSubtitles;
 		try
 		{
 			feedback.OnClick(0);
 			rawMouse.OnClick(0);
 			sensitivity.OnClick(0.43f);
-			Assert.Equal(new[] { "ForceFeedback False", "MouseRawInput False", "MouseSensitivity 45" }, heard);
+			subtitles.OnClick(0);
+			Assert.Equal(new[] { "ForceFeedback False", "MouseRawInput False", "MouseSensitivity 45", "Subtitles False False False" }, heard);
 			// input_manager heard it too: no rumble now, even on a gamepad.
 			input_manager.UpdatePreferredControlMode(DMInputControlMode.GamePad);
 			input_manager.RumbleAdd(1f, 1f);
@@ -366,6 +371,8 @@ public class MenuPauseTests : IDisposable
 			events_manager.ForceFeedbackOptionChange -= onFeedback;
 			events_manager.MouseRawInputOptionChange -= onRaw;
 			events_manager.MouseSensitivityOptionChange -= onSensitivity;
+			events_manager.SubtitleOptionChange -= onSubtitles;
+			OptionSubtitles.SubsEnabled = true;
 			IWPrefs.DeleteKey("MasterVolume");
 			IWPrefs.DeleteKey("EffectsVolume");
 			IWPrefs.DeleteKey("MusicVolume");

@@ -72,6 +72,24 @@ public class NarratorTests : IDisposable
 	}
 
 	[Fact]
+	public void WithSubtitlesOffTheVoicePlaysButNoTextShows()
+	{
+		Scene.Frames(1);
+		events_manager.narratorString(1, 3f, 1);
+		Scene.Frames(10);
+		Assert.NotEqual(string.Empty, subtitles.text);
+
+		// As the subtitles option tells it when unchecked, then checked again.
+		events_manager.FireSubtitleOptionChange(false);
+		Scene.Frames(10);
+		Assert.Equal(string.Empty, subtitles.text);
+		Assert.Equal("narrator_1", PlayingVoice());
+		events_manager.FireSubtitleOptionChange(true);
+		Scene.Frames(20);
+		Assert.StartsWith("Placeholder", subtitles.text);
+	}
+
+	[Fact]
 	public void LineWithoutAVoiceInTheLanguageGetsTheNoVoiceClipAndItsLength()
 	{
 		var node = Scene.Add<ActionNodeV2_PlayNarratorMessage>("NarratorNode");

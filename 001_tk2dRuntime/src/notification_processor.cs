@@ -15,7 +15,7 @@ public class notification_processor : MonoBehaviour
     private Queue<NotificationDisplay> messagequeue = new Queue<NotificationDisplay>();
     private NotificationDisplay CurrentMessage = new NotificationDisplay();
 
-    private bool notificationTextEnabled = true;
+    private bool notificationTextEnabled = OptionSubtitles.SubsEnabled;
 
     public float TimePerKey = 0.033f; //used to estimate how long a message needs to be displayed if it doesn't have audio
     private float PersistenceWithoutAudioMultiplier = 3; //used to make messages without audio stay longer
@@ -228,6 +228,12 @@ public class notification_processor : MonoBehaviour
         // so the typing speed depends on frame rate.
         if (!notificationText)
         {
+            return;
+        }
+        // With subtitles off the line is not typed, and what was typed of it goes.
+        if (!notificationTextEnabled)
+        {
+            ClearDisplay();
             return;
         }
         // Print the message one letter at a time
