@@ -4,7 +4,7 @@ using Xunit;
 public class ShipMapTests
 {
 	readonly string dir = Scene.New();
-	readonly GameObject map;
+	GameObject map;
 
 	public ShipMapTests()
 	{
@@ -91,16 +91,26 @@ public class ShipMapTests
 	}
 
 	[Fact]
-	public void UnlockShipLevelsNodeMakesEachLevelVisibleOnTheMap()
+	public void UnlockShipLevelsNodeShowsEachLevelDiscoveredAtOnceAndAfterAReload()
 	{
+		var open = Node("level_02-1");
+		map.SetActive(true);
 		var unlock = Scene.Node<Node_UnlockShipLevels>("ShipLevelsUnlock");
 		unlock.levels = new[] { "level_02-1", "level_02-2" };
 		Scene.Frames(1);
 
 		Scene.Use(unlock);
+		Assert.Equal(ShipMapNodeStates.discovered, open.NodeState);
+		Assert.True(open.Background.gameObject.activeSelf);
 
-		bool visible;
-		Assert.True(WorldState.Instance.GetBoolState("level_02-1_VisableInMap", out visible) && visible);
-		Assert.True(WorldState.Instance.GetBoolState("level_02-2_VisableInMap", out visible) && visible);
+		// The other level's node is first built in a later level, from the saved world state.
+		Application.LoadLevel("level_01-2");
+		Scene.Frames(1);
+		map = new GameObject("ShipMap");
+		map.SetActive(false);
+		var later = Node("level_02-2");
+		map.SetActive(true);
+		Assert.Equal(ShipMapNodeStates.discovered, later.NodeState);
+		Assert.Equal(later.DiscoveredColour, later.Background.color);
 	}
 }

@@ -38,10 +38,12 @@ public class ShipMapNode : MonoBehaviour
 		events_manager.onUnlockingObjective += CheckObjective;
 		events_manager.onCompletingObjective += CheckObjective;
         events_manager.onShipMapPieceUnlocking += CheckEventLevel;
+        events_manager.MapLevelVisable += CheckVisibleLevel;
         // Order matters. The saved state loads first, then the loaded level can raise it to
         // visited and set current. ProcessState runs last so Highlight sees the final current
         // flag, even when SetState found no change and skipped its own redraw.
         LoadState();
+        CheckVisibleLevel(MapName);
         CheckCurrentLevel(Application.loadedLevelName);
         ProcessState(NodeState);
     }
@@ -51,6 +53,7 @@ public class ShipMapNode : MonoBehaviour
 		events_manager.onUnlockingObjective -= CheckObjective;
 		events_manager.onCompletingObjective -= CheckObjective;
         events_manager.onShipMapPieceUnlocking -= CheckEventLevel;
+        events_manager.MapLevelVisable -= CheckVisibleLevel;
     }
 
     void LoadState()
@@ -85,6 +88,20 @@ public class ShipMapNode : MonoBehaviour
         if(MapName == LevelName)
         {
             SetState(ShipMapNodeStates.visited);
+        }
+    }
+
+    /// <summary>
+    /// A level made visible on the map (its "_VisableInMap" key, saved before the event) shows at
+    /// least as discovered.
+    /// </summary>
+    void CheckVisibleLevel(string LevelName)
+    {
+        bool visible;
+        if (MapName == LevelName && NodeState == ShipMapNodeStates.undiscovered
+            && WorldState.Instance.GetBoolState(MapName + "_VisableInMap", out visible) && visible)
+        {
+            SetState(ShipMapNodeStates.discovered);
         }
     }
 
