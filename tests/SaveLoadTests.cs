@@ -88,6 +88,36 @@ public class SaveLoadTests
 		}
 	}
 
+	// Names the game's types as the engine's build of the game does: in the assembly Assembly-CSharp.
+	class EngineAssemblyNames : System.Runtime.Serialization.SerializationBinder
+	{
+		public override void BindToName(System.Type type, out string assemblyName, out string typeName)
+		{
+			assemblyName = type == typeof(WorldData) ? "Assembly-CSharp, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null" : null;
+			typeName = null;
+		}
+
+		public override System.Type BindToType(string assemblyName, string typeName)
+		{
+			return null;
+		}
+	}
+
+	[Fact]
+	public void LegacySaveWrittenByTheEngineLoads()
+	{
+		var old = new WorldData();
+		old.Data["scrap"] = "7";
+		using (var file = File.Create(SavePath("legacy")))
+			new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new EngineAssemblyNames() }.Serialize(file, old);
+
+		scr_LoadSaveManager.Load("legacy");
+
+		int scrap;
+		Assert.True(WorldState.Instance.GetIntState("scrap", out scrap));
+		Assert.Equal(7, scrap);
+	}
+
 	[Fact]
 	public void ShortOrForeignFileGivesNoHeader()
 	{
