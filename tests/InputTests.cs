@@ -88,7 +88,7 @@ public class InputTests
 	[Fact]
 	public void RumbleRunsAtTheStrongestActiveForceOnAGamepadUntilAllExpire()
 	{
-		IWPrefs.SetBool("ForceFeedback", true);
+		// First run: no pref stored yet, and rumble is on as the option shows.
 		Scene.Add<input_manager>("Input");
 		input_manager.RumbleAdd(1f, 1f);
 		Assert.Equal(0f, cInput.RumbleForce);

@@ -102,12 +102,13 @@ public class input_manager : MonoBehaviour {
 	}
 	void OnApplicationQuit() {
 		cInput.RumbleStop();
+		OnApplicationExit();
 	}
 	void OnPlayerAllowsRumbleChanged() {
 		UpdateRumbleAllowed();
 	}
 	void UpdateRumbleAllowed() {
-		PlayerAllowsRumble = IWPrefs.GetBool("ForceFeedback", false);
+		PlayerAllowsRumble = IWPrefs.GetBool("ForceFeedback", true);
 	}
 
 
@@ -467,7 +468,7 @@ public class input_manager : MonoBehaviour {
 	}
 
 	void OnLog(string condition, string stackTrace, LogType type) {
-		bool isBad = (type == LogType.Error || type != LogType.Exception);
+		bool isBad = (type == LogType.Error || type == LogType.Exception);
 		if (!Debug.isDebugBuild && (!isBad)) return;
 
 		DebugLogFile.WriteLine("{2}  [{0}] - {1}", type, condition, DateTime.Now.ToString("yyyy/MM/dd-hh:mm:ss:tt"));
