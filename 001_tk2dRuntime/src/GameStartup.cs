@@ -13,11 +13,20 @@ public class GameStartup : MonoBehaviour
     {
         bool createdNew;
         // The named mutex is held in a static field so that it stays held for the whole life of
-        // the process. A second copy fails to take ownership, shows a message box and quits.
+        // the process. A second copy fails to take ownership, shows a message box (or logs the
+        // error where there is no user32) and quits.
         mutex = new Mutex(true, "DarkMatter", out createdNew);
         if (!createdNew)
         {
-            GameStartup.MessageBox(new System.IntPtr(0), "Only a single copy of Dark Matter can be run at once", "Error", 0);
+            string text = "Only a single copy of Dark Matter can be run at once";
+            try
+            {
+                GameStartup.MessageBox(new System.IntPtr(0), text, "Error", 0);
+            }
+            catch (System.DllNotFoundException)
+            {
+                Debug.LogError(text);
+            }
             Application.Quit();
         }
     }
