@@ -88,7 +88,7 @@ public class NarratorTests : IDisposable
 		Assert.Equal("narrator_1", PlayingVoice());
 		events_manager.FireSubtitleOptionChange(true);
 		Scene.Frames(20);
-		Assert.StartsWith("Placeholder", subtitles.text);
+		Assert.StartsWith("Narrator line", subtitles.text);
 	}
 
 	[Fact]
