@@ -145,6 +145,7 @@ public class AchievementsInterface : MonoBehaviour {
 		});
 		
 		this.cells.Initialize();
+		this.achievementCellMap.Clear();
 		// recreate table
 		this.lastCellIndex = -1;
 		// Hidden achievements never show; locked ones sort ahead of unlocked ones.
