@@ -40,9 +40,9 @@ public class ActionNodeV2_EnemySpawner : ActionNodeV2
 
     void RemoveGO(StatusEffect effects, bool explosive, DamageType type)
     {
-        // Deaths while disabled are not subtracted, so CurrentSpawns can stay above the real alive
+        // Deaths are subtracted even while disabled, so CurrentSpawns matches the real alive
         // count after re-enabling.
-        if (CurrentSpawns > 0 && currentlyActive)
+        if (CurrentSpawns > 0)
         {
             CurrentSpawns--;
             CheckSpawns();
