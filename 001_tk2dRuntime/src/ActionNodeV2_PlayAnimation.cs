@@ -19,6 +19,7 @@ public class ActionNodeV2_PlayAnimation : ActionNodeV2
         animation = GetComponent<Animation>();
         // Instant play jumps to the final frame of the chosen direction.
         animation[Clip.name].normalizedTime = (PlayBackwards) ? 0f : 1f;
+        animation[Clip.name].speed = (PlayBackwards) ? -1f : 1f;
         animation.Play(Clip.name);
     }
 }
