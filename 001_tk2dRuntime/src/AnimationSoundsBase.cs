@@ -47,9 +47,10 @@ public abstract class AnimationSoundsBase : MonoBehaviour
     {
         bool hasLooped = false;
         AnimationState animState = animation[name];
-        // Wraps the time into one cycle, then converts it to a frame. Speed is included, so the
-        // frame numbers depend on playback speed.
-        int currFrame = Mathf.RoundToInt((animState.time % animState.length) * animState.clip.frameRate * animState.speed);
+        // Wraps the time into one cycle, then converts it to a frame. The time already advances
+        // at the playback speed, so only the sign of the speed is applied: frames count upward
+        // when the clip plays backwards too.
+        int currFrame = Mathf.RoundToInt((animState.time % animState.length) * animState.clip.frameRate * Mathf.Sign(animState.speed));
 
         WatchedAnimData animData = WatchedAnimations[name];
 
