@@ -293,6 +293,7 @@ public class AudioEngine : MonoBehaviour
 
     private void OnEnable()
     {
+        CurrentAudioEngine = this;
         events_manager.EffectsVolumeOptionChange += OnEffectsVolumeOptionChange;
         events_manager.MusicVolumeOptionChange += OnMusicVolumeOptionChange;
     }
