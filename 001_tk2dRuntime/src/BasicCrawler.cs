@@ -658,9 +658,8 @@ public class BasicCrawler : MonoBehaviour
 	}
 
 	private void ActionTurnAround() {
-		// Rotates about 180° over TurnTime seconds. The 2π/360 factor converts to radians,
-		// although Transform.Rotate takes degrees, so the real turn per second is smaller.
-		transform.Rotate(Vector3.down, (2f * (float)Math.PI) * (180f / TurnTime * Time.deltaTime) / 360f);
+		// Rotates about 180° over TurnTime seconds. Transform.Rotate takes degrees.
+		transform.Rotate(Vector3.down, 180f / TurnTime * Time.deltaTime);
 	}
 
 	/// <summary>
@@ -671,6 +670,7 @@ public class BasicCrawler : MonoBehaviour
 	private IEnumerable<Action> StatePursue() {
 		if (dead) {
 			yield return GoToDeadState();
+			yield break;
 		}
 		if (lightSensitivity.IsFreakedOut() && Time.time > nextFreakOutTime) {
 			foreach (Action action in SequenceFreakOut()) {
@@ -721,12 +721,14 @@ public class BasicCrawler : MonoBehaviour
 
 	/// <summary>
 	/// Every step checks in an order: dead, out of ActivationRadius, freak-out, hurt, then slot
-	/// logic. The GoTo calls yield DoNothing but don't return, so after GoToDeadState or
-	/// GoToDormantState the rest of this pass still runs once before the loop re-reads state.
+	/// logic. The GoTo calls yield DoNothing but don't return, so after GoToDormantState the
+	/// rest of this pass still runs once before the loop re-reads state; a dead crawler ends the
+	/// pass at once.
 	/// </summary>
 	private IEnumerable<Action> StateAttack() {
 		if (dead) {
 			yield return GoToDeadState();
+			yield break;
 		}
 		if (GetPlayerDistance() > ActivationRadius) {
 			yield return GoToDormantState();
@@ -820,6 +822,7 @@ public class BasicCrawler : MonoBehaviour
 	private IEnumerable<Action> StateIdle() {
 		if (dead) {
 			yield return GoToDeadState();
+			yield break;
 		}
 		if (GetPlayerDistance() > ActivationRadius) {
 			yield return GoToDormantState();
@@ -881,6 +884,7 @@ public class BasicCrawler : MonoBehaviour
 	private IEnumerable<Action> StateCeiling() {
 		if (dead) {
 			yield return this.GoToDeadState();
+			yield break;
 		}
 		RaycastHit hitInfo;
 		if (Physics.Raycast(transform.position, new Vector3(0f, 1f, 0f), out hitInfo, 1f)) {
@@ -983,6 +987,7 @@ public class BasicCrawler : MonoBehaviour
 
 		if (dead) {
 			yield return this.GoToDeadState();
+			yield break;
 		}
 
 		if (GetPlayerDistance() > ActivationRadius) {
