@@ -42,8 +42,8 @@ public class Beam : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // Mathf.Cos and Sin read angle as radians, so the % 360 wrap does not fall on a full turn.
-        angle = (angle + speed) % 360;
+        // Mathf.Cos and Sin read angle as radians, so the wrap falls on a full turn of 2 pi.
+        angle = (angle + speed) % (2f * Mathf.PI);
 
         Vector3 direction = ControlPoints[5] - ControlPoints[0];
         direction.Normalize();
