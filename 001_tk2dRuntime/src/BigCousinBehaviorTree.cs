@@ -123,6 +123,10 @@ public class BigCousinBehaviorTree : MonoBehaviour
 		{
 			base.Execute(agent);
 			
+			if (closestFriendly == null) {
+				return ActionResult.Failure;
+			}
+			
 			// Positive when the friendly is right of the player, so the offset below pushes the
 			// target further right, away from the player. For example, friendly at x 10, player at
 			// x 4 and BehindFriendlyDistance 3 give targetX 13.
@@ -1075,7 +1079,7 @@ public class BigCousinBehaviorTree : MonoBehaviour
 			Vector3 direction = waypoints[nextWaypoint].transform.position - agent.transform.position;
 			// Within 0.5 units the agent steps to the next waypoint. The direction flips at either
 			// end, so a list of one waypoint keeps index 0.
-			if (direction.magnitude < 0.5f)  {
+			if (direction.magnitude < 0.5f && waypoints.Count > 1)  {
 				if (nextWaypoint == waypoints.Count - 1) {
 					this.direction = -1;
 				}
@@ -1157,7 +1161,7 @@ public class BigCousinBehaviorTree : MonoBehaviour
 			Quaternion lookAtQuat = Quaternion.LookRotation(pos - agent.gameObject.transform.position, Vector3.up);
 			agent.gameObject.transform.rotation = Quaternion.Lerp(agent.gameObject.transform.rotation, lookAtQuat, Mathf.Min(context.RotationSpeed * Time.deltaTime, 1.0f));
 			
-			if (direction.magnitude < 0.5f)  {
+			if (direction.magnitude < 0.5f && waypoints.Count > 1)  {
 				if (nextWaypoint == waypoints.Count - 1) {
 					this.direction = -1;
 				}
