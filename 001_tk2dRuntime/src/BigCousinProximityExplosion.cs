@@ -116,7 +116,7 @@ public class BigCousinProximityExplosion : MonoBehaviour
 			// The swell clip only ever gets a quarter of the fraction, so at l = 1 it weighs 0.25
 			// against 0 for the replaced clip.
 			TheAnimation[ReplacementAnimation.name].weight = l / 4f;
-			TheAnimation.Play(ReplacementAnimation.name);
+			TheAnimation[ReplacementAnimation.name].enabled = true;
 		}
 	}
 
