@@ -207,7 +207,7 @@ public class CallInterface : MonoBehaviour
         switch (this.objtype)
         {
             case CallIFaceType.Inventory:
-                if (this.IsInActivePosition() && this.crafting.transform.position != this.crafting.AwayPosition)
+                if (this.IsInActivePosition() && this.crafting.transform.localPosition != this.crafting.NormalizedScreenSpaceToLocalSpace(this.crafting.AwayPosition))
                 {
                     this.MoveToBackground();
                 }
