@@ -1252,8 +1252,8 @@ public class CommonBehaviours : MonoBehaviour
             int nextWaypoint = this.nextWaypoint;
             int deltaDirection = direction;
 
-            // With a single waypoint both end checks match, index 0 wins, and the look-ahead
-            // becomes index 1, outside the list.
+            // With a single waypoint both end checks match, index 0 wins, and the look-ahead is
+            // clamped back to index 0.
             if (nextWaypoint == waypoints.Count - 1) {
                 deltaDirection = -1;
             }
@@ -1262,7 +1262,7 @@ public class CommonBehaviours : MonoBehaviour
                 deltaDirection = 1;
             }
 
-            nextWaypoint += deltaDirection;
+            nextWaypoint = Mathf.Clamp (nextWaypoint + deltaDirection, 0, waypoints.Count - 1);
 
             // Takes x from the look-ahead waypoint but z from the current one, with the agent's
             // own height.
@@ -1288,7 +1288,7 @@ public class CommonBehaviours : MonoBehaviour
 
                     // Ends are checked before stepping, so the index always stays within
                     // 0..Count-1 for two or more waypoints.
-                    this.nextWaypoint += this.direction;
+                    this.nextWaypoint = Mathf.Clamp (this.nextWaypoint + this.direction, 0, waypoints.Count - 1);
                 }
             }
 
