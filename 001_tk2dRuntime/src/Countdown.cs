@@ -55,6 +55,10 @@ public class Countdown : MonoBehaviour {
     text.renderer.enabled = false;
   }
 
+  void OnDestroy() {
+    events_manager.onPlayerDeath -= events_manager_onPlayerDeath;
+  }
+
   void events_manager_onPlayerDeath(GameObject thisPlayer) {
     StartCoroutine(Count());
   }
