@@ -1180,13 +1180,13 @@ public class CrawlerBehaviorTree : MonoBehaviour
             if (flatDirection.magnitude < 0.5f)
             {
                 // The direction flips only at the ends. With a single waypoint both tests hit
-                // index 0, so direction stays 1 and the next index becomes 1, which is out of
-                // range.
+                // index 0, so the index is left where it is.
                 if (nextWaypoint == agent.Waypoints.Waypoints.Count - 1)
                     direction = -1;
                 if (nextWaypoint == 0)
                     direction = 1;
-                nextWaypoint += direction;
+                if (agent.Waypoints.Waypoints.Count > 1)
+                    nextWaypoint += direction;
             }
 
             Vector3 side = new Vector3(agent.Waypoints.Waypoints[nextWaypoint].transform.position.x - agent.transform.position.x, 0, 0);
