@@ -58,6 +58,7 @@ public class DMHatch : DMObjectAction
 		if (WorldState.Instance.GetIntState(CreateId(), out loadedHatchState))
 		{
 			hatchState = (hatchStates)loadedHatchState;
+			theColliderComponent.isTrigger = hatchState == hatchStates.open;
 			// Restores the pose by the saved state.
 			if (hatchState == hatchStates.open)
 			{
