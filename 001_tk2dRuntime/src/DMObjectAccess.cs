@@ -221,9 +221,15 @@ CurrentlyActive = true;
 		inv = thisPlayer.GetComponent<Inventory>();
 	}
 	
+	private void OnEnable()
+	{
+		events_manager.onPlayerStarting -= HandleEvents_manageronPlayerStarting;
+		events_manager.onPlayerStarting += HandleEvents_manageronPlayerStarting;
+	}
+	
 	/// <summary>
-	/// Unsubscribing here and subscribing in Awake means a disable then re-enable leaves the object
-	/// without inventory updates.
+	/// Unsubscribing here and subscribing again in OnEnable keeps inventory updates across a
+	/// disable then re-enable.
 	/// </summary>
 	private void OnDisable()
 	{
