@@ -53,6 +53,7 @@ public class DMObjectDelayedReceiver : DMObjectReceiver {
     }
     public void Start()
     {
+        base.Start();
         if (!GetComponent<HackingToolTipRelay_scr>())
         {
             this.gameObject.AddComponent<HackingToolTipRelay_scr>();

@@ -46,7 +46,7 @@ public class DMObjectReceiver : MonoBehaviour {
 	{
 		
 	}
-	private void Start()
+	protected void Start()
 	{
 		Load();
 		// wait a moment before becoming ready; prevents accidental self-triggered logic catches if the player is by chance within range
