@@ -26,9 +26,9 @@ public class DMOnOffSwitch : DMObjectAction
 	private void Load()
 	{
 		bool state;
-		// Moves the bone only when a saved state exists. Otherwise the switch keeps its scene
-		// pose, so startZ must match the authored z.
-		if(WorldState.Instance.GetBoolState(CreateId(), out state))
+		// Moves the bone only when a saved state exists; a saved off state moves it only with absolute
+		// positions. Otherwise the switch keeps its scene pose, so startZ must match the authored z.
+		if(WorldState.Instance.GetBoolState(CreateId(), out state) && (state || activeBonePosition != Vector3.zero))
 		{
 			moveSwitch(state);
 			switchSyncs(state);
@@ -62,9 +62,9 @@ public class DMOnOffSwitch : DMObjectAction
 	public virtual void doSwitch()
 	{
 		base.activateThis(false);
-		// The exact float compare with startZ decides the direction. If the bone sits anywhere
-		// other than startZ, the next press moves it back by moveDistance.
-		if(theSwitchBone.transform.localPosition.z == startZ)
+		// Closeness to startZ (within half of moveDistance) decides the direction. If the bone sits
+		// farther from startZ, the next press moves it back by moveDistance.
+		if(Mathf.Abs(theSwitchBone.transform.localPosition.z - startZ) <= Mathf.Abs(moveDistance) * 0.5f)
 		{
 			moveSwitch(true);
 			switchSyncs(true);
