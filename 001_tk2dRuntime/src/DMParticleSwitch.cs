@@ -10,14 +10,14 @@ public class DMParticleSwitch : DMObjectAction {
     private bool on;
 
     /// <summary>
-    /// on starts false, then is overwritten by any saved value; startOff only silences the emitters
+    /// on starts as the opposite of startOff, then is overwritten by any saved value; startOff also silences the emitters
     /// in grabParticles.
     /// </summary>
     public override void Starting()
     {
         base.Starting();
         grabParticles();
-        on = false;
+        on = !startOff;
         
         Load();
     }
