@@ -98,7 +98,10 @@ public class DM_EffectsManager : MonoBehaviour
 				break;
 			
 			case GibType.Dummy:
-				g = DummyGibs.Acquire();
+				if (DummyGibs != null)
+				{
+					g = DummyGibs.Acquire();
+				}
 				break;
 		}
 		
