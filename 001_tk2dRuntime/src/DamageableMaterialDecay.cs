@@ -98,9 +98,9 @@ public class DamageableMaterialDecay : MonoBehaviour
 	{
 		// Integer division, e.g. MaxHealth 100 with 3 textures gives step 25, steps 4, and
 		// thresholds 75, 50, 25. MaxHealth must be at least damageMaterials.Length + 1, or step is
-		// 0 and the next line divides by zero.
+		// 0 and every threshold equals MaxHealth.
 		step = ((int)ent.MaxHealth)/((damageMaterials.Length) + 1);
-		steps = ((int)ent.MaxHealth) / (int)step;
+		steps = damageMaterials.Length + 1;
 		
 		int temp = steps - 1;
 		finalswitch = temp;
