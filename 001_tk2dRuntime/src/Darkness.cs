@@ -156,6 +156,7 @@ public class Darkness : PostEffectsBase
         {
 		// Make sure that the player was instantiated
 		if (shoulderPivot == null) {
+			Graphics.Blit(source, destination);
 			return;
 		}
 		
