@@ -32,8 +32,7 @@ public class DarknessBigCousinOverlay : MonoBehaviour
 	private void DmgOnReceivedDamage(bool causesRecoil, bool explosive, DamageType type, WeaponType weapon, bool isDebuff)
 	{
 		// Example: with intensity 0.6 at 20% health, 0.12 is clamped up to 0.3, half the base.
-		// Update resets the intensity to OverlayIntensity every frame, so this dimming is
-		// overwritten on the next frame.
+		// Update applies the same health-scaled intensity every frame, so this dimming persists.
 		overlay.Intensity = Mathf.Clamp(OverlayIntensity * dmg.Health / dmg.MaxHealth, OverlayIntensity * 0.5f, OverlayIntensity);
 	}
 
@@ -71,7 +70,7 @@ public class DarknessBigCousinOverlay : MonoBehaviour
 		overlay.Position = tranny.position + OverlayOffset;
 		overlay.Height = OverlaySize.x;
 		overlay.Width = OverlaySize.y;
-		overlay.Intensity = OverlayIntensity;
+		overlay.Intensity = (dmg != null) ? Mathf.Clamp(OverlayIntensity * dmg.Health / dmg.MaxHealth, OverlayIntensity * 0.5f, OverlayIntensity) : OverlayIntensity;
 		overlay.Color = OverlayColour;
 	}
 }
