@@ -14,7 +14,7 @@ public class DarknessCrawlerSpeedIncrease : MonoBehaviour
 
 	private void Update()
 	{
-		// Adds at most 1 speed unit at full annoyance; AdditionalSpeed is not used here.
-		context.Speed = OrgSpeed + sensy.annoyanceLevel / sensy.annoyanceMax;
+		// Adds at most AdditionalSpeed speed units at full annoyance.
+		context.Speed = OrgSpeed + AdditionalSpeed * sensy.annoyanceLevel / sensy.annoyanceMax;
 	}
 }
