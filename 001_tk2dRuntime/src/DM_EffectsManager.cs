@@ -48,14 +48,17 @@ public class DM_EffectsManager : MonoBehaviour
 	
 	public FixedSizePool Gibs;
 	
-	private void Awake()
+	private void OnEnable()
 	{
 		// These handlers are removed again in OnDisable. They rely on the pools and teleport
-		// instances built below, and on lightManager, which is only set in Start.
+		// instances built in Awake, and on lightManager, which is only set in Start.
 		events_manager.weaponImpactHere += new events_manager.impactEvent(events_manager_weaponImpactHere);
 		events_manager.Teleport += new events_manager.TeleportSuccessfulDelegate(Teleport);
 		events_manager.Gibbed += new events_manager.GibDelegate(Gibbed);
-		
+	}
+	
+	private void Awake()
+	{
 		// Acid blobs and gibs are pooled and reused rather than instantiated per hit. The numbers
 		// are the pool sizes.
 		AcidBlobs = new FixedSizePool(ammoEffects.AcidEffect, 20);

@@ -25,6 +25,10 @@ public class DamageableMaterialDecay : MonoBehaviour
 	private void Awake()
 	{
 		ent = GetComponent<DamageableEntity>();
+	}
+	
+	private void OnEnable()
+	{
 		ent.ReceivedDamage += new DamageableEntity.DamageArgs(ent_ReceivedDamage);
 		ent.FinishedSetup += new DamageableEntity.EmptyArgs(ent_finishedSetup);
 		ent.Died += new DamageableEntity.DiedDelegate(ent_Died);

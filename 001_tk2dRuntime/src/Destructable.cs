@@ -13,9 +13,12 @@ public class Destructable : MonoBehaviour
     {
         entity = GetComponent<DamageableEntity>();
         id = GetComponent<Identifier>();
+    }
 
-        // Subscribed in Awake but unsubscribed in OnDisable, so an object that is disabled and
-        // re-enabled no longer reports deaths.
+    void OnEnable()
+    {
+        // Subscribed in OnEnable and unsubscribed in OnDisable, so an object that is disabled and
+        // re-enabled still reports deaths.
         entity.Died += Died;
     }
 
