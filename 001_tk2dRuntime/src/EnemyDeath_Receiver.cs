@@ -22,9 +22,15 @@ public class EnemyDeath_Receiver : MonoBehaviour {
         BaseId = utils.Id(gameObject, "EnemyDeath_Receiver", "hasHappened");
 	}
 
+    void OnEnable() {
+        // Removes first so the subscription made in Awake is not added twice.
+        enm.Died -= EnmOnDied;
+        enm.Died += EnmOnDied;
+    }
+
     void OnDisable() {
-        // Unsubscribes in OnDisable but subscribes only in Awake, so a disabled and re-enabled
-        // object stops receiving deaths.
+        // Unsubscribes in OnDisable and subscribes again in OnEnable, so a disabled and re-enabled
+        // object keeps receiving deaths.
         enm.Died -= EnmOnDied;
     }
 
