@@ -668,8 +668,8 @@ class Move : Action
 	}
 	
 	/// <summary>
-	/// Ping-pongs along the list: 0,1,2,1,0 for three waypoints. A one-waypoint list moves to index
-	/// 1, which is out of range.
+	/// Ping-pongs along the list: 0,1,2,1,0 for three waypoints. A one-waypoint list stays at index
+	/// 0.
 	/// </summary>
 	void SetNextWaypoint()
 	{
@@ -681,7 +681,9 @@ class Move : Action
 			direction = 1;
 		}
 		
-		nextWaypoint += direction;
+		if (waypoints.Count > 1) {
+			nextWaypoint += direction;
+		}
 	}
 	
 	bool IsObstaclePresent(Bounds bounds, Vector3 dir)
@@ -874,7 +876,9 @@ class MoveBetweenWaypoints : Action
 				this.direction = 1;
 			}
 			
-			nextWaypoint += this.direction;
+			if (waypoints.Count > 1) {
+				nextWaypoint += this.direction;
+			}
 		}
 		
 		// Only the x sign of the way to the waypoint is used; the velocity keeps gravity's y and
