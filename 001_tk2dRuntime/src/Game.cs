@@ -105,11 +105,14 @@ public static class Game
             });
         }
         else
-            if (oldState == State.PausedFully && state != State.LoadingLevel)
+            if ((oldState == State.PausedFully || oldState == State.LoadingLevel) &&
+                !(state == State.PausedFully || state == State.LoadingLevel))
             {
+                // Sources destroyed by a level load meanwhile are skipped.
                 foreach (var audioSource in pausedAudioBackup)
                 {
-                    audioSource.Play();
+                    if (audioSource != null)
+                        audioSource.Play();
                 }
             }
 
