@@ -349,9 +349,9 @@ public class HunterBehaviorTree : MonoBehaviour
             {
                 Vector3 playerPos = context.Player.transform.position + new Vector3(0, 1, 0);
 
-                // The agent offset is added after the subtraction instead of being subtracted, so
-                // this is not the distance between the two raised points.
-                return (playerPos - agent.gameObject.transform.position + new Vector3(0, 1, 0)).magnitude < context.AttackDistance;
+                // Both points are raised by the same offset, so this is the distance between the
+                // two raised points.
+                return (playerPos - (agent.gameObject.transform.position + new Vector3(0, 1, 0))).magnitude < context.AttackDistance;
             }
             return false;
         }
@@ -485,7 +485,7 @@ public class HunterBehaviorTree : MonoBehaviour
                     direction = 1;
                 }
 
-                nextWaypoint = nextWaypoint + direction;
+                nextWaypoint = Mathf.Clamp(nextWaypoint + direction, 0, waypoints.Count - 1);
             }
 
             Vector3 moveDirection = new Vector3(waypoints[nextWaypoint].transform.position.x - agent.transform.position.x, 0, 0);
