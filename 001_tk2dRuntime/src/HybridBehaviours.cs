@@ -760,6 +760,10 @@ public class HybridBehaviours : MonoBehaviour {
          gridManager = Camera.main.transform.parent.GetComponentInChildren<GridManager>();
          collider = agent.GetComponent<CapsuleCollider>();
       }
+      internal override void Start(Agent agent) {
+         base.Start(agent);
+         hybridContext.BuildingUpToTeleport = false;
+      }
       internal override ActionResult Execute(Agent agent) {
          base.Execute(agent);
          if (hybridContext.BuildingUpToTeleport) {
