@@ -310,6 +310,7 @@ public class InfestedHumanBehaviours : MonoBehaviour {
 
 	class MoveToDarkSpot : Action {
 		Vector3 target;
+		bool found;
 
 		InfestedHumanContext context;
 		CommonContext commonContext;
@@ -325,7 +326,7 @@ public class InfestedHumanBehaviours : MonoBehaviour {
 		internal override void Start(Agent agent) {
 			base.Start(agent);
 
-			bool found = false;
+			found = false;
 
 			// find first dark spot that is actually dark
 			if(context.DarkSpots.Count > 0) {
@@ -349,9 +350,8 @@ public class InfestedHumanBehaviours : MonoBehaviour {
 		internal override ActionResult Execute(Agent agent) {
 			base.Execute(agent);
 
-			// Only an empty list fails. Having no dark spot still lets the agent move toward the
-			// stale target.
-			if(context.DarkSpots.Count == 0) {
+			// An empty list fails, and so does having no spot that is currently dark.
+			if(context.DarkSpots.Count == 0 || !found) {
 				return ActionResult.Failure;
 			}
 
