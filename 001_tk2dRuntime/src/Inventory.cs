@@ -382,15 +382,15 @@ public class Inventory : MonoBehaviour {
 				if(a.Quantity==0) {
 					r=a;
 				}else{
-					events_manager.FireInventoryUpdated(pack);
+					events_manager.FireInventoryUpdated(a);
 				}
 			}
 		}
 		if(r!=null) {
-			healthPacks.Remove(pack);
-			items.Remove(pack);
-			events_manager.FireInventoryUpdate(pack, this);
-			events_manager.FireItemRemovedFromInventory(pack);
+			healthPacks.Remove(r);
+			items.Remove(r);
+			events_manager.FireInventoryUpdate(r, this);
+			events_manager.FireItemRemovedFromInventory(r);
 		}
 	}
 	
@@ -523,7 +523,11 @@ public class Inventory : MonoBehaviour {
 				}
 			}
 		}else if(Munitions.Count > 0){
-			return Munitions[0];
+			foreach(Ammo a in Munitions) {
+				if(a.Type==AmmoTypeFromWeapon(weap) && a.Quantity>0) {
+					return a;
+				}
+			}
 		}
 		// When no other fitting effect has ammo, the caller keeps its current stack.
 		return ammo;
