@@ -149,6 +149,7 @@ public class InventoryClickIconAction : ObjectActionNode
 				else
 				{
 					Debug.LogError("Unable to take item away! (" + GetComponent<DMObjectAccess>().Message + ")");
+					return;
 				}
 			}
 		}
@@ -156,7 +157,7 @@ public class InventoryClickIconAction : ObjectActionNode
 		AudioEngine.EmitAudio(transform.position, AudioChannel.Effect, 1.0f, EffectsSoundLibrary.UISoundSetIndex.DismantleItem,false,128);	
 		
 		// Resources are added after removal using reqs, which SetUpAsSellable filled in; an
-		// unmatched item type still logs an error and pays out.
+		// unmatched item type logs an error and pays nothing.
 		inv.AddResource(ResourceType.Fullerene, reqs.fullerenecost);
 		inv.AddResource(ResourceType.Amber, reqs.ambercost);
 		inv.AddResource(ResourceType.Dimedron, reqs.dimedroncost);
