@@ -400,9 +400,8 @@ public class InventoryInterface : MonoBehaviour
 				// Offsets centre the grid on this transform; y is negated so row 0 is at the top.
 				cellObject.transform.localPosition = new Vector3((float)i * CellWidth + (float)(i + 1) * Spacing + CellWidth / 2.0f - gridWidth / 2.0f, -((float)j * CellHeight + (float)(j + 1) * Spacing + CellHeight / 2.0f - gridHeight / 2.0f), -50.0f); // move in front of the inventory
 				
-				// Indexes as i + Rows * j, which matches column-major placement only while Columns
-				// equals Rows.
-				visibleCells[i + (Rows * j)] = cellObject;
+				// Indexes as i + Columns * j, so cells fill row by row.
+				visibleCells[i + (Columns * j)] = cellObject;
 			}
 		}
 
