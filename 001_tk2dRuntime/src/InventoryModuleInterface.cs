@@ -222,7 +222,7 @@ public class InventoryModuleInterface : MonoBehaviour
 				cellObject.transform.parent = transform;
 				cellObject.transform.localPosition = new Vector3((float)i * CellWidth + (float)(i + 1) * Spacing + CellWidth / 2.0f - gridWidth / 2.0f, -((float)j * CellHeight + (float)(j + 1) * Spacing + CellHeight / 2.0f - gridHeight / 2.0f), -50.0f); // move in front of the inventory
 				
-				visibleCells[i + (Rows * j)] = cellObject;
+				visibleCells[i + (Columns * j)] = cellObject;
 			}
 		}
 		
