@@ -82,6 +82,11 @@ public class KeyCodeObject : DMObjectAction
 					animation[closeAnimation].normalizedTime = 1.0f;
 					animation.Play(closeAnimation);
 				}
+				
+				if(DisableAfterUse)
+				{
+					gameObject.SetActive(false);
+				}
 			}
 		}
 	}
