@@ -106,7 +106,7 @@ public class LaserTest : MonoBehaviour {
 			
 				// Skinned hits go to the skinned decal mesh along with the bone array, so the dot
 				// follows animation.
-				if(skinnedMeshRenderer != null && mesh != null) {
+				if(skinnedMeshRenderer != null && mesh != null && skinnedDecalsMesh != null) {
 					
 					
 					// Add decal
@@ -148,7 +148,7 @@ public class LaserTest : MonoBehaviour {
 	/// </summary>
 	void UpdateLaserDot() {
 		
-		// Only the static holder is checked; the skinned holder is used below without a check.
+		// Only the static holder is required; the skinned holder is optional and checked below.
 		if(decalsForStaticMeshes == null) {
 			return;
 		}
@@ -168,7 +168,9 @@ public class LaserTest : MonoBehaviour {
 		CreateDot();
 		
 		decalsForStaticMeshes.UpdateDecalsMeshes(decalsMesh);
-		decalsForSkinnedMeshes.UpdateSkinnedDecalsMeshes(skinnedDecalsMesh);
+		if(decalsForSkinnedMeshes != null) {
+			decalsForSkinnedMeshes.UpdateSkinnedDecalsMeshes(skinnedDecalsMesh);
+		}
 	}
 
 	// Use this for initialization
