@@ -43,9 +43,8 @@ public class LightSensitivity : MonoBehaviour {
 	}
 	
 	public void ChillOut () {
-		// Lowering the trigger to zero makes IsFreakedOut true for any level, because the level is
-		// never below zero.
-		annoyanceTrigger = 0.0f;
+		// Resetting the level to zero makes IsFreakedOut false until annoyance builds up again.
+		annoyanceLevel = 0.0f;
 	}
 
 	public void FixedUpdate () {
