@@ -45,6 +45,8 @@ public class LoopedLevelSound : MonoBehaviour {
 
     void OnEnable()
     {
+        if (NoDistanceChecks && !audio.isPlaying)
+            audio.Play();
         events_manager.onPlayerStarting += OnPlayerStarting;
     }
 	
