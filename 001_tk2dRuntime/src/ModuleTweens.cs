@@ -64,8 +64,7 @@ public class ModuleTweens : MonoBehaviour
             destination = ShotgunTabContent.GetComponentInChildren<CurrentWeaponUpgrades>();
         }
 
-        // With no active tab or no slot (-1) the icon is never tweened or destroyed and stays
-        // under the camera.
+        // With no active tab or no slot (-1) the icon is not tweened and is destroyed at once.
         if (destination != null && slot > -1) {
             TweenEngine.Tween(TweenType.Move, 
                               module, 
@@ -81,6 +80,8 @@ public class ModuleTweens : MonoBehaviour
                 // The icon exists only for the flight and is destroyed when it lands.
                 Destroy(module);
             }));
+        } else {
+            Destroy(module);
         }
     }
 
@@ -113,8 +114,8 @@ public class ModuleTweens : MonoBehaviour
                 break;
         }
 
-        // Flies to the first spare cell showing this type; if none shows it the icon is left in
-        // place.
+        // Flies to the first spare cell showing this type; if none shows it the icon is destroyed
+        // at once.
         foreach (var cell in this.WeaponUpgrades.UpgradeCells) {
             if (cell.ModuleType == type) {
                 TweenEngine.Tween(TweenType.Move, 
@@ -130,9 +131,9 @@ public class ModuleTweens : MonoBehaviour
                 {
                     Destroy(module);
                 }));
-                break;
+                return;
             }
         }
-
+        Destroy(module);
     }
 }
