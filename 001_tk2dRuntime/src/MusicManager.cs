@@ -151,6 +151,9 @@ public class MusicManager : MonoBehaviour
                 CurrentlyPlayingAlt = false;
             else if (!string.IsNullOrEmpty(CurrentMood.AltMood) && CurrentMood.AltChance > 0f && UnityEngine.Random.Range(0f, 1f) < CurrentMood.AltChance)
                 CurrentlyPlayingAlt = true;
+
+            // The active source may have changed, so its time is not compared with the old one.
+            curTime = 0f;
         }
 
         LastPlayTime = curTime;
