@@ -49,9 +49,9 @@ public class Node_GameObject_SetActive : ObjectActionNode {
 		// onActivation.
 		if(ActivateOn != NodeListenerTypes.onDeactivation && SwitchOnStart == true)
 		{
-			// Unlike the delayed path, this switches the node's own GameObject and not the objects
-			// list.
-			SwitchObject(gameObject,Enabling);
+			// Like the delayed path, this switches the objects list, but without waiting.
+			foreach(GameObject o in objects)
+				SwitchObject(o,Enabling);
 		}
 	}
 	
@@ -59,7 +59,8 @@ public class Node_GameObject_SetActive : ObjectActionNode {
 	{
 		if(ActivateOn != NodeListenerTypes.onActivation && SwitchOnStart == true)
 		{
-			SwitchObject(gameObject,Enabling);
+			foreach(GameObject o in objects)
+				SwitchObject(o,Enabling);
 		}
 	}
 	#endregion
