@@ -31,7 +31,7 @@ public class Node_Manipulator_EnableActionIfDisabled : ObjectManipulatorNode {
 	}
 	
 	void SwitchAction() {
-        if (doorAct && doorAct.CurrentlyEnabled())
+        if (doorAct && !doorAct.CurrentlyEnabled())
 		{
 			doorAct.activateThis(false);
 		}
