@@ -97,7 +97,7 @@ public sealed class Node_PlayAnimation_scr : ObjectActionNode
         {
             // Only the same clip already playing is left alone, so a repeated switch does not
             // restart it mid-way, while a different clip takes over.
-            if (animation.clip == thisAnim)
+            if (animation.IsPlaying(thisAnim.name))
             {
                 return;
             }
