@@ -40,7 +40,7 @@ public class Node_SpawnObjects : ObjectActionNode
 	}
 
 	public override void Awaking () {
-		// The index is reset only here, not each time the node is triggered.
+		// The index is reset here and again each time the spawn sequence starts.
 		idx = 0;
 	}
 
@@ -72,6 +72,7 @@ public class Node_SpawnObjects : ObjectActionNode
 	/// </summary>
 	void ProcessFirst()
 	{
+		idx = 0;
 		ProcessSpawn(idx);
 		idx ++;
 		if(goodies.Length > 1)
