@@ -33,6 +33,15 @@ public class Objectives : MonoBehaviour {
 		buildList ();
 	}
 	
+	void OnEnable ()
+	{
+		if (storage) {
+			storage.objectivesUpdated += storage_objectivesUpdated;
+			storage.episodeUpdated += storage_episodeUpdated;
+			storage_objectivesUpdated ();
+		}
+	}
+	
 	void OnDisable ()
 	{
 		if (storage) {
