@@ -62,9 +62,9 @@ public abstract class OptionSlider : OptionObject
         int resolution = GetSliderResolution();
         resolution = (dir == UINavDirection.Left ? -resolution : resolution);
 
-        // Can leave 0 to 100; SetSliderValue clamps, but OnValueChangedByUser gets the unclamped
-        // value.
-        int newvalue = CurrentPercent + resolution;
+        // Kept within 0 to 100, so OnValueChangedByUser gets the same value SetSliderValue
+        // shows.
+        int newvalue = Mathf.Clamp(CurrentPercent + resolution, 0, 100);
 
         SetSliderValue(newvalue);
         OnValueChangedByUser(newvalue);
