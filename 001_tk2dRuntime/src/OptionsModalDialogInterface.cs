@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Confirm dialog that treats any key press as Yes.
+/// Confirm dialog that can treat any key press as Yes.
 /// </summary>
 public class OptionsModalDialogInterface : MonoBehaviour
 {
@@ -14,8 +14,8 @@ public class OptionsModalDialogInterface : MonoBehaviour
 
     void Update()
     {
-        // Checked every frame regardless of AcceptAnyKey.
-        if (Input.anyKeyDown)
+        // Checked every frame while AcceptAnyKey is set.
+        if (AcceptAnyKey && Input.anyKeyDown)
         {
             YesButton.OnClick(0);
         }
