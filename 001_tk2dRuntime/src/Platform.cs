@@ -46,6 +46,7 @@ public class Platform : DMObjectAction {
 					
 					//Time to turn around!
 					reverseWaypoints();
+					nextWaypoint = 0;
 				}
 				else
 				{
@@ -95,6 +96,11 @@ public class Platform : DMObjectAction {
 			if(movement < distance)
 			{		
 				transform.position += dir * Speed * Time.deltaTime;
+			}
+			
+			else
+			{
+				transform.position = thisPlace;
 			}
 			
 			distance = (transform.position - thisPlace).magnitude;
