@@ -400,6 +400,7 @@ public class PlayerAnimation : MonoBehaviour
 
 			theAnim[aimName].speed = 1;
 			theAnim[recoilName].speed = 1;
+			float aimWeight = theAnim[aimName].weight;
 			InitWeights();
 
 			// only change angle if moving a small amount
@@ -456,8 +457,8 @@ public class PlayerAnimation : MonoBehaviour
 				else
 				{
 					aimAngle = theAngle;
-					normalizedTime = Mathf.Clamp(normAngle+weaponRecoil,0.05f,0.95f);
-					normalizedTime += weaponRecoil;
+					normalizedTime = normAngle;
+					normalizedTime = Mathf.Clamp(normalizedTime+weaponRecoil,0.05f,0.95f);
 				}
 			}
 			else
@@ -500,7 +501,12 @@ public class PlayerAnimation : MonoBehaviour
 			theAnim[aimName].normalizedTime = normalizedTime;
 			theAnim[recoilName].normalizedTime = normalizedTime;
 			theAnim[hitName].normalizedTime = normalizedTime;
-			theAnim[aimName].weight = 1;
+			bool aimFading = movement.currentState == PlayerEnums.PlayerState.hurtmoving ||
+			                 movement.currentState == PlayerEnums.PlayerState.hurtidle ||
+			                 movement.currentState == PlayerEnums.PlayerState.reloading ||
+			                 movement.currentState == PlayerEnums.PlayerState.reloadingandmoving ||
+			                 movement.currentState == PlayerEnums.PlayerState.reloadingcrouching;
+			theAnim[aimName].weight = aimFading ? aimWeight : 1;
 
 			// The aim clip is frozen and posed only through normalizedTime. Its speed stays at 1
 			// only while some recoil is left.
