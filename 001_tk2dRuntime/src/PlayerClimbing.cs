@@ -21,6 +21,7 @@ public partial class PlayerClimbing : MonoBehaviour {
 
     float passTime;
     float passedTime;
+    bool cameraLockedByLadder;
     float downKeyPressedTimer;
     float upKeyPressedTimer;
 
@@ -274,6 +275,7 @@ public partial class PlayerClimbing : MonoBehaviour {
         else {
             cameraSettings.LockX = false;
         }
+        cameraLockedByLadder = LockedX;
 
         transform.position = new Vector3(xPos, transform.position.y, transform.position.z);
     }
@@ -399,8 +401,9 @@ public partial class PlayerClimbing : MonoBehaviour {
             PlayerMovement.movementDirection = -1;
             PlayerMovement.lastOrientation = -1;
         }
-        if (LockedX) {
+        if (LockedX || cameraLockedByLadder) {
             cameraSettings.LockX = false;
+            cameraLockedByLadder = false;
         }
     }
 
