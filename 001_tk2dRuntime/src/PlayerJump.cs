@@ -52,8 +52,12 @@ public class PlayerJump : MonoBehaviour
     #region included functions
     void Awake()
     {
-        events_manager.onPlayerPressingJump += HandleEvents_manageronPlayerPressingJump;
         controller = GetComponent<CharacterController>();
+    }
+
+    void OnEnable()
+    {
+        events_manager.onPlayerPressingJump += HandleEvents_manageronPlayerPressingJump;
     }
 
     void OnDisable()
