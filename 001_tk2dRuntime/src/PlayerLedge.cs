@@ -147,6 +147,7 @@ public class PlayerLedge : MonoBehaviour
                 && movement.currentState != PlayerEnums.PlayerState.goingupledge
                 && movement.currentState != PlayerEnums.PlayerState.jumpingtoledge
                 && movement.currentState != PlayerEnums.PlayerState.fallingfromledge
+                && movement.currentState != PlayerEnums.PlayerState.goingdownledge
                 && movement.currentState != PlayerEnums.PlayerState.reloading
                 && movement.currentState != PlayerEnums.PlayerState.reloadingandmoving
                 && Time.time > grabAgainTime)
