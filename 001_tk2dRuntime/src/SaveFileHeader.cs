@@ -46,8 +46,8 @@ public class SaveFileHeader {
 
     public string GetFormattedPlaytime()
     {
-        // Only hours and minutes are shown, so play time of a day or more loses the days.
-        return string.Format(localization.GetPhrase("#SavePlayTime"), TimePlayed.Hours, TimePlayed.Minutes);
+        // Only hours and minutes are shown; whole days are counted into the hours.
+        return string.Format(localization.GetPhrase("#SavePlayTime"), (int)TimePlayed.TotalHours, TimePlayed.Minutes);
     }
 
     public string GetFormattedSavetime()
