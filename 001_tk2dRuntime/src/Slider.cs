@@ -149,7 +149,7 @@ public class Slider : MonoBehaviour
 				{
 					this.Thumb.color = this.ThumbHoverColor;
 					Mouse.Cursor = MouseCursors.InteractOn;
-					if (mouseButton)
+					if (mouseButton && !this.movingThumbWithMouse)
 					{
 						this.movingThumbWithMouse = true;
 						Vector3 vector2 = Mouse.GetMousePosition() - this.prevMouse;
