@@ -109,6 +109,7 @@ public static class TeleportHelper
 		if (disc < 0) 
         {
             Debug.LogException(new Exception());
+            return p - (b / (2 * a)) * d;
 		}
 
         var disq = Mathf.Sqrt(disc);
