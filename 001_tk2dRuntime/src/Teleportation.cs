@@ -69,6 +69,7 @@ public class Teleportation : MonoBehaviour
 
     float distance;
     float keyTimer;
+    bool aimed;
 
     void OnDrawGizmos()
     {
@@ -112,6 +113,7 @@ public class Teleportation : MonoBehaviour
                     movement.currentState == PlayerEnums.PlayerState.walking)
                 {
                     Marker.gameObject.SetActive(true);
+                    aimed = true;
 
                     if (UseMouseForMarkerPositioning)
                     {
@@ -175,15 +177,15 @@ public class Teleportation : MonoBehaviour
                 CheckTeleport(transform.position, newPosition, Damage, movement, StunPlayer, transform, this.Cooldown, out nextTime);
             }
 
-            if (keyTimer > TapThreshold)
+            if (keyTimer > TapThreshold && aimed)
             {
-                // Uses the last marker position; if aiming never ran in an idle or walking state,
-                // newPosition still holds the previous destination.
+                // Uses the last marker position; only fires if aiming ran in an idle or walking state.
                 CheckTeleport(transform.position, newPosition - new Vector3(0, 1, 0), Damage, movement, StunPlayer, transform, this.Cooldown, out nextTime);
             }
 
             // Resets the aim state whether or not the teleport succeeded.
             keyTimer = 0f;
+            aimed = false;
             Marker.transform.position = transform.position + new Vector3(0, 1, 0);
             distance = MinDistance;
             cameraSettings.ActualOffset = Vector3.zero;
