@@ -49,6 +49,11 @@ public class ThisWaySprite : MonoBehaviour
         StartCoroutine(FitScreen());
     }
 
+    void OnDestroy()
+    {
+        events_manager.ScreenResolutionChange -= ScreenResolutionChange;
+    }
+
 	void Update()
     {
         if(tracking)
