@@ -64,7 +64,7 @@ public class TriggerV2_Node_SensorMagic : MonoBehaviour {
 		if (currentAttention > ActivationDelay && act.ReturnCurrentState() != 3)
 		{
 			reec.NodeTriggered(3);
-			AddAttention(DeactivationDelay);
+			currentAttention = Mathf.Clamp(currentAttention + DeactivationDelay, 0, DeactivationDelay + ActivationDelay);
 		}
 	}
 }
