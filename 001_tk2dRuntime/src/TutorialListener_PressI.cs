@@ -32,15 +32,15 @@ public class TutorialListener_PressI : MonoBehaviour {
             if ( Input.GetKeyDown ( KeyCode.I ) )
             {
                 
-                // pressCount keeps growing after two presses, so later presses change nothing
-                // until hasHappened is set.
+                // pressCount keeps growing after two presses; a one-off listener tries again on
+                // each later press until hasHappened is set.
                 pressCount++;
                 if ( pressCount == 1 ) {
                     theSon.ActiveSet(true);
                 }
                 // If a one-off second press happens while the object is inactive, hasHappened
-                // stays false, and no later press ever fires.
-                if ( pressCount == 2 ) {
+                // stays false, and a later press tries again.
+                if ( pressCount == 2 || ( isOneOff && pressCount > 2 ) ) {
                     beenCalled();
                     
                 }
