@@ -366,21 +366,29 @@ public class TweenEngine : MonoBehaviour
 		
 		private Vector3 processLinearTween()
 		{
+			if (tweenType == TweenType.Rotate)
+				return EulerAngleLerp(startPosition, targetPosition, deltaT);
 			return Vector3.Lerp(startPosition, targetPosition, deltaT);
 		}
 		
 		private Vector3 processCosineTween()
 		{
+			if (tweenType == TweenType.Rotate)
+				return EulerAngleLerp(startPosition, targetPosition, CosLerp(0f, 1f, deltaT));
 			return CosLerp(startPosition, targetPosition, deltaT);
 		}
 		
 		private Vector3 processCubicTween()
 		{
+			if (tweenType == TweenType.Rotate)
+				return EulerAngleLerp(startPosition, targetPosition, CosLerp(0f, 1f, deltaT));
 			return CosLerp(startPosition, targetPosition, deltaT);
 		}
 		
 		private Vector3 processOutExpoTween()
 		{
+			if (tweenType == TweenType.Rotate)
+				return EulerAngleLerp(startPosition, targetPosition, OutExpo(0f, 1f, deltaT));
 			return OutExpo(startPosition, targetPosition, deltaT);
 		}
 		
