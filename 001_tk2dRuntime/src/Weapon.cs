@@ -48,7 +48,7 @@ public class Weapon : Item
     //Properties
     public float DamagePerProjectile { get { return damagePerProjectile * DamageMultiplier; } }
     public float ConeOfFire { get { return coneOfFire * ConeOfFireMultiplier; } }
-    public float AimingConeOfFire { get { return aimingConeOfFire * ConeOfFireMultiplier; } }
+    public float AimingConeOfFire { get { return aimingConeOfFire * AimingConeOfFireMultiplier; } }
     public float RateOfFire { get { return rateOfFire * RateOfFireMultiplier; } }
     public float ReloadTime { get { return reloadTime * ReloadTimeMultiplier; } }
     /// <summary>
