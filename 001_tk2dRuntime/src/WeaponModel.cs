@@ -190,7 +190,7 @@ public class WeaponModel : MonoBehaviour
         AudioClip fireSound = set.Fire[0];
         // Delays the loop until the fire clip has finished, using its sample count over its sample
         // rate.
-        Invoke("StartBeamLoop", fireSound.samples / fireSound.frequency);
+        Invoke("StartBeamLoop", (float)fireSound.samples / fireSound.frequency);
     }
 
     public void StopBeamSound()
