@@ -144,10 +144,13 @@ public class BasicCrawler : MonoBehaviour
 	void Awake() {
 		lightSensitivity = GetComponent<LightSensitivity>();
 		damageableEntity = GetComponent<DamageableEntity>();
+		slot = null;
+	}
+
+	void OnEnable() {
 		damageableEntity.ReceivedDamage += ReceivedDamage;
 		damageableEntity.Died += Died;
 		events_manager.onPlayerStarting += HandleEvents_manageronPlayerStarting;
-		slot = null;
 	}
 	
 	/// <summary>

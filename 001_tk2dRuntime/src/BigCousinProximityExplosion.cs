@@ -38,6 +38,10 @@ public class BigCousinProximityExplosion : MonoBehaviour
 		tolerance = 0f;
 		tranny = base.transform;
 		SetupAnimation();
+	}
+
+	private void OnEnable()
+	{
 		ent.Died += ent_Died;
 	}
 

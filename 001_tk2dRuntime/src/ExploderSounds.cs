@@ -9,19 +9,15 @@ public class ExploderSounds : MonoBehaviour
 	public EnemySoundEmitter Sound;
 	private bool inflated;
 
-	private void Start()
+	private void OnEnable()
 	{
+		Agent.ActionStarted += ActionStarted;
+		Agent.ActionStopped += ActionStopped;
 		DamageableEntity component = base.GetComponent<DamageableEntity>();
 		if (component != null)
 		{
 			component.Died += Died;
 		}
-	}
-
-	private void OnEnable()
-	{
-		Agent.ActionStarted += ActionStarted;
-		Agent.ActionStopped += ActionStopped;
 	}
 
 	private void OnDisable()

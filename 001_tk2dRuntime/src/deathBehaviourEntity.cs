@@ -99,6 +99,13 @@ public class deathBehaviourEntity : MonoBehaviour {
         DamageableEntity.Died += this.Entity_Died;
     }
 
+    void OnEnable()
+    {
+        // Removing first keeps the handler from being added twice after Setup.
+        DamageableEntity.Died -= this.Entity_Died;
+        DamageableEntity.Died += this.Entity_Died;
+    }
+
     void OnDisable()
     {
         // Unsubscribing here means a disabled entity no longer reacts to deaths until the handler

@@ -217,6 +217,12 @@ public class tentacled_scr : MonoBehaviour {
 		lightsen.annoyanceLevel = lightsen.annoyanceMax;
 	}
 
+	void OnEnable(){
+		// Removing first keeps the handler from being added twice after GrabComponents.
+		death.Died -= death_Died;
+		death.Died += death_Died;
+	}
+
 	void OnDisable(){
 		death.Died -= death_Died;
 	}
