@@ -126,7 +126,7 @@ public class SpawnerTests
 		var spawner = Spawner(Vector3.zero, new[] { EnemyPrefab("Crawler") }, new[] { EnemyPrefab("Exploder") });
 		spawner.MaxConcurrentEnemies = 1;
 		spawner.SpawnsBeforeHardEnemies = 1;
-		spawner.HardEnemyChance = 0;
+		spawner.HardEnemyChance = 1;
 		spawner.TimeBetweenSpawns = 0.1f;
 		Lamp(Vector3.zero).intensity = 1;
 		Scene.Frames(300);

@@ -194,9 +194,9 @@ public class infestation_spawner : MonoBehaviour
             return one;
         
         var roll = UnityEngine.Random.value;
-        // chance is the probability of staying on the easy list. With 0.5, a roll of 0.7 picks the
+        // chance is the probability of picking the hard list. With 0.5, a roll of 0.3 picks the
         // hard list.
-        if (roll > chance)
+        if (roll < chance)
         {
             return two;
         }
