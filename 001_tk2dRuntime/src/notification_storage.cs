@@ -254,7 +254,7 @@ public class notification_storage : MonoBehaviour
             AudioClip oldClip = null; 
             // The old asset is unloaded only on a forced reload, and before its cache slot is
             // overwritten, so that it does not stay loaded with no reference.
-            if (forceLookup && Instance.narratorAudioCache.TryGetValue(FileName, out oldClip) && oldClip != null)
+            if (forceLookup && Instance.narratorAudioCache.TryGetValue(FileName, out oldClip) && oldClip != null && oldClip != clip)
                 Resources.UnloadAsset(oldClip);
             
             // The indexer adds or replaces the entry. The fallback clip is cached too, so a
