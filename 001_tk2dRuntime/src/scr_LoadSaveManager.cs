@@ -247,8 +247,8 @@ public class scr_LoadSaveManager : MonoBehaviour {
 		var height = (int)SaveScreenshotSize.height;
 		var tex = new Texture2D(width, height, TextureFormat.RGB24, false);
 
-		// Reads the camera's pixel rect into a 300x168 texture from the active render texture.
-		tex.ReadPixels(cam.pixelRect, 0, 0);
+		// Reads the full 300x168 render texture into the texture from the active render texture.
+		tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 		tex.Apply();
 		RenderTexture.active = null;
 
