@@ -73,15 +73,20 @@ public class story_chapter
 	/// </summary>
 	public void findObjectives(bool loading)
 	{
+		List<story_objective> found = new List<story_objective>();
 		foreach(story_objective obj in story_storage.objectives.Values)
 		{
 			if(obj.ChapterID == this.ID)
 			{
-				// Unlocks the objective first. An objective already restored as closed re-runs its
-				// completion, which removes its minimap icon.
-				obj.unlockObjective(this, loading);
+				// Adds every objective before unlocking any. An objective already restored as closed
+				// re-runs its completion, which removes its minimap icon.
 				this.objectives.Add(obj);
+				found.Add(obj);
 			}
+		}
+		foreach(story_objective obj in found)
+		{
+			obj.unlockObjective(this, loading);
 		}
         
 	}
