@@ -86,6 +86,17 @@ public class StoryTests
 	}
 
 	[Fact]
+	public void AChapterUnlockedAfterItsObjectiveWasDoneClosesAtOnce()
+	{
+		events_manager.objectiveCompleted(1);
+		Assert.Equal(storyStates.closed, Objective(1));
+
+		events_manager.chapterUnlocked(1);
+
+		Assert.Equal(storyStates.closed, Chapter(1));
+	}
+
+	[Fact]
 	public void ClosingAChapterNamesAChapterStillOpen()
 	{
 		events_manager.chapterUnlocked(2);
