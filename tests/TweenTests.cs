@@ -45,6 +45,17 @@ public class TweenTests
 	}
 
 	[Fact]
+	public void RotateAcrossZeroDegreesTurnsTheShortWay()
+	{
+		Scene.Add<TweenEngine>("Camera", "CameraController");
+		box.transform.eulerAngles = new Vector3(0, 350, 0);
+		TweenEngine.Tween(TweenType.Rotate, box, new Vector3(0, 10, 0), 1f, TweenEaseType.Linear, TweenFlags.RelativeToParent);
+
+		Scene.Frames(25);
+		Near(Vector3.forward, box.transform.rotation * Vector3.forward);
+	}
+
+	[Fact]
 	public void ZeroTimeSnapsAtOnceWithoutCallbacksAndBackwardsStaysPut()
 	{
 		Scene.Add<TweenEngine>("Camera", "CameraController");
