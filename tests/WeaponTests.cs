@@ -136,6 +136,18 @@ public class WeaponTests
 		Assert.Equal(1, inventory.ClipModuleCount);
 	}
 
+	[Fact]
+	public void APrecisionModuleNarrowsTheAimedConeOfFire()
+	{
+		PickUp(Gun.AssaultRifle);
+		Weapon rifle = player.EquippedWeapon;
+		events_manager.FirePlayerPickedUpWeaponModule(inventory.CreatePrecisionModule());
+		inventory.GetWeaponModules()[0].Use();
+
+		Assert.Equal(1.0f * inventory.PrecisionMultiplier, rifle.AimingConeOfFire, 3);
+		Assert.Equal(5.0f, rifle.ConeOfFire, 3);
+	}
+
 	[Theory]
 	[InlineData(AmmoType.Round, Gun.AssaultRifle, "#AssaultRifle", 250, "#25mmRounds")]
 	[InlineData(AmmoType.Shell, Gun.Shotgun, "#Shotgun", 120, "#12Gauge")]
