@@ -102,4 +102,27 @@ public class LevelScriptingTests
 		Scene.Frames(10);
 		Assert.Equal(ActionObjectStates.enabled, action.CurrentState);
 	}
+
+	[Fact]
+	public void SpawnNodeSpawnsItsWholeListAgainEachTimeItIsTriggered()
+	{
+		var errors = Scene.Errors();
+		var spawner = Scene.Node<Node_SpawnObjects>("Spawner");
+		spawner.ActivateOn = NodeListenerTypes.onActivationOrDeactivation;
+		var template = new GameObject("Goodie");
+		template.AddComponent<Light>();
+		spawner.goodies = new[] {
+			new Node_SpawnableObject { obj = template, delay = 0.1f },
+			new Node_SpawnableObject { obj = template, delay = 0.1f }
+		};
+		Scene.Frames(2);
+
+		Scene.Use(spawner);
+		Scene.Frames(20);
+		Assert.Equal(3, Object.FindObjectsOfType<Light>().Length);
+		Scene.Use(spawner);
+		Scene.Frames(20);
+		Assert.Equal(5, Object.FindObjectsOfType<Light>().Length);
+		Assert.Empty(errors);
+	}
 }
