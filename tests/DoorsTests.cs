@@ -300,6 +300,25 @@ public class DoorsTests
 	}
 
 	[Fact]
+	public void FastPlatformSentByTheSwitchStillArrivesAndSpringsTheSwitchBack()
+	{
+		var platform = Scene.Add<Platform>("Platform");
+		platform.Speed = 20;
+		var lever = Scene.Usable<ElevatorSwitch>("Switch");
+		lever.theSwitchBone = Point(0, 0);
+		lever.moveDistance = 0.2f;
+		lever.theElev = platform;
+		lever.switchWaypoint = Point(0, 8.3f);
+		Scene.Frames(2);
+
+		Scene.Use(lever);
+		Scene.Frames(60);
+		Assert.Equal(new Vector3(0, 8.3f, 0), platform.transform.position);
+		Assert.Equal(0f, lever.theSwitchBone.localPosition.z);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
 	public void CratesRideTheConveyorOneIntervalApartAndLoop()
 	{
 		var conveyor = Scene.Add<ConveyorControl>("Conveyor");
