@@ -149,6 +149,35 @@ public class MenuTests
 		Assert.False(IWPrefs.HasKey("cInput_bindings"));
 	}
 
+	[Fact]
+	public void AKeyPressWhileTheResetDialogIsOpenDoesNotResetTheKeys()
+	{
+		cInput.Init(new cInput.PrefsProxy {
+			GetInt = IWPrefs.GetInt, GetString = IWPrefs.GetString, SetInt = IWPrefs.SetInt,
+			SetString = IWPrefs.SetString, HasKey = IWPrefs.HasKey, DeleteKey = IWPrefs.DeleteKey
+		});
+		cInput.SetKey("Jump", "J", "Pad A");
+
+		var optionsObject = new GameObject("Options");
+		optionsObject.SetActive(false);
+		var options = optionsObject.AddComponent<OptionsController>();
+		menu.Options = options;
+		options.Controller = menu;
+		var modal = Scene.Child("Modal", optionsObject.transform);
+		modal.SetActive(false);
+		options.ModalDialog = modal.AddComponent<OptionsModalDialogInterface>();
+		options.ModalDialog.MessageLabel = Text("Message", modal.transform);
+		options.ModalDialog.YesButton = Scene.Child("Yes", modal.transform).AddComponent<OptionsModalConfirmYes>();
+		optionsObject.SetActive(true);
+		PlayerLoop.Frame(0.02f);
+
+		OptionsController.RequestKeysReset();
+		Assert.True(modal.activeSelf);
+		Scene.Press(KeyCode.N);
+		Assert.True(modal.activeSelf);
+		Assert.Equal("J", cInput.GetText("Jump", 1));
+	}
+
 	static MapUnit Room(int index, Vector3 position)
 	{
 		var go = new GameObject("Room" + index);
