@@ -240,6 +240,25 @@ public class MenuPauseTests : IDisposable
 	}
 
 	[Fact]
+	public void MusicKeptThroughALevelLoadPlaysAgainOnceTheLevelIsLoaded()
+	{
+		var music = Scene.Add<AudioSource>("Music");
+		UnityEngine.Object.DontDestroyOnLoad(music.gameObject);
+		music.clip = AudioClip.Create("loop", 44100 * 60, 1, 44100, false, false);
+		music.Play();
+		var ambience = Scene.Add<AudioSource>("Ambience");
+		ambience.clip = music.clip;
+		ambience.Play();
+
+		events_manager.justLoadThisLevel(DMConstants.Scenes.Training);
+		Assert.False(music.isPlaying);
+		Scene.Frames(1);
+		Assert.Equal(Game.State.Unpaused, Game.GetPauseState());
+		Assert.True(ambience == null);
+		Assert.True(music.isPlaying);
+	}
+
+	[Fact]
 	public void FirstNewGameCalibratesBrightnessThenGoesToTheTrainingLevelWithNoTimePlayed()
 	{
 		// Play time as at the program's start, after a game of three hours was loaded.
