@@ -33,6 +33,23 @@ public class DamageTests
 	}
 
 	[Fact]
+	public void DecayShowsEachDamageTextureOnceOnHealthThatDoesNotDivideEvenly()
+	{
+		// 10 health over 3 textures: a step of 2, so textures below 8, 6 and 4, and none after.
+		DamageablePart part = Scene.Enemy(10);
+		var decay = part.gameObject.AddComponent<DamageableMaterialDecay>();
+		decay.rend = part.gameObject.AddComponent<MeshRenderer>();
+		decay.damageMaterials = new[] { new Texture2D(1, 1, TextureFormat.ARGB32, false), new Texture2D(1, 1, TextureFormat.ARGB32, false), new Texture2D(1, 1, TextureFormat.ARGB32, false) };
+		Scene.Frames(1);
+
+		for (int i = 0; i < 9; i++)
+			part.TakeDamage(1, false, DamageType.Normal);
+
+		Assert.Equal(1, part.entity.Health);
+		Assert.Same(decay.damageMaterials[2], decay.rend.material.GetTexture("_diffuseTexture"));
+	}
+
+	[Fact]
 	public void DeathDropsItsFullereneWithAPromptInWords()
 	{
 		DamageablePart part = Scene.Enemy(10);
