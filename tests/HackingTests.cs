@@ -113,6 +113,22 @@ public class HackingTests
 	}
 
 	[Fact]
+	public void OneOffHackUsedBeforeTheSaveDoesNotFireAgainAfterLoading()
+	{
+		DMObjectAction action;
+		Light lamp;
+		DMObjectAccess access = PlayerRig.Switch<DMObjectDelayedReceiver>(out action, out lamp);
+		access.GetComponent<DMObjectDelayedReceiver>().isOneOff = true;
+		// The save holds the switch as hacked and its one use as spent.
+		WorldState.Instance.SaveBoolState(utils.Id(access.gameObject, "DMObjectDelayedReceiver", "hacked"), true);
+		WorldState.Instance.SaveBoolState(utils.Id(access.gameObject, "DMObjectReceiver", "hasHappened"), true);
+		Scene.Frames(3);
+
+		Scene.Click(1);
+		Assert.Equal(ActionObjectStates.disabled, action.CurrentState);
+	}
+
+	[Fact]
 	public void LettingGoEarlyStopsTheHackAndTheNextTryStartsOver()
 	{
 		DMObjectAction action;
