@@ -28,6 +28,7 @@ public class DMSocialPlatform : ISocialPlatform
     {
         var count = ach_manager.AchievementNames.Count();
 
+        localUser = new DMSocialLocalUser();
         AchievementDefs = new AchievementDef[count];
         for (int ind = 0;ind < count;ind++)
         {
