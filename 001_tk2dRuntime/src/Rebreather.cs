@@ -20,6 +20,14 @@ public class Rebreather : MonoBehaviour {
         part = Player.GetComponentInChildren<DamageablePart>();
 	}
 	
+    void OnDisable()
+    {
+        if (part != null)
+        {
+            OnDisabled();
+        }
+    }
+
     void OnDisabled()
     {
         part.Resistances.BreathingResistance = 1;
