@@ -163,6 +163,7 @@ public class cameraController_follow : MonoBehaviour
         z_distance = original_z_distance;
         cameraSettings.Smoothness = 0;
         max_speed = 500;
+        currentTrigger = null;
 
     }
 
