@@ -189,6 +189,37 @@ public class SpawnerTests
 	}
 
 	[Fact]
+	public void ActionNodeSpawnerCountsDeathsWhileSwitchedOff()
+	{
+		GameObject seeker = EnemyPrefab("Seeker");
+		seeker.AddComponent<DMObjectAccess>();
+		var hive = new GameObject("Hive");
+		hive.SetActive(false);
+		var action = hive.AddComponent<ActionV2>();
+		hive.AddComponent<SequelizerV2>();
+		action.NumberOfStates = 2;
+		var spawner = Scene.Child("Spawner", action.transform).AddComponent<ActionNodeV2_EnemySpawner>();
+		spawner.NodeIndex = 1;
+		spawner.StandardList = new[] { seeker };
+		spawner.CoolDown = 1;
+		hive.SetActive(true);
+		Scene.Frames(60);
+		action.ReceiverTriggered(1);
+		Scene.Frames(1);
+		GameObject first = Assert.Single(Spawned("Seeker"));
+
+		// Switched off, its one enemy dies; switched on again, it fills the freed slot.
+		action.ReceiverTriggered(0);
+		Scene.Frames(1);
+		first.GetComponent<DamageableEntity>().TakeDamage(100, false, DamageType.Normal, false);
+		Scene.Frames(10);
+		action.ReceiverTriggered(1);
+		Scene.Frames(100);
+		Assert.Single(Spawned("Seeker"), g => g != first);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
 	public void BearTrapBitesThePlayerInTheDarkAndHidesInLight()
 	{
 		Scene.Managers();
