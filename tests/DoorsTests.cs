@@ -90,6 +90,7 @@ public class DoorsTests
 		Assert.Equal(DMDoor.doorStates.open, door.doorState);
 		Assert.True(door.theColliders[0].isTrigger);
 		Assert.Equal(DMHatch.hatchStates.open, hatch.hatchState);
+		Assert.True(hatch.collider.isTrigger);
 		Scene.Use(hatch);
 		Assert.Equal(DMHatch.hatchStates.closed, hatch.hatchState);
 		Assert.False(hatch.collider.isTrigger);
