@@ -103,10 +103,10 @@ public class AchievementTests : IDisposable
 		Assert.Equal(0, Percent(ach_manager.ACH_BIGLIGHTS));
 	}
 
-	[Fact]
-	public void ScreenShowsTheNamesAndDescriptionsOfItsFirstPage()
+	// The achievements screen as the menu holds it, switched off: the cell prefab (its text,
+	// progress bar and bar container) and the page buttons.
+	static AchievementsInterface AchievementsScreen()
 	{
-		// The cell prefab: its text, progress bar and bar container.
 		var cell = Scene.Template<AchievementCellInterface>("achievements/cell").GetComponent<AchievementCellInterface>();
 		cell.Text = Scene.Child("Text", cell.transform).AddComponent<tk2dTextMesh>();
 		cell.ProgressBar = Scene.Child("Bar", cell.transform).AddComponent<tk2dSprite>();
@@ -119,12 +119,34 @@ public class AchievementTests : IDisposable
 		ui.PageNextButton = Scene.Add<MeshRenderer>("Next").gameObject;
 		ui.PagePrevButton.AddComponent<BoxCollider>();
 		ui.PageNextButton.AddComponent<BoxCollider>();
+		return ui;
+	}
 
+	[Fact]
+	public void ScreenShowsTheNamesAndDescriptionsOfItsFirstPage()
+	{
+		GameObject screen = AchievementsScreen().gameObject;
 		screen.SetActive(true);
 
 		var texts = screen.GetComponentsInChildren<AchievementCellInterface>().Select(c => c.Text.FormattedText).ToArray();
 		Assert.Equal(8, texts.Length);
 		Assert.Equal("Achievement skipping: Achievement skipping description", texts[0]);
 		Assert.DoesNotContain(texts, x => x.Contains("#"));
+	}
+
+	[Fact]
+	public void ProgressOnAnEarlierPageShowsThatPageWithTheBarMoved()
+	{
+		AchievementsInterface ui = AchievementsScreen();
+		ui.gameObject.SetActive(true);
+		var first = ach_manager.GetAchievements().Where(x => !x.hidden).OrderBy(x => x.IsUnlocked()).First();
+		ui.PageForward();
+
+		// Progress on page 1's first achievement while page 2 is shown.
+		ach_manager.ReportProgress(first.id, 25);
+		Scene.Frames(1);
+		AchievementCellInterface cell = Assert.Single(ui.GetComponentsInChildren<AchievementCellInterface>(),
+			c => c.Text.FormattedText.StartsWith(first.GetLocalizedName() + ":"));
+		Assert.Equal(0.25f * cell.ProgressBarContainer.scale.x, cell.ProgressBar.scale.x, 5);
 	}
 }
