@@ -147,4 +147,43 @@ public class AudioTests
 		Assert.NotNull(Playing("Calm"));
 		Assert.Empty(errors);
 	}
+
+	// Counts the watched sounds that come due instead of playing them.
+	class CountedAnimationSounds : EnemyAnimationSounds
+	{
+		public int Played;
+
+		protected override void HandleWatchedSound(AnimationSoundBase sound)
+		{
+			Played++;
+		}
+	}
+
+	[Theory]
+	[InlineData(0.5f)]
+	[InlineData(-1f)]
+	public void AnimationSoundComesOnItsFrameOnceACycleAtAnySpeedOrDirection(float speed)
+	{
+		engine.gameObject.AddComponent<EnemySoundLibrary>();
+		var body = new GameObject("Crawler");
+		body.SetActive(false);
+		// A looping one-second walk of 30 frames, with a step sound on frame 20.
+		var walk = new AnimationClip { name = "walk", frameRate = 30, wrapMode = WrapMode.Loop };
+		walk.SetCurve("", typeof(Transform), "localPosition.y", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
+		body.AddComponent<Animation>().AddClip(walk, "walk");
+		var sounds = body.AddComponent<CountedAnimationSounds>();
+		sounds.SoundEmitter = Scene.Child("Sound", body.transform).AddComponent<EnemySoundEmitter>();
+		sounds.Sounds = new[] { new EnemyAnimationSounds.EnemyAnimationSound { Clip = walk, frame = 20 } };
+		body.SetActive(true);
+		Scene.Frames(1);
+
+		body.animation["walk"].speed = speed;
+		body.animation.Play("walk");
+		// 0.8 of the clip has passed, then 1.8: frame 20 (0.67 s in) has come once, then twice.
+		Scene.Frames((int)(0.8f / Mathf.Abs(speed) / 0.02f));
+		Assert.Equal(1, sounds.Played);
+		Scene.Frames((int)(1f / Mathf.Abs(speed) / 0.02f));
+		Assert.Equal(2, sounds.Played);
+		Assert.Empty(errors);
+	}
 }
