@@ -435,4 +435,27 @@ public class DoorsTests
 		Vector3? end = TeleportHelper.FollowEdge(edges[0], Vector3.right, new Vector3(1, 0, 0), distance, ref steps);
 		Assert.Equal(found ? new Vector3(6, 0, 0) : (Vector3?)null, end);
 	}
+
+	// A lever whose manipulator node switches on a breakable door that is off; a door already on is
+	// left on.
+	[Fact]
+	public void EnableActionManipulatorSwitchesOnADisabledDoorWithoutBreakingIt()
+	{
+		var door = Scene.Usable<DMObjectAction>("Door");
+		door.breakable = true;
+		door.gameObject.AddComponent<Node_Manipulator_EnableActionIfDisabled>();
+		var lever = Scene.Node<Node_Manipulator_scr>("Lever");
+		lever.nodes = new ObjectManipulatorNode[] { door.GetComponent<Node_Manipulator_EnableActionIfDisabled>() };
+		Scene.Frames(2);
+		Assert.Equal(ActionObjectStates.disabled, door.CurrentState);
+
+		Scene.Use(lever);
+		Scene.Frames(3);
+		Assert.Equal(ActionObjectStates.enabled, door.CurrentState);
+
+		Scene.Use(lever);
+		Scene.Frames(3);
+		Assert.Equal(ActionObjectStates.enabled, door.CurrentState);
+		Assert.Empty(errors);
+	}
 }
