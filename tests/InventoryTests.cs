@@ -84,8 +84,11 @@ public class InventoryTests
 		Assert.Empty(errors);
 	}
 
-	[Fact]
-	public void TheInventoryScreenOpensWithTheAmmoAndModulesHeld()
+	// A square grid, and one with fewer columns than rows.
+	[Theory]
+	[InlineData(3, 3)]
+	[InlineData(2, 4)]
+	public void TheInventoryScreenOpensWithTheAmmoAndModulesHeld(int columns, int rows)
 	{
 		// The screen as the level holds it: its tab group and, closed, the grid with its cell prefab.
 		var tabs = Scene.Add<InventoryTabGroup>("Tabs", "InventoryTabGroup");
@@ -98,7 +101,8 @@ public class InventoryTests
 		screen.SetActive(false);
 		var grid = screen.AddComponent<InventoryInterface>();
 		grid.cellPrefab = cell;
-		grid.Columns = grid.Rows = 3;
+		grid.Columns = columns;
+		grid.Rows = rows;
 		Click(WeaponPickup(Gun.AssaultRifle));
 		Click(AmmoBox(Effect.Fire, 10));
 		events_manager.FirePlayerPickedUpWeaponModule(inventory.CreateDamageModule());
