@@ -175,4 +175,29 @@ public class InventoryTests
 		Assert.True(inventory.HasKeyCode("#eng0"));
 		Assert.Empty(errors);
 	}
+
+	// A key that hides once picked up stays hidden when the level is built again from the save.
+	[Fact]
+	public void AKeyHiddenAfterPickupStaysHiddenWhenTheLevelIsBuiltAgain()
+	{
+		KeyCodeObject Key()
+		{
+			var key = Scene.Usable<KeyCodeObject>("Key");
+			key.GetComponent<DMObjectAccess>().Message = "#eng1";
+			key.theLight = key.gameObject.AddComponent<Light>();
+			key.DisableAfterUse = true;
+			return key;
+		}
+		var first = Key();
+		Scene.Frames(2);
+		Click(first);
+		Assert.False(first.gameObject.activeSelf);
+		Object.Destroy(first.gameObject);
+		Scene.Frames(1);
+
+		var again = Key();
+		Scene.Frames(2);
+		Assert.False(again.gameObject.activeSelf);
+		Assert.Empty(errors);
+	}
 }
