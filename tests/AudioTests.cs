@@ -186,4 +186,20 @@ public class AudioTests
 		Assert.Equal(2, sounds.Played);
 		Assert.Empty(errors);
 	}
+
+	[Fact]
+	public void AnAlternateChosenOnALongFrameKeepsPlaying()
+	{
+		MusicManager.Mood calm = Mood("Calm", 1, 0.1f), eerie = Mood("Eerie", 1, 0.1f);
+		calm.AltMood = "Eerie";
+		calm.AltChance = 1;
+		Music(calm, eerie);
+		Scene.Frames(45);
+		// The loop is seen 0.05 s into the next pass; the alternate starts then.
+		Scene.Frames(1, 0.15f);
+		Scene.Frames(20);
+		Assert.NotNull(Playing("Eerie"));
+		Assert.Null(Playing("Calm"));
+		Assert.Empty(errors);
+	}
 }
