@@ -18,6 +18,14 @@ public class MiniMapIcon_Controller_scr : MonoBehaviour {
 
 	}
 
+    void OnEnable() {
+        // builder is found in Start, so this subscribes again only after a disable.
+        if (builder != null) {
+            builder.mapComplete+=new mapBuilder.mapEventz(builder_playerTileChanged);
+            builder.playerTileChanged+=new mapBuilder.mapEventz(builder_playerTileChanged);
+        }
+    }
+
     void OnDisable() {
         if (builder != null) {
             builder.mapComplete-=new mapBuilder.mapEventz(builder_playerTileChanged); 
