@@ -11,7 +11,7 @@ public class SpawnManager : MonoBehaviour {
 	private List<int> spawn = new List<int>();
 	
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
 		events_manager.onPlayerDeath+= PlayerDeath ;
 	}
 	
