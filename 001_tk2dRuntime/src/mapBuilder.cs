@@ -35,6 +35,9 @@ public class mapBuilder : MonoBehaviour {
 
 
 
+	}
+
+	void OnEnable () {
 		events_manager.onPlayerStarting += events_manager_onPlayerStarting;
 	}
 
