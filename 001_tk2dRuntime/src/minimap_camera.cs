@@ -45,6 +45,12 @@ public class minimap_camera : MonoBehaviour {
 
 
 	
+	void OnEnable () {
+		// Removing first keeps the handler from being added twice after Awake.
+		minimap.mapComplete -= minimap_mapComplete;
+		minimap.mapComplete += minimap_mapComplete;
+	}
+
 	void OnDisable () {
 		minimap.mapComplete -= minimap_mapComplete;
 	}
