@@ -110,26 +110,26 @@ public class KeyIcon : MonoBehaviour
 	/// </summary>
 	public void SetKeyText(string keyname)
 	{
-		string text;
-		if (this.KeySpriteMap.TryGetValue(keyname, out text))
+		string spriteName;
+		if (this.KeySpriteMap.TryGetValue(keyname, out spriteName))
 		{
 			base.renderer.enabled = false;
 			this.KeyText.gameObject.SetActive(false);
 			this.KeySprite.renderer.enabled = true;
-			this.KeySprite.spriteId = this.KeySprite.GetSpriteIdByName(text);
+			this.KeySprite.spriteId = this.KeySprite.GetSpriteIdByName(spriteName);
 			return;
 		}
 		base.renderer.enabled = true;
 		this.KeyText.gameObject.SetActive(true);
 		this.KeySprite.renderer.enabled = false;
-		string text2 = string.Format("#Key_{0}", keyname);
+		string phraseKey = string.Format("#Key_{0}", keyname);
 		// Uses the localization key when a phrase exists, otherwise the raw name without "Pad ",
 		// so "Pad Back" shows as "Back".
-		string text3 = (!localization.PhraseExists(text2)) ? keyname.Replace("Pad ", string.Empty) : text2;
+		string label = (!localization.PhraseExists(phraseKey)) ? keyname.Replace("Pad ", string.Empty) : phraseKey;
 		// Skips the mesh commit when the text is unchanged, since rebinding refreshes often.
-		if (text3 != this.KeyText.text)
+		if (label != this.KeyText.text)
 		{
-			this.KeyText.SetTextAndCommit(text3);
+			this.KeyText.SetTextAndCommit(label);
 		}
 		// Width is never narrower than a "W", so single thin letters still get a square-ish badge;
 		// 8 adds padding.

@@ -21,23 +21,23 @@ public class LoadSaveNewSave : LoadSaveObject
 		{
 			stringBuilder.Replace(c.ToString(), string.Empty);
 		}
-		string text = this.Controller.NewSaveName;
-		string text2 = stringBuilder.ToString();
+		string displayName = this.Controller.NewSaveName;
+		string saveName = stringBuilder.ToString();
 		// A name made only of invalid characters is cleared, not saved.
-		if (string.IsNullOrEmpty(text2))
+		if (string.IsNullOrEmpty(saveName))
 		{
 			this.Controller.NewSaveName = string.Empty;
 			return;
 		}
 		// An existing file needs confirmation instead of being overwritten silently.
-		if (scr_LoadSaveManager.HasSaveFile(text2))
+		if (scr_LoadSaveManager.HasSaveFile(saveName))
 		{
-			this.Controller.RequestSaveOverwrite(text2, text);
+			this.Controller.RequestSaveOverwrite(saveName, displayName);
 			return;
 		}
-		scr_LoadSaveManager.Save(text2, text);
+		scr_LoadSaveManager.Save(saveName, displayName);
 		// Selection is set before the reload so the new save is picked in the rebuilt list.
-		this.Controller.SaveToSelectOnReload = text2;
+		this.Controller.SaveToSelectOnReload = saveName;
 		this.Controller.NewSaveName = string.Empty;
 		this.Controller.ReloadButtons();
 	}
