@@ -47,24 +47,24 @@ public class BigCousinSpit : MonoBehaviour
 
 	private void OnCollisionEnter(Collision theCollision)
 	{
-		DamageablePart component = theCollision.gameObject.GetComponent<DamageablePart>();
+		DamageablePart part = theCollision.gameObject.GetComponent<DamageablePart>();
 		// On the player the damageable part sits on a child, not on the collided object.
 		if (theCollision.gameObject.tag == "thePlayer")
 		{
-			component = theCollision.gameObject.GetComponentInChildren<DamageablePart>();
+			part = theCollision.gameObject.GetComponentInChildren<DamageablePart>();
 		}
 		// A hit can match both a DamageablePart and an ImpactEntity; each branch then calls
 		// ParentAndDie, doubling the cloud, fades and destroy timer.
-		if (component != null)
+		if (part != null)
 		{
-			component.TakeDamage(damagePerHit, false, damageEffect);
-			ParentAndDie(component.transform);
+			part.TakeDamage(damagePerHit, false, damageEffect);
+			ParentAndDie(part.transform);
 		}
-		ImpactEntity component2 = theCollision.gameObject.GetComponent<ImpactEntity>();
-		if (component2 != null)
+		ImpactEntity impact = theCollision.gameObject.GetComponent<ImpactEntity>();
+		if (impact != null)
 		{
-			events_manager.weaponHitHere(theCollision.contacts[0].point, theCollision.contacts[0].normal, base.transform.position, component2.entityType, DarkMatterEnums.AmmoEffects.Acid, DarkMatterEnums.AmmoTypes.Round, DarkMatterEnums.ImpactOrigins.acidsplash, false, null);
-			ParentAndDie(component2.transform);
+			events_manager.weaponHitHere(theCollision.contacts[0].point, theCollision.contacts[0].normal, base.transform.position, impact.entityType, DarkMatterEnums.AmmoEffects.Acid, DarkMatterEnums.AmmoTypes.Round, DarkMatterEnums.ImpactOrigins.acidsplash, false, null);
+			ParentAndDie(impact.transform);
 		}
 	}
 
