@@ -39,15 +39,15 @@ public class DarkSpot : MonoBehaviour
 		foreach (LightOverlay current in overlays)
 		{
 			Vector3 position = current.transform.position;
-			float num = current.Width * current.BorderCorrection / 2f;
-			float num2 = current.Height * current.BorderCorrection / 2f;
-			if (cachedTransform.position.x < position.x + num)
+			float halfWidth = current.Width * current.BorderCorrection / 2f;
+			float halfHeight = current.Height * current.BorderCorrection / 2f;
+			if (cachedTransform.position.x < position.x + halfWidth)
 			{
-				if (cachedTransform.position.x > position.x - num)
+				if (cachedTransform.position.x > position.x - halfWidth)
 				{
-					if (cachedTransform.position.y < position.y + num2)
+					if (cachedTransform.position.y < position.y + halfHeight)
 					{
-						if (cachedTransform.position.y > position.y - num2)
+						if (cachedTransform.position.y > position.y - halfHeight)
 						{
 							if (current.Light == null)
 							{
