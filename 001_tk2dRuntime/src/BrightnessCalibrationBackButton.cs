@@ -10,17 +10,17 @@ public class BrightnessCalibrationBackButton : BrightnessCalibrationObject
 	{
 		// The UI camera is preferred; the gameplay camera controller is the fallback, and with
 		// neither nothing is saved.
-		GameObject gameObject = GameObject.FindGameObjectWithTag("UICamera");
-		if (gameObject != null)
+		GameObject uiCamera = GameObject.FindGameObjectWithTag("UICamera");
+		if (uiCamera != null)
 		{
-			IWPrefs.SetFloat("Brightness", gameObject.GetComponentInChildren<GammaCorrectionEffect>().gamma);
+			IWPrefs.SetFloat("Brightness", uiCamera.GetComponentInChildren<GammaCorrectionEffect>().gamma);
 		}
 		else
 		{
-			GameObject gameObject2 = GameObject.FindGameObjectWithTag("CameraController");
-			if (gameObject2 != null)
+			GameObject cameraController = GameObject.FindGameObjectWithTag("CameraController");
+			if (cameraController != null)
 			{
-				IWPrefs.SetFloat("Brightness", gameObject2.GetComponentInChildren<GammaCorrectionEffect>().gamma);
+				IWPrefs.SetFloat("Brightness", cameraController.GetComponentInChildren<GammaCorrectionEffect>().gamma);
 			}
 		}
 		if (this.GetController().State == MenusMovementController.MenusState.AtFirstBrightnessCalibration)

@@ -11,17 +11,17 @@ public class BrightnessSlider : MonoBehaviour
 
 	private void Start()
 	{
-		GameObject gameObject = GameObject.FindGameObjectWithTag("UICamera");
-		if (gameObject != null)
+		GameObject uiCamera = GameObject.FindGameObjectWithTag("UICamera");
+		if (uiCamera != null)
 		{
-			this.gamma = gameObject.GetComponentInChildren<GammaCorrectionEffect>();
+			this.gamma = uiCamera.GetComponentInChildren<GammaCorrectionEffect>();
 		}
 		else
 		{
-			GameObject gameObject2 = GameObject.FindGameObjectWithTag("CameraController");
-			if (gameObject2 != null)
+			GameObject cameraController = GameObject.FindGameObjectWithTag("CameraController");
+			if (cameraController != null)
 			{
-				this.gamma = gameObject2.GetComponentInChildren<GammaCorrectionEffect>();
+				this.gamma = cameraController.GetComponentInChildren<GammaCorrectionEffect>();
 			}
 		}
 		// Set before subscribing, so loading the saved value does not push gamma on its own.
