@@ -50,8 +50,8 @@ public class Slider : MonoBehaviour
 		{
 			// Only positions between the bounds are valid; Value is not clamped, for example 2
 			// with the default range sets the thumb beyond the right bound.
-			float num = Mathf.Abs(value - this.Min) / Mathf.Abs(this.Max - this.Min);
-			this.ThumbTransform.position = new Vector3(this.LeftBound.position.x + num * (this.RightBound.position.x - this.LeftBound.position.x), this.ThumbTransform.position.y, this.ThumbTransform.position.z);
+			float fraction = Mathf.Abs(value - this.Min) / Mathf.Abs(this.Max - this.Min);
+			this.ThumbTransform.position = new Vector3(this.LeftBound.position.x + fraction * (this.RightBound.position.x - this.LeftBound.position.x), this.ThumbTransform.position.y, this.ThumbTransform.position.z);
 			// The stored value is re-derived from the thumb position, so it may differ slightly
 			// from the value assigned.
 			this.SetValue();
@@ -152,10 +152,10 @@ public class Slider : MonoBehaviour
 					if (mouseButton && !this.movingThumbWithMouse)
 					{
 						this.movingThumbWithMouse = true;
-						Vector3 vector2 = Mouse.GetMousePosition() - this.prevMouse;
-						if (Mathf.Abs(vector2.x) > 0.1f)
+						Vector3 mouseDelta = Mouse.GetMousePosition() - this.prevMouse;
+						if (Mathf.Abs(mouseDelta.x) > 0.1f)
 						{
-							this.MoveThumb(vector2.x);
+							this.MoveThumb(mouseDelta.x);
 							this.SetValue();
 						}
 					}
@@ -168,22 +168,22 @@ public class Slider : MonoBehaviour
 
 	private void MoveThumb(float dir)
 	{
-		float num = this.ThumbTransform.position.x + dir;
-		this.ThumbTransform.position = new Vector3(Mathf.Clamp(num, this.LeftBound.position.x, this.RightBound.position.x), this.ThumbTransform.position.y, this.ThumbTransform.position.z);
+		float thumbX = this.ThumbTransform.position.x + dir;
+		this.ThumbTransform.position = new Vector3(Mathf.Clamp(thumbX, this.LeftBound.position.x, this.RightBound.position.x), this.ThumbTransform.position.y, this.ThumbTransform.position.z);
 	}
 
 	private void MoveThumb(float dir, float deltaTime)
 	{
 		// Only the sign of the input matters; speed is world units per second.
-		float num = this.ThumbTransform.position.x + Mathf.Sign(dir) * this.speed * deltaTime;
-		this.ThumbTransform.position = new Vector3(Mathf.Clamp(num, this.LeftBound.position.x, this.RightBound.position.x), this.ThumbTransform.position.y, this.ThumbTransform.position.z);
+		float thumbX = this.ThumbTransform.position.x + Mathf.Sign(dir) * this.speed * deltaTime;
+		this.ThumbTransform.position = new Vector3(Mathf.Clamp(thumbX, this.LeftBound.position.x, this.RightBound.position.x), this.ThumbTransform.position.y, this.ThumbTransform.position.z);
 	}
 
 	private void SetValue()
 	{
 		// With the default range, a thumb halfway across gives 1.0.
-		float num = Mathf.Abs(this.ThumbTransform.position.x - this.LeftBound.position.x) / Mathf.Abs(this.RightBound.position.x - this.LeftBound.position.x);
-		this.value = this.Min + num * (this.Max - this.Min);
+		float fraction = Mathf.Abs(this.ThumbTransform.position.x - this.LeftBound.position.x) / Mathf.Abs(this.RightBound.position.x - this.LeftBound.position.x);
+		this.value = this.Min + fraction * (this.Max - this.Min);
 		if (this.ValueChanged != null)
 		{
 			this.ValueChanged(this.value);
