@@ -40,7 +40,7 @@ public class RadialMenuAmmo : RadialMenuBase
 	/// Rows are weapon type values up to 6 and columns ammo effect values up to 4; the table is
 	/// static, so all instances share it.
 	/// </summary>
-	static int[,] SpriteIds = new int[7,5];
+	static int[,] SpriteIds = new int[(int)DarkMatterEnums.Weapons.Count,(int)DarkMatterEnums.AmmoEffects.Count];
 	
 	protected override void Awake()
 	{
@@ -148,11 +148,11 @@ public class RadialMenuAmmo : RadialMenuBase
 	
 	private void CacheSpriteIds()
 	{
-		// Row 6 gets the same round icons as the machine gun.
-		SpriteIds[6,(int)DarkMatterEnums.AmmoEffects.Standard] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_std");
-		SpriteIds[6,(int)DarkMatterEnums.AmmoEffects.Fire] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_fire");
-		SpriteIds[6,(int)DarkMatterEnums.AmmoEffects.Ice] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_ice");
-		SpriteIds[6,(int)DarkMatterEnums.AmmoEffects.Acid] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_acid");
+		// The tutorial assault rifle gets the same round icons as the assault rifle.
+		SpriteIds[(int)DarkMatterEnums.Weapons.AssaultRifleTutorial,(int)DarkMatterEnums.AmmoEffects.Standard] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_std");
+		SpriteIds[(int)DarkMatterEnums.Weapons.AssaultRifleTutorial,(int)DarkMatterEnums.AmmoEffects.Fire] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_fire");
+		SpriteIds[(int)DarkMatterEnums.Weapons.AssaultRifleTutorial,(int)DarkMatterEnums.AmmoEffects.Ice] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_ice");
+		SpriteIds[(int)DarkMatterEnums.Weapons.AssaultRifleTutorial,(int)DarkMatterEnums.AmmoEffects.Acid] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_acid");
 		
 		SpriteIds[(int)DarkMatterEnums.Weapons.AssaultRifle,(int)DarkMatterEnums.AmmoEffects.Standard] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_std");
 		SpriteIds[(int)DarkMatterEnums.Weapons.AssaultRifle,(int)DarkMatterEnums.AmmoEffects.Fire] = Options[0].Sprite.GetSpriteIdByName("inv_icon_rounds_fire");
