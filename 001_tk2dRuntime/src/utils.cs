@@ -269,7 +269,7 @@ public static class utils
 
         public static DMAspectRatio GetCurrentAspectRatio()
         {
-            return RawAspectRatioToDMAspectRatio((float)Screen.width / (float)Screen.height);
+            return RawAspectRatioToDMAspectRatio((float)Screen.width / Screen.height);
         }
 
         /// <summary>
