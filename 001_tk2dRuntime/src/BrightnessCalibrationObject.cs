@@ -35,32 +35,32 @@ public class BrightnessCalibrationObject : MonoBehaviour
 	/// </summary>
 	public virtual void StartHover()
 	{
-		tk2dTextMesh[] componentsInChildren = this.GetTextMeshesForHoverColoring();
-		foreach (tk2dTextMesh tk2dTextMesh in componentsInChildren)
+		tk2dTextMesh[] textMeshes = this.GetTextMeshesForHoverColoring();
+		foreach (tk2dTextMesh textMesh in textMeshes)
 		{
-			tk2dTextMesh.color = this.ConvertNormalColorToHover(tk2dTextMesh.color);
+			textMesh.color = this.ConvertNormalColorToHover(textMesh.color);
 			// Text meshes need a commit for the new colour to show; sprites update directly.
-			tk2dTextMesh.Commit();
+			textMesh.Commit();
 		}
-		tk2dBaseSprite[] componentsInChildren2 = this.GetSpritesForHoverColoring();
-		foreach (tk2dBaseSprite tk2dBaseSprite in componentsInChildren2)
+		tk2dBaseSprite[] sprites = this.GetSpritesForHoverColoring();
+		foreach (tk2dBaseSprite sprite in sprites)
 		{
-			tk2dBaseSprite.color = this.ConvertNormalColorToHover(tk2dBaseSprite.color);
+			sprite.color = this.ConvertNormalColorToHover(sprite.color);
 		}
 	}
 
 	public virtual void EndHover()
 	{
-		tk2dTextMesh[] componentsInChildren = this.GetTextMeshesForHoverColoring();
-		foreach (tk2dTextMesh tk2dTextMesh in componentsInChildren)
+		tk2dTextMesh[] textMeshes = this.GetTextMeshesForHoverColoring();
+		foreach (tk2dTextMesh textMesh in textMeshes)
 		{
-			tk2dTextMesh.color = this.ConvertHoverColorToNormal(tk2dTextMesh.color);
-			tk2dTextMesh.Commit();
+			textMesh.color = this.ConvertHoverColorToNormal(textMesh.color);
+			textMesh.Commit();
 		}
-		tk2dBaseSprite[] componentsInChildren2 = this.GetSpritesForHoverColoring();
-		foreach (tk2dBaseSprite tk2dBaseSprite in componentsInChildren2)
+		tk2dBaseSprite[] sprites = this.GetSpritesForHoverColoring();
+		foreach (tk2dBaseSprite sprite in sprites)
 		{
-			tk2dBaseSprite.color = this.ConvertHoverColorToNormal(tk2dBaseSprite.color);
+			sprite.color = this.ConvertHoverColorToNormal(sprite.color);
 		}
 	}
 
@@ -69,9 +69,9 @@ public class BrightnessCalibrationObject : MonoBehaviour
 		MenusMovementController.HoverColorMap[] loadSaveAndOptionsHoverColors = this.GetController().LoadSaveAndOptionsHoverColors;
 		// A configured from-colour is swapped for its pair; other colours are doubled, for example
 		// 0.3 becomes 0.6, alpha unchanged.
-		int num = Array.FindIndex<MenusMovementController.HoverColorMap>(loadSaveAndOptionsHoverColors, (MenusMovementController.HoverColorMap x) => x.from.IsEqualToColor(c));
+		int index = Array.FindIndex<MenusMovementController.HoverColorMap>(loadSaveAndOptionsHoverColors, (MenusMovementController.HoverColorMap x) => x.from.IsEqualToColor(c));
 		Color result;
-		if (num == -1)
+		if (index == -1)
 		{
 			// Channels above 1 can result; EndHover halves them back, so the round trip restores
 			// the original.
@@ -79,7 +79,7 @@ public class BrightnessCalibrationObject : MonoBehaviour
 		}
 		else
 		{
-			result = loadSaveAndOptionsHoverColors[num].to;
+			result = loadSaveAndOptionsHoverColors[index].to;
 		}
 		return result;
 	}
@@ -89,15 +89,15 @@ public class BrightnessCalibrationObject : MonoBehaviour
 		MenusMovementController.HoverColorMap[] loadSaveAndOptionsHoverColors = this.GetController().LoadSaveAndOptionsHoverColors;
 		// Reverse lookup matches the to-colour, so two maps sharing one to-colour would restore
 		// the first one's from-colour.
-		int num = Array.FindIndex<MenusMovementController.HoverColorMap>(loadSaveAndOptionsHoverColors, (MenusMovementController.HoverColorMap x) => x.to.IsEqualToColor(c));
+		int index = Array.FindIndex<MenusMovementController.HoverColorMap>(loadSaveAndOptionsHoverColors, (MenusMovementController.HoverColorMap x) => x.to.IsEqualToColor(c));
 		Color result;
-		if (num == -1)
+		if (index == -1)
 		{
 			result = new Color(c.r / 2f, c.g / 2f, c.b / 2f, c.a);
 		}
 		else
 		{
-			result = loadSaveAndOptionsHoverColors[num].from;
+			result = loadSaveAndOptionsHoverColors[index].from;
 		}
 		return result;
 	}
