@@ -211,14 +211,14 @@ internal class CrawlerHiveMind : MonoBehaviour
 	/// </summary>
 	internal float DistanceToClosestCrawler(BasicCrawler thisCrawler)
 	{
-		float num = 0f;
+		float offsetX = 0f;
 		foreach (BasicCrawler current in currentCrawlers)
 		{
 			if (Vector3.Distance(thisCrawler.transform.position, current.transform.position) > thisCrawler.CrowdDistance * 3f)
 			{
-				num = current.transform.position.x - thisCrawler.transform.position.x;
+				offsetX = current.transform.position.x - thisCrawler.transform.position.x;
 			}
 		}
-		return num;
+		return offsetX;
 	}
 }

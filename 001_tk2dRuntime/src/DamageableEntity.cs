@@ -139,8 +139,8 @@ public sealed class DamageableEntity : MonoBehaviour
         {
             // Carries the overshoot into the next tick so ticks stay on schedule. Example: tick
             // 0.5, due at 10.0, run at 10.1, so the next is due at 10.4.
-            float num = Time.time - this.nextRegenerationTime;
-            this.nextRegenerationTime = Time.time + this.RegenerationTick - num;
+            float overshoot = Time.time - this.nextRegenerationTime;
+            this.nextRegenerationTime = Time.time + this.RegenerationTick - overshoot;
             // Heals RegeneratedUnitsPerSecond * RegenerationTick per tick, so the rate per second
             // holds whatever the tick length. TakeDamage pushes the next tick back by
             // RegenerationDelay.

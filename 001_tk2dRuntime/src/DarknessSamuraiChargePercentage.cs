@@ -10,7 +10,7 @@ public class DarknessSamuraiChargePercentage : MonoBehaviour
 	{
 		// Passed every frame as an absolute value, not an accumulating one; up to 40 at full
 		// annoyance.
-		float num = this.MaxChargeIncrease * (this.sensitivity.annoyanceLevel / this.sensitivity.annoyanceMax);
-		this.context.ModifyChargeChances(num, num);
+		float chargeIncrease = this.MaxChargeIncrease * (this.sensitivity.annoyanceLevel / this.sensitivity.annoyanceMax);
+		this.context.ModifyChargeChances(chargeIncrease, chargeIncrease);
 	}
 }

@@ -407,14 +407,14 @@ public class Player : MonoBehaviour
 
     public bool InsertModuleIntoEquippedWeapon(WeaponModuleType moduleType)
     {
-        // num ends on the first empty module slot. If every slot is filled, the loop runs out and
+        // slot ends on the first empty module slot. If every slot is filled, the loop runs out and
         // false is returned.
-        int num = 0;
+        int slot = 0;
         WeaponModule[] modules = EquippedWeapon.GetModules();
         int i = 0;
         for (; i < modules.Length; i++)
         {
-            num = i;
+            slot = i;
             if (modules[i] == null)
             {
                 break;
@@ -427,7 +427,7 @@ public class Player : MonoBehaviour
 
         // First throws when the inventory holds no unused module of this type, so callers must
         // make sure one exists.
-        this.InsertModuleIntoWeapon(this.EquippedWeapon, this.inventory.GetWeaponModules().First(x => x.ModuleType == moduleType && !x.InUse), num);
+        this.InsertModuleIntoWeapon(this.EquippedWeapon, this.inventory.GetWeaponModules().First(x => x.ModuleType == moduleType && !x.InUse), slot);
         return true;
     }
 

@@ -40,7 +40,7 @@ public class ScaleToFitScreen : MonoBehaviour
 	private void ScaleSprite()
 	{
 		// A width of 680 pixels gives scale 1; 1360 gives 2.
-		float num = (float)Screen.width / 680f;
-		this.Sprite.scale = new Vector3(num, this.Sprite.scale.y, 1f);
+		float scaleX = (float)Screen.width / 680f;
+		this.Sprite.scale = new Vector3(scaleX, this.Sprite.scale.y, 1f);
 	}
 }
