@@ -113,9 +113,9 @@ public class CommonBehaviours : MonoBehaviour
                 // measured between the offset positions.
                 bool isClimbing = movement.currentState == PlayerEnums.PlayerState.ladder || movement.currentState == PlayerEnums.PlayerState.ladderidle;
 
-                bool flag = Vector3.Distance (agent.transform.position + context.AgentOffset, context.Player.transform.position + context.PlayerOffset) > 2.0f;
+                bool isFarFromAgent = Vector3.Distance (agent.transform.position + context.AgentOffset, context.Player.transform.position + context.PlayerOffset) > 2.0f;
 
-                return isClimbing && flag;
+                return isClimbing && isFarFromAgent;
             }
 
             return false;
@@ -155,7 +155,7 @@ public class CommonBehaviours : MonoBehaviour
                 bool isClimbing = movement.currentState == PlayerEnums.PlayerState.ladder || movement.currentState == PlayerEnums.PlayerState.ladderidle;
                 bool isCrawling = movement.currentState == PlayerEnums.PlayerState.crawling || movement.currentState == PlayerEnums.PlayerState.crawlingidle;
 
-                bool flag = false;
+                bool isFarFromLadderEnd = false;
                 // Only a climbing player needs the height test; a crawling player counts as in a
                 // vent on its own.
                 if (isClimbing) {
@@ -167,13 +167,13 @@ public class CommonBehaviours : MonoBehaviour
                     if (Mathf.Abs (top - agent.transform.position.y) < Mathf.Abs (bottom - agent.transform.position.y)) {
                         // Near the first end the allowed gap is LadderDistance, near the other it
                         // is a fixed 2 units.
-                        flag = Mathf.Abs (context.Player.transform.position.y - top) > context.LadderDistance;
+                        isFarFromLadderEnd = Mathf.Abs (context.Player.transform.position.y - top) > context.LadderDistance;
                     } else {
-                        flag = Mathf.Abs (context.Player.transform.position.y - bottom) > (2.0f);
+                        isFarFromLadderEnd = Mathf.Abs (context.Player.transform.position.y - bottom) > (2.0f);
                     }
                 }
 
-                return isCrawling || (isClimbing && flag);
+                return isCrawling || (isClimbing && isFarFromLadderEnd);
             }
 
             return false;

@@ -7,8 +7,8 @@ public class DisableQueenWhenKilled : MonoBehaviour
 {
 	private void Start()
 	{
-		bool flag;
-		if (WorldState.Instance.GetBoolState("ScavQueen_killed", out flag) && flag)
+		bool killed;
+		if (WorldState.Instance.GetBoolState("ScavQueen_killed", out killed) && killed)
 		{
 			base.gameObject.SetActive(false);
 		}

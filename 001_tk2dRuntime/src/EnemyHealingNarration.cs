@@ -38,17 +38,17 @@ public class EnemyHealingNarration : MonoBehaviour
 	{
 		if (healing.Count > 0)
 		{
-			bool flag = false;
+			bool healerNearPlayer = false;
 			foreach (GameObject current in healing)
 			{
 				// playerTransform is set only by onPlayerStarting, so a healer present before that
 				// event would have no transform to measure against.
 				if (Vector3.Distance(current.transform.position, playerTransform.position) < 5f)
 				{
-					flag = true;
+					healerNearPlayer = true;
 				}
 			}
-			if (flag)
+			if (healerNearPlayer)
 			{
 				timer += Time.deltaTime;
 			}

@@ -34,8 +34,8 @@ public class LightSensitivity : MonoBehaviour {
 	{
 		// The trigger is inclusive, so a level exactly equal to annoyanceTrigger already counts as
 		// freaked out.
-		bool flag = annoyanceLevel >= annoyanceTrigger;
-		return flag;
+		bool freakedOut = annoyanceLevel >= annoyanceTrigger;
+		return freakedOut;
 	}
 	
 	public void FreakOut () {
