@@ -101,14 +101,15 @@ public class MenuTests
 		Assert.Equal("Overwrite newer?", list.ModalLabel.FormattedText);
 	}
 
-	[Fact]
-	public void KeyRebindingIsStoredInPrefsAndResetOnlyAfterModalYes()
+	// The options screen, switched off, with its key-reset dialog; cInput keeps its bindings in
+	// the prefs, Jump bound to the given key.
+	OptionsController OptionsScreen(string jumpKey)
 	{
 		cInput.Init(new cInput.PrefsProxy {
 			GetInt = IWPrefs.GetInt, GetString = IWPrefs.GetString, SetInt = IWPrefs.SetInt,
 			SetString = IWPrefs.SetString, HasKey = IWPrefs.HasKey, DeleteKey = IWPrefs.DeleteKey
 		});
-		cInput.SetKey("Jump", "Space", "Pad A");
+		cInput.SetKey("Jump", jumpKey, "Pad A");
 
 		var optionsObject = new GameObject("Options");
 		optionsObject.SetActive(false);
@@ -119,6 +120,14 @@ public class MenuTests
 		modal.SetActive(false);
 		options.ModalDialog = modal.AddComponent<OptionsModalDialogInterface>();
 		options.ModalDialog.MessageLabel = Text("Message", modal.transform);
+		return options;
+	}
+
+	[Fact]
+	public void KeyRebindingIsStoredInPrefsAndResetOnlyAfterModalYes()
+	{
+		OptionsController options = OptionsScreen("Space");
+		GameObject optionsObject = options.gameObject, modal = options.ModalDialog.gameObject;
 		var key = Scene.Child("JumpKey", optionsObject.transform).AddComponent<OptionSetKey>();
 		key.ButtonName = "Jump";
 		key.KeyNameLabel = Text("Name", key.transform);
@@ -152,21 +161,8 @@ public class MenuTests
 	[Fact]
 	public void AKeyPressWhileTheResetDialogIsOpenDoesNotResetTheKeys()
 	{
-		cInput.Init(new cInput.PrefsProxy {
-			GetInt = IWPrefs.GetInt, GetString = IWPrefs.GetString, SetInt = IWPrefs.SetInt,
-			SetString = IWPrefs.SetString, HasKey = IWPrefs.HasKey, DeleteKey = IWPrefs.DeleteKey
-		});
-		cInput.SetKey("Jump", "J", "Pad A");
-
-		var optionsObject = new GameObject("Options");
-		optionsObject.SetActive(false);
-		var options = optionsObject.AddComponent<OptionsController>();
-		menu.Options = options;
-		options.Controller = menu;
-		var modal = Scene.Child("Modal", optionsObject.transform);
-		modal.SetActive(false);
-		options.ModalDialog = modal.AddComponent<OptionsModalDialogInterface>();
-		options.ModalDialog.MessageLabel = Text("Message", modal.transform);
+		OptionsController options = OptionsScreen("J");
+		GameObject optionsObject = options.gameObject, modal = options.ModalDialog.gameObject;
 		options.ModalDialog.YesButton = Scene.Child("Yes", modal.transform).AddComponent<OptionsModalConfirmYes>();
 		optionsObject.SetActive(true);
 		PlayerLoop.Frame(0.02f);

@@ -160,8 +160,8 @@ public class SpawnerTests
 		Assert.Empty(errors);
 	}
 
-	[Fact]
-	public void ActionNodeSpawnerPutsOutAnEnemyEachCooldownUpToItsCap()
+	// A hive whose action's state 1 switches on a spawner of seekers; switched off until set up.
+	static ActionNodeV2_EnemySpawner SeekerHive()
 	{
 		GameObject seeker = EnemyPrefab("Seeker");
 		seeker.AddComponent<DMObjectAccess>();
@@ -173,10 +173,18 @@ public class SpawnerTests
 		var spawner = Scene.Child("Spawner", action.transform).AddComponent<ActionNodeV2_EnemySpawner>();
 		spawner.NodeIndex = 1;
 		spawner.StandardList = new[] { seeker };
+		return spawner;
+	}
+
+	[Fact]
+	public void ActionNodeSpawnerPutsOutAnEnemyEachCooldownUpToItsCap()
+	{
+		ActionNodeV2_EnemySpawner spawner = SeekerHive();
+		ActionV2 action = spawner.transform.parent.GetComponent<ActionV2>();
 		spawner.MaximumSpawns = 2;
 		spawner.MaximumConcurrentSpawns = 0;
 		spawner.CoolDown = 1;
-		hive.SetActive(true);
+		action.gameObject.SetActive(true);
 		Scene.Frames(100);
 		Assert.Empty(Spawned("Seeker"));
 
@@ -191,18 +199,10 @@ public class SpawnerTests
 	[Fact]
 	public void ActionNodeSpawnerCountsDeathsWhileSwitchedOff()
 	{
-		GameObject seeker = EnemyPrefab("Seeker");
-		seeker.AddComponent<DMObjectAccess>();
-		var hive = new GameObject("Hive");
-		hive.SetActive(false);
-		var action = hive.AddComponent<ActionV2>();
-		hive.AddComponent<SequelizerV2>();
-		action.NumberOfStates = 2;
-		var spawner = Scene.Child("Spawner", action.transform).AddComponent<ActionNodeV2_EnemySpawner>();
-		spawner.NodeIndex = 1;
-		spawner.StandardList = new[] { seeker };
+		ActionNodeV2_EnemySpawner spawner = SeekerHive();
+		ActionV2 action = spawner.transform.parent.GetComponent<ActionV2>();
 		spawner.CoolDown = 1;
-		hive.SetActive(true);
+		action.gameObject.SetActive(true);
 		Scene.Frames(60);
 		action.ReceiverTriggered(1);
 		Scene.Frames(1);
