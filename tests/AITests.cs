@@ -243,4 +243,25 @@ public class AITests : IDisposable
 		Assert.Equal(new[] { "Patrol", "Pursue" }, hunterStarted);
 		Assert.False(log.ToString().Contains("Exception"), log.ToString());
 	}
+
+	// A hybrid at x=1 with the player in sight at x=2, closer than it likes, teleport cooldown over:
+	// it builds up for half a second and lands where TeleportAwayFromPlayer aimed, 7 units along the
+	// path from the player on the hybrid's side, at x=-5.
+	[Fact]
+	public void HybridTooCloseToThePlayerTeleportsAwayToWhereItAimed()
+	{
+		player.transform.position = new Vector3(2, 0, 0);
+		Agent hybrid = Enemy("Hybrid", typeof(CommonContext), typeof(HybridContext));
+		hybrid.transform.position = new Vector3(1, 0, 0);
+		var context = hybrid.GetComponent<HybridContext>();
+		context.TooCloseToPlayerDistance = 4;
+		context.TeleportParticles = hybrid.gameObject.AddComponent<ParticleSystem>();
+		hybrid.gameObject.SetActive(true);
+
+		Scene.Frames(10, 0.1f);
+
+		Assert.False(context.BuildingUpToTeleport);
+		Assert.InRange(Vector3.Distance(new Vector3(-5, 0, 0), hybrid.transform.position), 0f, 0.01f);
+		Assert.False(log.ToString().Contains("Exception"), log.ToString());
+	}
 }
