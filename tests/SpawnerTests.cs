@@ -160,18 +160,25 @@ public class SpawnerTests
 		Assert.Empty(errors);
 	}
 
-	// A hive whose action's state 1 switches on a spawner of seekers; switched off until set up.
-	static ActionNodeV2_EnemySpawner SeekerHive()
+	// A hive whose action's state 1 switches on a spawner node T of seekers; switched off until set up.
+	static T Hive<T>(out GameObject seeker) where T : ActionNodeV2
 	{
-		GameObject seeker = EnemyPrefab("Seeker");
+		seeker = EnemyPrefab("Seeker");
 		seeker.AddComponent<DMObjectAccess>();
 		var hive = new GameObject("Hive");
 		hive.SetActive(false);
 		var action = hive.AddComponent<ActionV2>();
 		hive.AddComponent<SequelizerV2>();
 		action.NumberOfStates = 2;
-		var spawner = Scene.Child("Spawner", action.transform).AddComponent<ActionNodeV2_EnemySpawner>();
+		var spawner = Scene.Child("Spawner", action.transform).AddComponent<T>();
 		spawner.NodeIndex = 1;
+		return spawner;
+	}
+
+	static ActionNodeV2_EnemySpawner SeekerHive()
+	{
+		GameObject seeker;
+		var spawner = Hive<ActionNodeV2_EnemySpawner>(out seeker);
 		spawner.StandardList = new[] { seeker };
 		return spawner;
 	}
@@ -216,6 +223,27 @@ public class SpawnerTests
 		action.ReceiverTriggered(1);
 		Scene.Frames(100);
 		Assert.Single(Spawned("Seeker"), g => g != first);
+		Assert.Empty(errors);
+	}
+
+	// An instantiate node that spawns enemies sets up what it puts out with no one listening: the
+	// enemy can be used at once and its death is not saved.
+	[Fact]
+	public void InstantiateNodeSetsUpItsEnemyWithNoOneListening()
+	{
+		GameObject seeker;
+		var node = Hive<ActionNodeV2_InstantiateGO>(out seeker);
+		node.StandardList = new[] { seeker };
+		node.IsEnemySpawner = true;
+		ActionV2 action = node.transform.parent.GetComponent<ActionV2>();
+		action.gameObject.SetActive(true);
+		Scene.Frames(1);
+
+		action.ReceiverTriggered(1);
+		Scene.Frames(1);
+		GameObject spawned = Assert.Single(Spawned("Seeker"));
+		Assert.False(spawned.GetComponent<deathBehaviourEntity>().SaveDeath);
+		Assert.True(spawned.GetComponent<DMObjectAccess>().CurrentlyInteractive());
 		Assert.Empty(errors);
 	}
 

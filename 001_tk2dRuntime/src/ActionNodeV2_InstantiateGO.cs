@@ -18,17 +18,17 @@ public class ActionNodeV2_InstantiateGO : ActionNodeV2
     public override void EnableNormal()
     {
         GameObject g = (GameObject)Instantiate(ReturnSpawnGO(),ReturnSpawnPos(),Quaternion.identity);
-        // Setup and the event run only when someone is subscribed; without subscribers the object
-        // is still created but not set up.
+        // Enemy spawns are set up whether or not anyone is subscribed; the event fires only when
+        // someone is.
+        if (IsEnemySpawner)
+        {
+            // Enemy spawns must carry deathBehaviourEntity and DMObjectAccess; their deaths
+            // are not saved.
+            g.GetComponent<deathBehaviourEntity>().SaveDeath = false;
+            g.GetComponent<DMObjectAccess>().InteractiveSet(true, true);
+        }
         if (SpawnedGO != null)
         {
-            if (IsEnemySpawner)
-            {
-                // Enemy spawns must carry deathBehaviourEntity and DMObjectAccess; their deaths
-                // are not saved.
-                g.GetComponent<deathBehaviourEntity>().SaveDeath = false;
-                g.GetComponent<DMObjectAccess>().InteractiveSet(true, true);
-            }
             SpawnedGO(g);
         }
     }
@@ -36,13 +36,13 @@ public class ActionNodeV2_InstantiateGO : ActionNodeV2
     public override void EnableInstant()
     {
         GameObject g = (GameObject)Instantiate(ReturnSpawnGO(), ReturnSpawnPos(), Quaternion.identity);
+        if (IsEnemySpawner)
+        {
+            g.GetComponent<deathBehaviourEntity>().SaveDeath = false;
+            g.GetComponent<DMObjectAccess>().InteractiveSet(true, true);
+        }
         if (SpawnedGO != null)
         {
-            if (IsEnemySpawner)
-            {
-                g.GetComponent<deathBehaviourEntity>().SaveDeath = false;
-                g.GetComponent<DMObjectAccess>().InteractiveSet(true, true);
-            }
             SpawnedGO(g);
         }
     }
