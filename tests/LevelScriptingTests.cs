@@ -125,4 +125,22 @@ public class LevelScriptingTests
 		Assert.Equal(5, Object.FindObjectsOfType<Light>().Length);
 		Assert.Empty(errors);
 	}
+
+	// A node that switches its objects at start, acting on one event only, switches them when the
+	// level starts in that event's state and leaves them in the other.
+	[Theory]
+	[InlineData(NodeListenerTypes.onActivation, true, false)]
+	[InlineData(NodeListenerTypes.onActivation, false, true)]
+	[InlineData(NodeListenerTypes.onDeactivation, false, false)]
+	public void SetActiveNodeSwitchesAtStartOnlyOnItsOwnEvent(NodeListenerTypes on, bool startsEnabled, bool lampStaysOn)
+	{
+		var node = Scene.Node<Node_GameObject_SetActive>("Switch");
+		var lamp = new GameObject("Lamp");
+		node.objects = new[] { lamp };
+		node.ActivateOn = on;
+		node.SwitchOnStart = true;
+		node.GetComponent<DMObjectAction>().startsEnabled = startsEnabled;
+		Scene.Frames(2);
+		Assert.Equal(lampStaysOn, lamp.activeSelf);
+	}
 }

@@ -45,9 +45,9 @@ public class Node_GameObject_SetActive : ObjectActionNode {
 	
 	public override void DisableInstant ()
 	{
-		// On start, DisableInstant skips only onDeactivation, and EnableInstant skips only
-		// onActivation.
-		if(ActivateOn != NodeListenerTypes.onDeactivation && SwitchOnStart == true)
+		// On start, as in DisableNode and EnableNode, DisableInstant skips only onActivation, and
+		// EnableInstant skips only onDeactivation.
+		if(ActivateOn != NodeListenerTypes.onActivation && SwitchOnStart == true)
 		{
 			// Like the delayed path, this switches the objects list, but without waiting.
 			foreach(GameObject o in objects)
@@ -57,7 +57,7 @@ public class Node_GameObject_SetActive : ObjectActionNode {
 	
 	public override void EnableInstant ()
 	{
-		if(ActivateOn != NodeListenerTypes.onActivation && SwitchOnStart == true)
+		if(ActivateOn != NodeListenerTypes.onDeactivation && SwitchOnStart == true)
 		{
 			foreach(GameObject o in objects)
 				SwitchObject(o,Enabling);
