@@ -390,6 +390,27 @@ public class DoorsTests
 		Assert.Empty(errors);
 	}
 
+	// A dash through an enemy hurts it only while the device is set to damage enemies.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void DashHurtsAnEnemyOnItsPathOnlyWhenSetToDamageEnemies(bool damageEnemies)
+	{
+		Player player = Teleporter();
+		player.GetComponent<Teleportation>().DamageEnemies = damageEnemies;
+		DamageablePart enemy = Scene.Enemy(100);
+		enemy.gameObject.layer = 15;
+		enemy.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.5f, 2f, 1f);
+		enemy.transform.position = new Vector3(1.25f, 1f, 0f);
+		enemy.gameObject.SetActive(true);
+		Scene.Aim(new Vector3(20, 1, 0));
+		Scene.Frames(10);
+
+		Scene.Press(KeyCode.T);
+		Assert.Equal(2.5f, player.transform.position.x);
+		Assert.Equal(damageEnemies, enemy.entity.Health < 100f);
+	}
+
 	[Fact]
 	public void HoldingAimsTheMarkerAtTheCursorAndReleaseJumpsThere()
 	{

@@ -174,13 +174,13 @@ public class Teleportation : MonoBehaviour
                 var normalizedForward = new Vector3(Mathf.Sign(transformedForward.x), 0, 0);
                 newPosition = transform.position + normalizedForward * DashDistance;
 
-                CheckTeleport(transform.position, newPosition, Damage, movement, StunPlayer, transform, this.Cooldown, out nextTime);
+                CheckTeleport(transform.position, newPosition, DamageEnemies ? Damage : 0f, movement, StunPlayer, transform, this.Cooldown, out nextTime);
             }
 
             if (keyTimer > TapThreshold && aimed)
             {
                 // Uses the last marker position; only fires if aiming ran in an idle or walking state.
-                CheckTeleport(transform.position, newPosition - new Vector3(0, 1, 0), Damage, movement, StunPlayer, transform, this.Cooldown, out nextTime);
+                CheckTeleport(transform.position, newPosition - new Vector3(0, 1, 0), DamageEnemies ? Damage : 0f, movement, StunPlayer, transform, this.Cooldown, out nextTime);
             }
 
             // Resets the aim state whether or not the teleport succeeded.
@@ -272,7 +272,7 @@ public class Teleportation : MonoBehaviour
             {
                 DamageablePart part = hitCollider.gameObject.GetComponentInChildren<DamageablePart>();
 
-                if (part != null)
+                if (part != null && damage > 0f)
                 {
                     part.TakeDamage(damage, false, DamageType.Energy);
                 }
