@@ -74,6 +74,24 @@ public class WeaponTests
 		}
 	}
 
+	// The rounds left in a weapon's clip go into the save and are back in it on the next level start.
+	[Fact]
+	public void TheRoundsLeftInTheClipAreSavedAndRestored()
+	{
+		PickUp(Gun.Shotgun);
+		Scene.Aim(new Vector3(4f, 1.5f, 0f));
+		Scene.Click(0);
+		Assert.Equal(5, player.EquippedWeapon.BulletsRemainingInClip);
+		WorldState.Instance.FirePreSave();
+
+		PlayerLoop.Reset();
+		Inventory loaded = PlayerRig.Armed(new Vector3(-1.5f, 0f, 0f)).GetComponent<Inventory>();
+		loaded.ShotgunPrefab = Scene.WeaponPrefab("pre_shotgun", Gun.Shotgun);
+		Scene.Frames(2);
+		Assert.Equal(5, loaded.GetWeapon(Gun.Shotgun).BulletsRemainingInClip);
+		Assert.Equal(6, loaded.GetAmmo(AmmoType.Shell, DarkMatterEnums.AmmoEffects.Standard).Quantity);
+	}
+
 	[Fact]
 	public void GrenadeFliesDetonatesOnItsTimerAndTheBlastDamagesTheEnemyInReach()
 	{

@@ -661,7 +661,7 @@ public class scr_PlayerManager : MonoBehaviour
     /// </summary>
     void SaveWeapon(Weapon weapon)
     {
-        string prefix = weapon.Type.ToString();
+        string prefix = weapon.Type.ToString().ToLower();
         WorldState.Instance.SaveFloatState(prefix + "aimingconeoffire", weapon.AimingConeOfFire);
 
         int counter = 0;
@@ -691,7 +691,7 @@ public class scr_PlayerManager : MonoBehaviour
 
     void SaveWeaponAmmo(Weapon weapon)
     {
-        string prefix = weapon.Type.ToString();
+        string prefix = weapon.Type.ToString().ToLower();
         // Without loaded ammo only the quantity is written. The effect and type keys from an
         // earlier save stay in place.
         if (weapon.LoadedAmmo != null)
