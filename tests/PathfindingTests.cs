@@ -112,4 +112,17 @@ public class PathfindingTests
 				if (grid.grid[x, y] != null && grid.grid[x, y].Contains(edge)) cells.Add(new GridManager.Point(x, y));
 		Assert.Equal(new[] { P(0, 0), P(1, 0), P(2, 0), P(1, 1), P(2, 1), P(3, 1) }, cells.OrderBy(p => p.Y).ThenBy(p => p.X));
 	}
+
+	// Where the level is not a whole number of cells wide the cells stretch, and a cell's centre
+	// still lies in that cell.
+	[Fact]
+	public void CellCentreLiesInItsCellWhenTheCellsStretch()
+	{
+		// Bounds (-1,-1)..(28,9): 29 units make 5 columns of 5.8.
+		Edge(Node(0, 0), Node(27, 8));
+		Scene.Frames(1);
+
+		Assert.Equal(5, grid.Columns);
+		Assert.Equal(P(4, 1), grid.WorldSpaceToIndex(grid.IndexToWorldSpace(4, 1)));
+	}
 }

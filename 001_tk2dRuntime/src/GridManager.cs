@@ -87,12 +87,12 @@ public class GridManager : MonoBehaviour  {
     }
 
     /// <summary>
-    /// Returns the centre of cell (x, y) using the configured cell size, e.g. min (0,0), CellWidth
-    /// 5, cell (2,1) gives (12.5, 7.5).
+    /// Returns the centre of cell (x, y) using the cell size stretched to the extent, as
+    /// WorldSpaceToIndex does, e.g. min (0,0), max (20,10), 4 x 2 cells, cell (2,1) gives (12.5, 7.5).
     /// </summary>
     public Vector3 IndexToWorldSpace(int x, int y)
     {
-        return new Vector3(min.x+x*CellWidth+0.5f*CellWidth, min.y+y*CellHeight+0.5f*CellHeight);
+        return new Vector3(min.x+(x+0.5f)*(max.x-min.x)/Columns, min.y+(y+0.5f)*(max.y-min.y)/Rows);
     }
 
     /// <summary>
