@@ -244,6 +244,26 @@ public class AITests : IDisposable
 		Assert.False(log.ToString().Contains("Exception"), log.ToString());
 	}
 
+	// A hunter with the player in sight pursues him over a low crate, but not through a wall.
+	[Theory]
+	[InlineData(0.8f, true)]
+	[InlineData(3f, false)]
+	public void HunterPursuesOnlyWhereTheWayToThePlayerIsOpen(float obstacleHeight, bool pursues)
+	{
+		player.transform.position = new Vector3(3, 0, 0);
+		var obstacle = new GameObject("Obstacle");
+		obstacle.AddComponent<BoxCollider>().size = new Vector3(0.4f, obstacleHeight, 2);
+		obstacle.transform.position = new Vector3(1.5f, obstacleHeight / 2, 0);
+		Agent hunter = Enemy("Hunter", new[] { "Walk-POLISH", "Attack-POLISH", "Death-POLISH", "Idle1-POLISH" }, typeof(HunterContext));
+		hunter.GetComponent<HunterContext>().IdleChance = -1;
+		var started = Started(hunter);
+		hunter.gameObject.SetActive(true);
+
+		Scene.Frames(3, 0.1f);
+		Assert.Equal(pursues, started.Contains("Pursue"));
+		Assert.False(log.ToString().Contains("Exception"), log.ToString());
+	}
+
 	// A hybrid at x=1 with the player in sight at x=2, closer than it likes, teleport cooldown over:
 	// it builds up for half a second and lands where TeleportAwayFromPlayer aimed, 7 units along the
 	// path from the player on the hybrid's side, at x=-5.

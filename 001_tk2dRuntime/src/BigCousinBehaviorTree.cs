@@ -18,10 +18,7 @@ public class BigCousinBehaviorTree : MonoBehaviour
 		int layerMask = ~(friendlyMask | (1 << 13));
 		
 		Vector3 ray = visibleTarget - visibleAgent;
-		// The ray starts at the raw agent position, not the raised one, but its direction and
-		// length come from the two points raised by 0.5. With equal offsets on both ends the
-		// direction equals target minus agent anyway.
-		bool reachable = !Physics.Raycast(agent, ray, ray.magnitude, layerMask);
+		bool reachable = !Physics.Raycast(visibleAgent, ray, ray.magnitude, layerMask);
 		return reachable;
 	}
 	

@@ -23,9 +23,7 @@ public class CrawlerBehaviorTree : MonoBehaviour
         mask = ~mask;
 
         Vector3 directionToTarget = targetOffset - agentOffset;
-        // The ray starts at the unraised agent position but is aimed at the raised target. It
-        // therefore rises slightly over its length and ends at the target's raised point.
-        return !Physics.Raycast(agent, directionToTarget, directionToTarget.magnitude, mask);
+        return !Physics.Raycast(agentOffset, directionToTarget, directionToTarget.magnitude, mask);
     }
 
     private class PlayerAroundCondition : Condition

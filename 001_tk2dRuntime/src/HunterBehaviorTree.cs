@@ -118,9 +118,7 @@ public class HunterBehaviorTree : MonoBehaviour
 
 		Vector3 direction = targetPosition - agentPosition;
 
-		// The ray starts at the agent's feet but aims at the raised target, so it points slightly
-		// upwards.
-		bool hit = Physics.Raycast(agent, direction, direction.magnitude, mask);
+		bool hit = Physics.Raycast(agentPosition, direction, direction.magnitude, mask);
 
         return !hit;
     }
