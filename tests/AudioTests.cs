@@ -69,6 +69,41 @@ public class AudioTests
 		SoundShared.NotifyEffectsVolumeChanged();
 		Scene.Frames(1);
 		Assert.All(Emitters(), e => Assert.Equal(0.8f, e.volume, 5));
+
+		// Turned down to nothing and up again, the volumes stay numbers.
+		IWPrefs.SetInt("EffectsVolume", 0);
+		SoundShared.NotifyEffectsVolumeChanged();
+		Scene.Frames(1);
+		IWPrefs.SetInt("EffectsVolume", 100);
+		SoundShared.NotifyEffectsVolumeChanged();
+		Scene.Frames(1);
+		Assert.All(Emitters(), e => Assert.False(float.IsNaN(e.volume)));
+	}
+
+	// An enemy's looped sound asked for while the player is out of its range starts once he comes near.
+	[Fact]
+	public void ALoopAskedForOutOfRangeStartsWhenThePlayerComesNear()
+	{
+		engine.gameObject.AddComponent<EnemySoundLibrary>();
+		AudioClip hum = Clip("hum", 1);
+		EnemySoundLibrary.SoundSetIndex[(int)DMEnemyType.Blister].Idle = new[] { hum };
+		var player = new GameObject("Player");
+		player.tag = "thePlayer";
+		player.transform.position = new Vector3(50, 0, 0);
+		var body = new GameObject("Blister");
+		body.SetActive(false);
+		var emitter = body.AddComponent<EnemySoundEmitter>();
+		emitter.EnemyType = DMEnemyType.Blister;
+		body.audio.maxDistance = 20;
+		body.SetActive(true);
+
+		emitter.PlaySound(DMEnemySound.Idle, true);
+		Scene.Frames(2);
+		Assert.False(body.audio.isPlaying);
+		player.transform.position = new Vector3(5, 0, 0);
+		Scene.Frames(2);
+		Assert.True(body.audio.isPlaying);
+		Assert.Same(hum, body.audio.clip);
 	}
 
 	[Fact]

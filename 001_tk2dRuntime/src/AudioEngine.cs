@@ -313,14 +313,13 @@ public class AudioEngine : MonoBehaviour
 
     private void OnEffectsVolumeOptionChange(float oldVol)
     {
-        // oldVol must be nonzero; a zero old volume yields infinity and every effects source would
-        // be scaled by it.
-        EffectsVolumeChange = SoundShared.GetOverallEffectsVolume() / oldVol;
+        // From a zero old volume there is no ratio; sources silenced at zero stay as they are.
+        EffectsVolumeChange = oldVol > 0f ? SoundShared.GetOverallEffectsVolume() / oldVol : 1f;
     }
 
     private void OnMusicVolumeOptionChange(float oldVol)
     {
-        MusicVolumeChange = SoundShared.GetOverallMusicVolume() / oldVol;
+        MusicVolumeChange = oldVol > 0f ? SoundShared.GetOverallMusicVolume() / oldVol : 1f;
     }
 
     private void Update()

@@ -156,16 +156,15 @@ public abstract class SoundEmitterBase : MonoBehaviour, ISoundEmitter
 
     private void emitLoop(AudioClip[] clips)
     {
-        if (Distance > MaxPlayDistance)
-            return;
-
         WantsLoopedPlayed = true;
 
-        // Stopping first restarts the loop with the newly picked random clip.
+        // Stopping first restarts the loop with the newly picked random clip. Out of range the
+        // loop is only set up; Update starts it once the player is near.
         audio.Stop();
         audio.clip = clips[UnityEngine.Random.Range(0, clips.Length)];
         audio.loop = true;
-        audio.Play();
+        if (Distance <= MaxPlayDistance)
+            audio.Play();
     }
 
     private void Update()
