@@ -434,12 +434,16 @@ public class input_manager : MonoBehaviour {
 					// FileShare.Read lets the log be read while the game still holds it open for
 					// writing.
 					DebugLogFile = File.Open($"debuglog-{DateTime.Now.ToString("yyyy-MM-dd_hh-mm-ss")}.txt", FileMode.Create, FileAccess.Write, FileShare.Read);
-					Application.RegisterLogCallback(OnLog);
-
-					// The log is flushed every 3 seconds so recent entries reach disk without
-					// writing on every line.
-					InvokeRepeating("FlushLog", 3f, 3f);
 				} catch (Exception) { }
+			}
+			// Each level's input manager takes the open log on, since the last one's OnDestroy
+			// cleared the callback.
+			if (DebugLogFile != null) {
+				Application.RegisterLogCallback(OnLog);
+
+				// The log is flushed every 3 seconds so recent entries reach disk without
+				// writing on every line.
+				InvokeRepeating("FlushLog", 3f, 3f);
 			}
 		}
 	}
