@@ -657,7 +657,8 @@ public class scr_PlayerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The prefix comes from the enum's ToString. The key set mirrors RestoreWeapon field by field.
+    /// The prefix is the enum's name in lower case, as RestoreWeapon reads it. The key set mirrors
+    /// RestoreWeapon field by field.
     /// </summary>
     void SaveWeapon(Weapon weapon)
     {
